@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+
+namespace fenvaNix
+{
+    public class CekSenetHareketList : List<CekSenetHareket>
+    {
+        public void Init()
+        {
+            Clear();
+        }
+
+        public priraTia.ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere, string SqlOrder)
+        {
+            Init();
+
+            string SqlCommand = "select * from CekSenetHareket";
+            if (SqlWhere != "") SqlCommand += " where " + SqlWhere;
+            if (SqlOrder != "") SqlCommand += " order by " + SqlOrder;
+            SqlCommand += ";";
+
+            DataTable dtb = new DataTable();
+            SqlDataAdapter dat = new SqlDataAdapter(SqlCommand, scn);
+            dat.SelectCommand.Transaction = trn;
+            try
+            {
+                dat.Fill(dtb);
+            }
+            catch (SqlException ex)
+            {
+                dtb.Dispose();
+                dat.Dispose();
+                return new priraTia.ResultInfo(false, "DB.SqlSelect", ex);
+            }
+
+            dat.Dispose();
+
+            string strAffected = dtb.Rows.Count.ToString();
+
+            foreach (DataRow dr in dtb.Rows)
+            {
+                CekSenetHareket cek_senet = new CekSenetHareket((long)dr["ID"], (long)dr["CekSenetID"], (DateTime)dr["Tarih"], (int)dr["SiraNo"]);
+                if (dr["IslemTipi"] != DBNull.Value) cek_senet.IslemTipi = (CekSenetHareket.CS_IslemTipi)dr["IslemTipi"];
+                if (dr["DTutar"] != DBNull.Value) cek_senet.DTutar = (double)dr["DTutar"];
+                if (dr["Kur"] != DBNull.Value) cek_senet.Kur = (double)dr["Kur"];
+                if (dr["Aciklama"] != DBNull.Value) cek_senet.Aciklama = (string)dr["Aciklama"];
+                if (dr["CariID"] != DBNull.Value) cek_senet.CariID = (long)dr["CariID"];
+                if (dr["KarsiCariID"] != DBNull.Value) cek_senet.KarsiCariID = (long)dr["KarsiCariID"];
+                if (dr["BordroTarih"] != DBNull.Value) cek_senet.BordroTarih = (DateTime)dr["BordroTarih"];
+                if (dr["BordroSNo"] != DBNull.Value) cek_senet.BordroSNo = (string)dr["BordroSNo"];
+                if (dr["KaynakTip"] != DBNull.Value) cek_senet.KaynakTip = (string)dr["KaynakTip"];
+                if (dr["KaynakID"] != DBNull.Value) cek_senet.KaynakID = (long)dr["KaynakID"];
+                cek_senet.LoadDetails(scn, trn);
+
+                Add(cek_senet);
+            }
+            dtb.Dispose();
+
+            return new priraTia.ResultInfo(true, strAffected);
+        }
+        
+        public int IndexOf(long CekSenetID, DateTime Tarih, int SiraNo)
+        {
+            foreach (CekSenetHareket cek_senet in this)
+            {
+                bool bFound = true;
+                if (cek_senet.CekSenetID != CekSenetID) bFound = false;
+                if (cek_senet.Tarih != Tarih) bFound = false;
+                if (cek_senet.SiraNo != SiraNo) bFound = false;
+                if (bFound) return base.IndexOf(cek_senet);
+            }
+            return -1;
+        }
+
+        public virtual CekSenetHareket this[long CekSenetID, DateTime Tarih, int SiraNo]
+        {
+            get
+            {
+                int iFoundIndex;
+                iFoundIndex = IndexOf(CekSenetID, Tarih, SiraNo);
+                if (iFoundIndex < 0) return null;
+                return base[iFoundIndex];
+            }
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Collections.Generic;
+using priraTia;
+
+namespace pumaUretim
+{
+	public class UretimPlanList : List<UretimPlan>
+	{
+		public void Init()
+		{
+			Clear();
+		}
+		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere, string SqlOrder)
+		{
+			string strSQL;
+			DataTable dt;
+			SqlDataAdapter da;
+			string rtn;
+			UretimPlan obj;
+
+			// The list is emptied first, so after a failed query it holds no entries.
+			Init();
+			strSQL = "select * from UretimPlan";
+			if (SqlWhere != "")
+				strSQL = strSQL + " where " + SqlWhere;
+			if (SqlOrder != "")
+				strSQL = strSQL + " order by " + SqlOrder;
+			strSQL = strSQL + ";";
+			dt = new DataTable();
+			da = new SqlDataAdapter(strSQL, scn);
+			// SqlClient requires a command on a connection with a pending transaction to carry
+			// that transaction, so trn must belong to scn.
+			da.SelectCommand.Transaction = trn;
+			try {
+				da.Fill(dt);
+			}
+			catch (SqlException sex) {
+				dt.Dispose();
+				da.Dispose();
+				return new ResultInfo(false, "DB.SqlSelect", sex);
+			}
+			da.Dispose();
+
+			// On success the message carries the row count as text, such as "12".
+			rtn = dt.Rows.Count.ToString();
+			foreach (DataRow drw in dt.Rows) {
+				// Key columns are cast directly, so a NULL or differently typed value throws
+				// InvalidCastException, which the SqlException handler does not catch.
+				obj = new UretimPlan((DateTime)drw["Tarih"],
+									 (int)drw["VardiyaNo"],
+									 (int)drw["UretimNo"],
+									 (long)drw["UretimDepoID"],
+									 (long)drw["DagitimDepoID"],
+									 (long)drw["ReceteID"],
+									 (long)drw["StokID"]);
+				// A NULL quantity leaves UretimMiktar at the value the constructor gave it.
+				if (drw["UretimMiktar"] != DBNull.Value) obj.UretimMiktar									= (double)	drw["UretimMiktar"];
+				Add(obj);
+			}
+			dt.Dispose();
+			return new ResultInfo(true, rtn, null);
+		}
+		public int IndexOf(DateTime Tarih, int VardiyaNo, int UretimNo, long UretimDepoID, long DagitimDepoID, long ReceteID, long StokID)
+		{
+			bool bbb;
+			foreach (UretimPlan obj in this) {
+				bbb = true;
+				if (obj.Tarih != Tarih) bbb = false;
+				if (obj.VardiyaNo != VardiyaNo) bbb = false;
+				if (obj.UretimNo != UretimNo) bbb = false;
+				if (obj.UretimDepoID != UretimDepoID) bbb = false;
+				if (obj.DagitimDepoID != DagitimDepoID) bbb = false;
+				if (obj.ReceteID != ReceteID) bbb = false;
+				if (obj.StokID != StokID) bbb = false;
+				if (bbb) return IndexOf(obj);
+			}
+			return -1;
+		}
+		public virtual UretimPlan this[DateTime Tarih, Int32 VardiyaNo, Int32 UretimNo, Int64 UretimDepoID, Int64 DagitimDepoID, Int64 ReceteID, Int64 StokID]
+		{
+			get {
+				int index;
+				index = IndexOf(Tarih, VardiyaNo, UretimNo, UretimDepoID, DagitimDepoID, ReceteID, StokID);
+				// Returns null when no entry matches all seven key fields.
+				if (index < 0) return null;
+				return base[index];
+			}
+		}
+	}
+}
