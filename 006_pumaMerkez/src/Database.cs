@@ -329,7 +329,7 @@ namespace pumaMerkez
 				"create table POSBanka (POSID bigint not null ,BankaID bigint not null ,BankaNo int not null ,BankaYazi nvarchar(20) not null ,primary key(POSID,BankaID));",
 
 				//Efatura
-				"create table ED_StokBirim (Kod nvarchar(5) not null ,Isim nvarchar(20) not null ,primary key(Kod));",
+				"create table ED_StokBirim (Kod nvarchar(5) not null ,Isim nvarchar(20) not null ,Kisaltma nvarchar(5) not null ,primary key(Kod));",
 
 				//Eirsaliye
 				"create table ED_VergiIstisna (Kod int not null ,Isim nvarchar(500) not null ,primary key(Kod));",
