@@ -36,6 +36,22 @@ public static class TestDb
 		return Open(strConStr, "Merkez");
 	}
 
+	/// <summary>A row put in as a test's input, its values as parameters in column order.</summary>
+	public static void Insert(SqlConnection scn, string Table, params object[] Values)
+	{
+		using (SqlCommand cmd = new SqlCommand("", scn))
+		{
+			string strNames = "";
+			for (int i = 0; i < Values.Length; i++)
+			{
+				strNames += (i > 0 ? "," : "") + "@p" + i;
+				cmd.Parameters.AddWithValue("@p" + i, Values[i]);
+			}
+			cmd.CommandText = "insert into " + Table + " values (" + strNames + ")";
+			cmd.ExecuteNonQuery();
+		}
+	}
+
 	public static object Scalar(SqlConnection scn, string Sql)
 	{
 		using (SqlCommand cmd = new SqlCommand(Sql, scn))

@@ -6,34 +6,19 @@ using Xunit;
 
 public class ixmeNiaTests
 {
-	private static void Insert(SqlConnection scn, string Table, params object[] Values)
-	{
-		using (SqlCommand cmd = new SqlCommand("", scn))
-		{
-			string strNames = "";
-			for (int i = 0; i < Values.Length; i++)
-			{
-				strNames += (i > 0 ? "," : "") + "@p" + i;
-				cmd.Parameters.AddWithValue("@p" + i, Values[i]);
-			}
-			cmd.CommandText = "insert into " + Table + " values (" + strNames + ")";
-			cmd.ExecuteNonQuery();
-		}
-	}
-
 	[Fact]
 	public void CodeListsLoadWithWhereAndOrderAndFindByKey()
 	{
 		using (SqlConnection scn = TestDb.Company())
 		{
-			Insert(scn, "ED_StokBirim", "C62", "Adet", "AD");
-			Insert(scn, "ED_StokBirim", "KGM", "Kilogram", "KG");
-			Insert(scn, "ED_StokBirim", "LTR", "Litre", "LT");
-			Insert(scn, "ED_VergiIstisna", 301, "Mal ihracati");
-			Insert(scn, "ED_VergiIstisna", 350, "Diger");
-			Insert(scn, "NesneVergiIstisna", "IrsaliyeFatura", 7L, 1, 301, "Birinci kalem");
-			Insert(scn, "NesneVergiIstisna", "IrsaliyeFatura", 7L, 2, 350, "Ikinci kalem");
-			Insert(scn, "NesneVergiIstisna", "CariKart", 7L, 0, 350, "Cari");
+			TestDb.Insert(scn, "ED_StokBirim", "C62", "Adet", "AD");
+			TestDb.Insert(scn, "ED_StokBirim", "KGM", "Kilogram", "KG");
+			TestDb.Insert(scn, "ED_StokBirim", "LTR", "Litre", "LT");
+			TestDb.Insert(scn, "ED_VergiIstisna", 301, "Mal ihracati");
+			TestDb.Insert(scn, "ED_VergiIstisna", 350, "Diger");
+			TestDb.Insert(scn, "NesneVergiIstisna", "IrsaliyeFatura", 7L, 1, 301, "Birinci kalem");
+			TestDb.Insert(scn, "NesneVergiIstisna", "IrsaliyeFatura", 7L, 2, 350, "Ikinci kalem");
+			TestDb.Insert(scn, "NesneVergiIstisna", "CariKart", 7L, 0, 350, "Cari");
 
 			ED_StokBirimList birimler = new ED_StokBirimList();
 			ResultInfo ri = birimler.Load(scn, null, "Kod<>'LTR'", "Isim desc");
@@ -66,7 +51,7 @@ public class ixmeNiaTests
 	{
 		using (SqlConnection scn = TestDb.Company())
 		{
-			Insert(scn, "ED_StokBirim", "C62", "Adet", "AD");
+			TestDb.Insert(scn, "ED_StokBirim", "C62", "Adet", "AD");
 			ED_StokBirimList birimler = new ED_StokBirimList();
 			Assert.True(birimler.Load(scn, null, "", "").Success);
 			ResultInfo ri = birimler.Load(scn, null, "Kodu='C62'", "");

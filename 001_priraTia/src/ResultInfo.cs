@@ -12,6 +12,12 @@ namespace priraTia
 		public string Message { get { return m_strMessage; } }
 		public Exception Exception { get { return m_objException; } }
 
+		public ResultInfo(bool Success)
+		{
+			this.m_blnSuccess=Success;
+			this.m_strMessage="";
+		}//end of ResultInfo()
+
 		public ResultInfo(bool Success,string Message)
 		{
 			this.m_blnSuccess=Success;

@@ -261,7 +261,7 @@ namespace pumaStok
             NesneKayit objNesneKayit = new NesneKayit("Stok", objStok.Tip.ToString(), m_lngStokID);
             // Inserts and updates are both logged as Guncelleme against the stock item. The method
             // returns the log's result, not strOutput.
-            objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Guncelleme;
+            objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             objNesneKayit.KayitZamani = DateTime.Now;
             return objNesneKayit.Save(scn, trn);
         }
@@ -296,7 +296,7 @@ namespace pumaStok
             NesneKayit objNesneKayit = new NesneKayit("Stok", objStok.Tip.ToString(), m_lngStokID);
             // A delete is also logged as Guncelleme of the stock item, not as its own kind of
             // entry.
-            objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Guncelleme;
+            objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             objNesneKayit.KayitZamani = DateTime.Now;
             return objNesneKayit.Save(scn, trn);
         }

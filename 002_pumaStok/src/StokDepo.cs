@@ -151,7 +151,7 @@ namespace pumaStok
 			/// </summary>
 			public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 			{
-				enums eKIT = enums.KayitEkle;
+				enums eKIT = enums.Insert;
 				string errInfo = "";
 				bool isUpdate = false;
 				SqlDataAdapter sda = new SqlDataAdapter("select * from StokDepo where Kod=@Kod", scn);
@@ -183,7 +183,7 @@ namespace pumaStok
 				}
 				else
 				{
-					eKIT = enums.KayitGuncelle;
+					eKIT = enums.Update;
 					errInfo = "DB.SqlUpdate";
 					isUpdate = true;
 
@@ -375,7 +375,7 @@ namespace pumaStok
 				NesneKayit objNKT = new NesneKayit("Depo", this.m_objTip.ToString(), m_lngID);	
 				// The log entry is written even when no row matched Kod, because the delete count
 				// is not checked.
-				objNKT.KayitIslem = enums.KayitSil;
+				objNKT.KayitIslem = enums.Delete;
 				objNKT.KayitZamani = System.DateTime.Now;
 
 				return objNKT.Save(scn, trn);

@@ -1093,7 +1093,7 @@ namespace pumaStok
             cmd.Dispose();
 
             NesneKayit NK = new NesneKayit("StokDurum", SK.Tip.ToString(), SK.ID);
-            NK.KayitIslem = NesneKayit.KayitIslemTipi.Guncelle;
+            NK.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             NK.KayitZamani = System.DateTime.Now;
             result = NK.Save(scn, trn);
             return result;

@@ -279,7 +279,7 @@ namespace pumaStok
 
         public ResultInfo Save( SqlConnection scn, SqlTransaction trn)
         {
-            NesneKayit.KayitIslemTipi KayitIslemTip   = NesneKayit.KayitIslemTipi.YeniKayit;
+            NesneKayit.KayitIslemTipi KayitIslemTip   = NesneKayit.KayitIslemTipi.Insert;
             string        strResult;
             bool          blnUpdate                   = false;
             DateTime      dtKayitZamani;
@@ -317,7 +317,7 @@ namespace pumaStok
             }
             else
             {
-                KayitIslemTip = NesneKayit.KayitIslemTipi.Guncelle;
+                KayitIslemTip = NesneKayit.KayitIslemTipi.Update;
                 strResult     = "DB.SqlUpdate";
                 blnUpdate     = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
@@ -389,8 +389,8 @@ namespace pumaStok
             }
             scm.Dispose();
             dtKayitZamani = DateTime.Now;
-            if ((new NesneKayit( "Fiyat", "Cari", this.m_lngCariID){ KayitIslem = NesneKayit.KayitIslemTipi.Sil, KayitZamani = dtKayitZamani}.Save(  scn, trn)).Success)
-                return( new NesneKayit( "Fiyat", "Stok", this.m_lngStokID){ KayitIslem = NesneKayit.KayitIslemTipi.Sil, KayitZamani = dtKayitZamani}.Save(  scn, trn));
+            if ((new NesneKayit( "Fiyat", "Cari", this.m_lngCariID){ KayitIslem = NesneKayit.KayitIslemTipi.Delete, KayitZamani = dtKayitZamani}.Save(  scn, trn)).Success)
+                return( new NesneKayit( "Fiyat", "Stok", this.m_lngStokID){ KayitIslem = NesneKayit.KayitIslemTipi.Delete, KayitZamani = dtKayitZamani}.Save(  scn, trn));
             else
                 return( new ResultInfo( false, "NesneKayit"));
         }

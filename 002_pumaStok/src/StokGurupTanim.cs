@@ -148,7 +148,7 @@ namespace pumaStok
 
         public ResultInfo Save( SqlConnection scn, SqlTransaction trn)
         {
-            NesneKayit.KayitIslemTipi KayitIslemTip   = NesneKayit.KayitIslemTipi.YeniKayit;
+            NesneKayit.KayitIslemTipi KayitIslemTip   = NesneKayit.KayitIslemTipi.Insert;
             string        strResult;
             bool          blnUpdate                   = false;
             SqlDataAdapter sda                        = new SqlDataAdapter( "select * from StokGurupTanim where GurupID="+m_lngGurupID+" and Kod=@Kod", scn);
@@ -180,7 +180,7 @@ namespace pumaStok
             }
             else
             {
-                KayitIslemTip = NesneKayit.KayitIslemTipi.Guncelle;
+                KayitIslemTip = NesneKayit.KayitIslemTipi.Update;
                 strResult     = "DB.SqlUpdate";
                 blnUpdate     = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
@@ -230,7 +230,7 @@ namespace pumaStok
                 if (m_lngGurupID==0)
                     return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngID){KayitIslem = KayitIslemTip, KayitZamani = DateTime.Now}.Save( scn, trn));
                 else
-                    return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngGurupID){KayitIslem = NesneKayit.KayitIslemTipi.Guncelle, KayitZamani = DateTime.Now}.Save( scn, trn));
+                    return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngGurupID){KayitIslem = NesneKayit.KayitIslemTipi.Update, KayitZamani = DateTime.Now}.Save( scn, trn));
         }
 
         public long InUse( SqlConnection scn, SqlTransaction trn)
@@ -278,9 +278,9 @@ namespace pumaStok
             }
             scm.Dispose();
             if (m_lngGurupID==0)
-                return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngID){KayitIslem = NesneKayit.KayitIslemTipi.Sil, KayitZamani = DateTime.Now}.Save( scn, trn));
+                return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngID){KayitIslem = NesneKayit.KayitIslemTipi.Delete, KayitZamani = DateTime.Now}.Save( scn, trn));
             else
-                return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngGurupID){KayitIslem = NesneKayit.KayitIslemTipi.Guncelle, KayitZamani = DateTime.Now}.Save( scn, trn));
+                return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngGurupID){KayitIslem = NesneKayit.KayitIslemTipi.Update, KayitZamani = DateTime.Now}.Save( scn, trn));
         }
     }
 

@@ -148,7 +148,7 @@ namespace pumaStok
 		}
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 		{
-			NesneKayit.KayitIslemTipi KayitIslem = NesneKayit.KayitIslemTipi.Yeni;
+			NesneKayit.KayitIslemTipi KayitIslem = NesneKayit.KayitIslemTipi.Insert;
 
 			string strActionCode = "";
 			bool blnIsRowUpdate = false;
@@ -174,7 +174,7 @@ namespace pumaStok
 				da.InsertCommand.Transaction = trn;
 				dr = dt.NewRow();
 			} else {
-				KayitIslem = NesneKayit.KayitIslemTipi.Guncelleme;
+				KayitIslem = NesneKayit.KayitIslemTipi.Update;
 				strActionCode = "DB.SqlUpdate";
 				blnIsRowUpdate = true;
 				da.UpdateCommand = cb.GetUpdateCommand();
@@ -234,7 +234,7 @@ namespace pumaStok
 
 			// Save Operation (Change Record Save)
 			NesneKayit nk = new NesneKayit("StokIslemPlan", m_strIslem, m_lngDepoID);
-			nk.KayitIslem = NesneKayit.KayitIslemTipi.Silme;
+			nk.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
 			nk.KayitZamani = System.DateTime.Now;
 			return nk.Save(scn, trn);
 		}

@@ -427,7 +427,7 @@ namespace pumaStok
 		/// <returns>Ýţlem sonucu bilgileri.</returns>
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 		{
-			NesneKayit.KayitIslemTipi Islem = NesneKayit.KayitIslemTipi.NesneEkle;
+			NesneKayit.KayitIslemTipi Islem = NesneKayit.KayitIslemTipi.Insert;
 			string strAction = "";
 			bool blnUpdate = false;
 			string strSQL = "";
@@ -464,7 +464,7 @@ namespace pumaStok
 			}
 			else
 			{
-				Islem = NesneKayit.KayitIslemTipi.NesneDegistir;
+				Islem = NesneKayit.KayitIslemTipi.Update;
 				strAction = "DB.SqlUpdate";
 				blnUpdate = true;
 				daUpdate.UpdateCommand = cbUpdate.GetUpdateCommand ();
@@ -764,7 +764,7 @@ namespace pumaStok
 			if (!rsInfo.Success) return rsInfo;
 
 			NesneKayit nkay = new NesneKayit("Stok", m_objTip.ToString(), m_lngID);
-			nkay.KayitIslem = NesneKayit.KayitIslemTipi.NesneSil;
+			nkay.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
 			nkay.KayitZamani = DateTime.Now;
 			return nkay.Save(scn,trn);
 		}

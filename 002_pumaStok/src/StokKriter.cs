@@ -237,7 +237,7 @@ namespace pumaStok
             // The change is logged as a Degistirme on the parent stock, and the log save's result
             // becomes this method's result.
             NesneKayit stkKYT = new NesneKayit("Stok", stk.Tip.ToString(), m_lngStokID);
-            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Degistirme;
+            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             stkKYT.KayitZamani = System.DateTime.Now;
             return stkKYT.Save(scn, trn);
         }
@@ -271,7 +271,7 @@ namespace pumaStok
             StokKarti stk = new StokKarti();
             if (!stk.Load(scn, trn, "ID=" + m_lngStokID.ToString()).Success) return new ResultInfo(false, "NesneKayit", null);
             NesneKayit stkKYT = new NesneKayit("Stok", stk.Tip.ToString(), m_lngStokID);
-            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Degistirme;
+            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             stkKYT.KayitZamani = System.DateTime.Now;
             return stkKYT.Save(scn, trn);
         }

@@ -183,7 +183,7 @@ namespace pumaStok
             sda.Dispose();
             // STOK KAYIT DURUMU AYARI
             NesneKayit stkKYT = new NesneKayit("Stok", "Paket", m_lngStokPaketID);
-            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Degistirme;
+            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             stkKYT.KayitZamani = System.DateTime.Now;
             return stkKYT.Save(scn, trn);
         }
@@ -215,7 +215,7 @@ namespace pumaStok
             scm.Dispose();
             // STOK KAYIT DURUMU AYARI
             NesneKayit stkKYT = new NesneKayit("Stok", "Paket", m_lngStokPaketID);
-            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Degistirme;
+            stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             stkKYT.KayitZamani = System.DateTime.Now;
             return stkKYT.Save(scn, trn);
         }

@@ -378,7 +378,7 @@ namespace pumaStok
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
             // Save Nesne bilgisi:
-            NesneKayit.KayitIslemTipi objNesneKayitIslemTipi = NesneKayit.KayitIslemTipi.Create;
+            NesneKayit.KayitIslemTipi objNesneKayitIslemTipi = NesneKayit.KayitIslemTipi.Insert;
             // Holds the error code reported if the later Update fails, set to insert or update by
             // the branch taken.
             string strErrorMessage = "";

@@ -131,7 +131,7 @@ namespace pumaStok
         #region "Save"
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            NesneKayit.KayitIslemTipi kit = NesneKayit.KayitIslemTipi.SQLInsert;
+            NesneKayit.KayitIslemTipi kit = NesneKayit.KayitIslemTipi.Insert;
 
             string rst = "";
             bool dtfound = false;
@@ -169,7 +169,7 @@ namespace pumaStok
             }
             else
             {
-                kit = NesneKayit.KayitIslemTipi.SQLUpdate;
+                kit = NesneKayit.KayitIslemTipi.Update;
                 rst = "DB.SqlUpdate";
                 dtfound = true;
                 da.UpdateCommand = sb.GetUpdateCommand();
@@ -252,7 +252,7 @@ namespace pumaStok
                 return new ResultInfo(false, "NesneKayit", null);
             }
             NesneKayit k = new NesneKayit("StokDurum", o.Tip.ToString(), m_lngStokID);
-            k.KayitIslem = NesneKayit.KayitIslemTipi.SQLDelete;
+            k.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
             k.KayitZamani = DateTime.Now;
             return k.Save(scn, trn);
         } 

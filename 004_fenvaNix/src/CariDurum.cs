@@ -166,7 +166,7 @@ namespace fenvaNix
 
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 		{
-			NesneKayit.KayitIslemTipi islem = NesneKayit.KayitIslemTipi.Ekleme;
+			NesneKayit.KayitIslemTipi islem = NesneKayit.KayitIslemTipi.Insert;
 			string strResult = "";
 			bool primaryKey = false;
 			string strSql = "select * from CariDurum where CariID=" + m_lngCariID.ToString() + " and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") + "'" +  " and ParaBirimi=@ParaBirimi";
@@ -199,7 +199,7 @@ namespace fenvaNix
 			}
 			else
 			{
-				islem = NesneKayit.KayitIslemTipi.Duzeltme;
+				islem = NesneKayit.KayitIslemTipi.Update;
 				strResult = "DB.SqlUpdate";
 				primaryKey = true;
 				da.UpdateCommand = cb.GetUpdateCommand();
@@ -276,7 +276,7 @@ namespace fenvaNix
 			}
 
 			NesneKayit nk = new NesneKayit("CariDurum", cr.Tip.ToString(), m_lngCariID);
-					nk.KayitIslem = NesneKayit.KayitIslemTipi.Silme;
+					nk.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
 					nk.KayitZamani = System.DateTime.Now;
 			return nk.Save(scn, trn);
 		}

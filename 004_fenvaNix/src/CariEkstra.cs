@@ -458,7 +458,7 @@ namespace fenvaNix
 			// After a successful update, a change log entry is written for the account that
 			// received the amounts.
 			NesneKayit NK=new NesneKayit("CariDurum",Cari.Tip.ToString(),Cari.ID);
-			NK.KayitIslem=NesneKayit.KayitIslemTipi.Guncelleme;
+			NK.KayitIslem=NesneKayit.KayitIslemTipi.Update;
 			NK.KayitZamani=DateTime.Now;
 			Result=NK.Save(scn,trn);
 

@@ -101,7 +101,7 @@ namespace pumaUretim
 
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            NesneKayit.KayitIslemTipi KyIslem = NesneKayit.KayitIslemTipi.KyEkle;
+            NesneKayit.KayitIslemTipi KyIslem = NesneKayit.KayitIslemTipi.Insert;
             string strResult = "";
             bool blnUpdate = false;
 
@@ -134,7 +134,7 @@ namespace pumaUretim
             }
             else
             {
-                KyIslem = NesneKayit.KayitIslemTipi.KyDegistir;
+                KyIslem = NesneKayit.KayitIslemTipi.Update;
                 strResult = "DB.SqlUpdate";
                 blnUpdate = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
@@ -246,7 +246,7 @@ namespace pumaUretim
             cmd.Dispose();
 
             NesneKayit ntKayit = new NesneKayit("Recete", "Recete", m_lngID);
-            ntKayit.KayitIslem = NesneKayit.KayitIslemTipi.KySil;
+            ntKayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
             ntKayit.KayitZamani = DateTime.Now;
 
             return ntKayit.Save(scn, trn);

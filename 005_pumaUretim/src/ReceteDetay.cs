@@ -192,7 +192,7 @@ namespace pumaUretim
             sda.Dispose();
 
             NesneKayit ntKayit = new NesneKayit("Recete", "ReceteDetay", m_lngReceteID);
-            ntKayit.KayitIslem = NesneKayit.KayitIslemTipi.KyDegistir;
+            ntKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             ntKayit.KayitZamani = DateTime.Now;
 
             return ntKayit.Save(scn, trn);
@@ -229,7 +229,7 @@ namespace pumaUretim
             cmd.Dispose();
 
             NesneKayit ntKayit = new NesneKayit("Recete", "ReceteDetay", m_lngReceteID);
-            ntKayit.KayitIslem = NesneKayit.KayitIslemTipi.KyDegistir;
+            ntKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             ntKayit.KayitZamani = DateTime.Now;
 
             return ntKayit.Save(scn, trn);

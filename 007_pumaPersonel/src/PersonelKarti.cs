@@ -212,7 +212,7 @@ namespace pumaPersonel
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
             //Kayit tipini belirleme işlemi yapıftır... 
-            NesneKayit.KayitIslemTipi kayittipi = NesneKayit.KayitIslemTipi.INSERT;
+            NesneKayit.KayitIslemTipi kayittipi = NesneKayit.KayitIslemTipi.Insert;
             //
             string SagaltilanErrMsg = "";
             bool IsUpdate = false;
@@ -248,7 +248,7 @@ namespace pumaPersonel
             else
             {
                 //Kayit tipi belirlendi...
-                kayittipi= NesneKayit.KayitIslemTipi.UPDATE;
+                kayittipi= NesneKayit.KayitIslemTipi.Update;
                 SagaltilanErrMsg = "DB.SqlUpdate";
                 IsUpdate = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
@@ -358,7 +358,7 @@ namespace pumaPersonel
             cmdDel.Dispose();
             //Nesne kayit delete ini edilip geriye donuluyor...
             NesneKayit objkayit = new NesneKayit("Cari", "Personel", m_lngCariID);
-            objkayit.KayitIslem = NesneKayit.KayitIslemTipi.DELETE;
+            objkayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
             objkayit.KayitZamani = DateTime.Now;
             ResultInfo rinfo = objkayit.Save(scn,trn);
             return rinfo;

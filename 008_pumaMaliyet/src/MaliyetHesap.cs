@@ -877,7 +877,7 @@ namespace pumaMaliyet
 
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            NesneKayit.KayitIslemTipi kit = NesneKayit.KayitIslemTipi.Ekleme;
+            NesneKayit.KayitIslemTipi kit = NesneKayit.KayitIslemTipi.Insert;
             string ObjTipi = "Masraf";
             // The audit log records cost centres under the type "MasrafMerkezi" and plain items
             // under "Masraf".
@@ -920,7 +920,7 @@ namespace pumaMaliyet
             {
                 // The audit action starts as Ekleme and switches to Guncelleme only when the Kod
                 // already exists.
-                kit = NesneKayit.KayitIslemTipi.Guncelleme;
+                kit = NesneKayit.KayitIslemTipi.Update;
                 strReturn = "DB.SqlUpdate";
                 blnData = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
@@ -1080,7 +1080,7 @@ namespace pumaMaliyet
                 ObjTipi += "Merkezi";
 
             NesneKayit nkyt = new NesneKayit("Masraf", ObjTipi, m_lngID);
-            nkyt.KayitIslem = NesneKayit.KayitIslemTipi.Silme;
+            nkyt.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
             nkyt.KayitZamani = System.DateTime.Now;
 
             return nkyt.Save(scn, trn);

@@ -28,6 +28,10 @@ namespace System.Data.SqlClient
 				else if (t[i].Text == "+" && ((i > 0 && t[i - 1].IsString) || (i + 1 < t.Count && t[i + 1].IsString))) t[i].Text = "||";
 			}
 			IfExists(t);
+			// like 'A[_]%': SQL Server's [_] and [%] are a plain _ and %, which SQLite writes with an escape.
+			for (int i = 1; i < t.Count; i++)
+				if (t[i - 1].Is("like") && t[i].IsString && (t[i].Text.Contains("[_]") || t[i].Text.Contains("[%]")))
+					t[i].Text = t[i].Text.Replace("[_]", "\\_").Replace("[%]", "\\%") + " escape '\\'";
 			Top(t);
 			if (t.Count > 2 && t[0].Is("create") && t[1].Is("table")) CreateTable(t);
 			if (t.Count > 4 && t[0].Is("create") && t[1].Is("view") && t[3].Is("as") && t[4].Text == "(")
