@@ -53,7 +53,7 @@ namespace pumaMerkez
 
             // The folder is the effective date as yyyyMM and the file name is the same date as
             // ddMMyyyy.html.
-            string sUrl = "http://www.tcmb.gov.tr/kurlar/" + pdtmTarih.ToString("yyyyMM") + "/" + pdtmTarih.ToString("ddMMyyyy") + ".html";
+            string sUrl = Properties.Settings.Default.TCMBKurAdres + pdtmTarih.ToString("yyyyMM") + "/" + pdtmTarih.ToString("ddMMyyyy") + ".html";
             string sLine = "";
             string[] aLine = null;
             double dHesaplama2 = 0.00;

@@ -12,5 +12,14 @@ namespace pumaMerkez.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://www.tcmb.gov.tr/kurlar/")]
+        public string TCMBKurAdres {
+            get {
+                return ((string)(this["TCMBKurAdres"]));
+            }
+        }
     }
 }
