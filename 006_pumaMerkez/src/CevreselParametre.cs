@@ -134,7 +134,7 @@ namespace pumaMerkez
 				dr = dt.Rows[0];
 			}
 			dr["KCP00597"] = m_strKod;
-			dr["KCP01560"] = m_dtmTarih;
+			dr["KCP01560"] = m_dtmTarih.Date;
 			dr["KCP02090"] = m_strPrmKod;
 			dr["KCP04633"] = m_strPrmBaslik;
 			dr["KCP03649"] = m_intPrmDeger;
