@@ -1029,8 +1029,8 @@ namespace pumaMaliyet
                     return lngInUse;
                 }
 
-                cmd.CommandText = "if exists (select top 1 * from HavuzCari where DepoID=" +
-                                   m_lngID.ToString() + ") select 1 else select 0;";
+                cmd.CommandText = "if exists (select top 1 * from HavuzCari where MasrafMerkeziID=" +
+                                   m_lngID.ToString() + " or MasrafID=" + m_lngID.ToString() + ") select 1 else select 0;";
                 lngInUse = lngInUse + (Convert.ToInt64(cmd.ExecuteScalar()));
                 if (lngInUse > 0)
                 {
@@ -1038,8 +1038,8 @@ namespace pumaMaliyet
                     return lngInUse;
                 }
 
-                cmd.CommandText = "if exists (select top 1 * from HavuzStok where KarsiDepoID=" +
-                                   m_lngID.ToString() + ") select 1 else select 0;";
+                cmd.CommandText = "if exists (select top 1 * from HavuzStok where MasrafMerkeziID=" +
+                                   m_lngID.ToString() + " or MasrafID=" + m_lngID.ToString() + ") select 1 else select 0;";
                 lngInUse = lngInUse + (Convert.ToInt64(cmd.ExecuteScalar()));
 
             }
