@@ -102,7 +102,7 @@ namespace pumaPersonel
             get
             {
                 int index = this.IndexOf(CariID);
-                if (index < 0) return null; else return this[index];
+                if (index < 0) return null; else return base[index];
             }
         }
 	}
