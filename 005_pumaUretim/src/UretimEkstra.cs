@@ -19,7 +19,7 @@ namespace pumaUretim
                 listRecete.Load(scn, trn, "StokID=" + objDetay.StokID.ToString(), "Seviye");
                 foreach (Recete objRecete1 in listRecete)
                 {
-                    if (objRecete1.Seviye > intSeviye) intSeviye = objRecete1.Seviye + 1;
+                    if (objRecete1.Seviye >= intSeviye) intSeviye = objRecete1.Seviye + 1;
                 }
             }
 
@@ -27,7 +27,7 @@ namespace pumaUretim
             if (objRecete.Seviye != intSeviye)
             {
                 objRecete.Seviye = intSeviye;
-                objRecete.Save(scn, trn);
+                rslt = objRecete.Save(scn, trn);
             }
             if (rslt.Success)
             {
