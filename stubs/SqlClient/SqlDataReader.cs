@@ -1,8 +1,10 @@
 // Stand-in for SQL Server (see README): System.Data.SqlClient on SQLite. Values come back typed as SQL Server
-// returns them, by each column's declared type; expressions without one come back as SQLite gives them.
+// returns them, by each column's declared type; expressions without one come back as SQLite gives them, but min(X) and
+// max(X) of a column come back in X's type.
 using System.Collections;
 using System.Data.Common;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace System.Data.SqlClient
@@ -39,12 +41,26 @@ namespace System.Data.SqlClient
 			catch (SqliteException ex) { throw new SqlException(ex.Message, ex); }
 		}
 
-		public override Type GetFieldType(int ordinal) => MapType(m_objInner.GetDataTypeName(ordinal)) ?? m_objInner.GetFieldType(ordinal);
+		/// <summary>The column's declared type; for min(X) or max(X), that of X in the table after the first from.</summary>
+		private string Declared(int ordinal)
+		{
+			Match m = Regex.Match(m_objInner.GetName(ordinal), @"^(?:min|max)\((\w+)\)$", RegexOptions.IgnoreCase);
+			Match f = m.Success ? Regex.Match(m_objCommand.CommandText, @"\bfrom\s+(\w+)", RegexOptions.IgnoreCase) : m;
+			if (!f.Success) return m_objInner.GetDataTypeName(ordinal);
+			using (SqliteCommand cmd = m_objCommand.Connection.CreateCommand())
+			{
+				cmd.Transaction = m_objCommand.Transaction;
+				cmd.CommandText = "select " + m.Groups[1].Value + " from " + f.Groups[1].Value + " limit 0;";
+				using (SqliteDataReader dr = cmd.ExecuteReader()) return dr.GetDataTypeName(0);
+			}
+		}
+
+		public override Type GetFieldType(int ordinal) => MapType(Declared(ordinal)) ?? m_objInner.GetFieldType(ordinal);
 
 		public override object GetValue(int ordinal)
 		{
 			if (m_objInner.IsDBNull(ordinal)) return DBNull.Value;
-			Type t = MapType(m_objInner.GetDataTypeName(ordinal));
+			Type t = MapType(Declared(ordinal));
 			if (t == typeof(int)) return (int)m_objInner.GetInt64(ordinal);
 			if (t == typeof(long)) return m_objInner.GetInt64(ordinal);
 			if (t == typeof(double)) return m_objInner.GetDouble(ordinal);
