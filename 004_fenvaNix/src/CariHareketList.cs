@@ -241,7 +241,7 @@ namespace fenvaNix
                 }
                 else
                 {
-                    return this[index];
+                    return base[index];
                 }
             }
         }

@@ -197,7 +197,7 @@ namespace fenvaNix
 					c.Dispose();
 					return i;
 				}
-				c.CommandText = "if exists (select top 1 * from HavuzStok where KarsiCariID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				c.CommandText = "if exists (select top 1 * from HavuzCari where KarsiCariID="+m_lngCariID.ToString()+") select 1 else select 0;";
 				i += Convert.ToInt64(c.ExecuteScalar());
 				if (i > 0) {
 					c.Dispose();
