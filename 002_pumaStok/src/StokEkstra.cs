@@ -135,12 +135,12 @@ namespace pumaStok
             if (cari == null) { return stok.KDVDahil; }
             switch (cari.KDVSekli)
             {
-                case CariKart.CariKDVSekli.VergiYok:
+                case CariKart.CariKDVSekli.Yok:
                     if (stok == null) { return Varsayilan; }
                     return stok.KDVDahil;
-                case CariKart.CariKDVSekli.VergiDahil:
+                case CariKart.CariKDVSekli.Dahil:
                     return false;
-                case CariKart.CariKDVSekli.VergiHaric:
+                case CariKart.CariKDVSekli.Haric:
                     return true;
                 default:
                     return Varsayilan;
@@ -151,7 +151,7 @@ namespace pumaStok
         {
             if ((cari == null) && (stok == null)) { return 0; }
             if (cari == null) { return stok.KDVYuzde; }
-            if (cari.KDVSekli == CariKart.CariKDVSekli.VergiMuaf) { return 0; }
+            if (cari.KDVSekli == CariKart.CariKDVSekli.Muaf) { return 0; }
             if (stok == null) { return 0; }
             return stok.KDVYuzde;
         }
@@ -333,10 +333,10 @@ namespace pumaStok
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
-            if (GC == "Giris") { sql += " and IslemTipi=" + ((int)StokHareket.StokIslemTipi.AlisFatura).ToString(); }
-            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisFatura).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosSatis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosIade).ToString() + ")"; }
+            if (GC == "Giris") { sql += " and IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
+            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             sql += " and (Tarih between '" + Baslangic.ToString("yyyy-MM-dd") + "' and '" + Bitis.ToString("yyyy-MM-dd") + "')";
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "");
@@ -374,12 +374,12 @@ namespace pumaStok
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
-            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.AlisFatura).ToString(); }
-            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString() + ")"; }
-            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisFatura).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosSatis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosIade).ToString() + ")"; }
+            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
+            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
+            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
 
@@ -421,12 +421,12 @@ namespace pumaStok
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0" + " and Tarih<'" + Tarih.AddDays(1).ToString("yyyy-MM-dd") + "'";
-            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.AlisFatura).ToString(); }
-            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString() + ")"; }
-            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisFatura).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosSatis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosIade).ToString() + ")"; }
+            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
+            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
+            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
 
@@ -467,12 +467,12 @@ namespace pumaStok
             int kalemno = 1;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
-            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.AlisFatura).ToString(); }
-            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString() + ")"; }
-            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisFatura).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosSatis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosIade).ToString() + ")"; }
+            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
+            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
+            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
 
@@ -514,12 +514,12 @@ namespace pumaStok
             int kalemno = 1;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0 and Tarih<'" + Bitis.AddDays(1).ToString("yyyy-MM-dd") + "'";
-            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.AlisFatura).ToString(); }
-            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString() + ")"; }
-            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisFatura).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.OtomatikStok).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosSatis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.PosIade).ToString() + ")"; }
+            if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
+            if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
+            if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
+            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
 
