@@ -1138,7 +1138,7 @@ namespace pumaStok
             List<string> sonuc = new List<string>();
             sonuc.Clear();
             string sql = "select distinct " + Saha.ToString() + " from StokKarti";
-            if (StokID > 0) { sql += " where StokID=" + StokID.ToString(); }
+            if (StokID > 0) { sql += " where ID=" + StokID.ToString(); }
             sql += " order by " + Saha.ToString() + ";";
             SqlCommand cmd = new SqlCommand(sql, scn, trn);
             try
