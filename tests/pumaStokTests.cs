@@ -1,0 +1,299 @@
+using System;
+using System.Data.SqlClient;
+using priraTia;
+using pumaStok;
+using Xunit;
+
+public class pumaStokTests
+{
+	private static StokKarti Kart(SqlConnection scn, string Kod, StokTipi Tip)
+	{
+		StokKarti kart = new StokKarti(0, Kod) { Tip = Tip, Isim = Kod + " adi", Birim = "KG", KDVYuzde = 10 };
+		Assert.True(kart.Save(scn, null).Success);
+		return kart;
+	}
+
+	private static void Hareket(SqlConnection scn, DateTime Tarih, long StokID, long DepoID, string GC, long KaynakID, string Marka)
+	{
+		StokHareket hareket = new StokHareket { Tarih = Tarih, StokID = StokID, DepoID = DepoID, GC = GC, Miktar1 = 1, Birim1 = "KG", Miktar2 = 1, Birim2 = "KG", KaynakTip = "Parti", KaynakID = KaynakID, Marka = Marka };
+		Assert.True(hareket.Save(scn, null, false, false).Success);
+	}
+
+	private static object Kayit(SqlConnection scn, string KayitTip, long NesneID, string Alan)
+	{
+		return TestDb.Scalar(scn, "select " + Alan + " from NesneKayit where KayitTip='" + KayitTip + "' and NesneID=" + NesneID);
+	}
+
+	[Fact]
+	public void StockCardsWithGroupsUnitsBarcodesCriteriaAndAccountDefinitions()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokGurupTanim gida = new StokGurupTanim(0, 0, "GIDA") { Isim = "Gida" };
+			StokGurupTanim icecek = new StokGurupTanim(0, 0, "ICECEK") { Isim = "Icecek" };
+			Assert.True(gida.Save(scn, null).Success);
+			Assert.True(icecek.Save(scn, null).Success);
+			StokGurupTanim unlu = new StokGurupTanim(0, gida.ID, "UNLU") { Isim = "Unlu", SiraNo = 2 };
+			Assert.True(unlu.Save(scn, null).Success);
+			StokGurupTanimList gruplar = new StokGurupTanimList();
+			Assert.Equal("1", gruplar.Load(scn, null, "GurupID=" + gida.ID, "Kod").Message);
+			Assert.Equal(2, gruplar[gida.ID, "UNLU"].SiraNo);
+			Assert.Equal((int)NesneKayit.KayitIslemTipi.Update, Kayit(scn, "StokGurup", gida.ID, "KayitIslem"));
+
+			foreach (StokTipi tip in Enum.GetValues(typeof(StokTipi))) Kart(scn, tip.ToString(), tip);
+			StokKartiList kartlar = new StokKartiList();
+			Assert.Equal("8", kartlar.Load(scn, null, "", "ID desc").Message);
+			foreach (StokTipi tip in Enum.GetValues(typeof(StokTipi))) Assert.Equal(tip, kartlar[tip.ToString()].Tip);
+			Assert.Equal("Demirbas", Kayit(scn, "Stok", 7, "NesneTip"));
+
+			StokKarti urun = kartlar["Urun"];
+			Assert.False(urun.SetGroups(icecek, unlu));
+			Assert.True(urun.SetGroups(gida, unlu));
+			urun.Isim = "Ekmek";
+			Assert.True(urun.Save(scn, null).Success);
+			Assert.Equal((int)NesneKayit.KayitIslemTipi.Update, Kayit(scn, "Stok", urun.ID, "KayitIslem"));
+			Assert.True(new StokBirim(urun.ID, "KOLI") { Carpan = 20, Bolen = 1 }.Save(scn, null).Success);
+			Assert.True(new StokBirim(urun.ID, "PKT") { Carpan = 5, Bolen = 1, Siparis = true }.Save(scn, null).Success);
+			foreach (StokBarkod.BarkodTipi tip in Enum.GetValues(typeof(StokBarkod.BarkodTipi)))
+				Assert.True(new StokBarkod(urun.ID, "KG", "869" + (int)tip) { BarkodTip = tip }.Save(scn, null).Success);
+			Assert.True(new StokKriter(urun.ID, "Boy", 1, 2) { Gurup = "Boy", Kriter = "Buyuk", FiyatYuzde = 10 }.Save(scn, null).Success);
+			Assert.True(new StokKriter(urun.ID, "Boy", 1, 1) { Gurup = "Boy", Kriter = "Kucuk" }.Save(scn, null).Success);
+
+			StokKarti ekmek = new StokKarti(scn, null, "Urun");
+			Assert.Equal("Ekmek", ekmek.Isim);
+			Assert.Equal("GIDA", ekmek.GurupKodu);
+			Assert.Equal("UNLU", ekmek.AltGurupKodu);
+			Assert.Equal(new[] { "KG", "KOLI", "PKT" }, ekmek.Birimler.ConvertAll(b => b.Birim));
+			Assert.True(ekmek.Birimler[urun.ID, "PKT"].Siparis);
+			Assert.Equal(5, ekmek.Barkodlar.Count);
+			foreach (StokBarkod.BarkodTipi tip in Enum.GetValues(typeof(StokBarkod.BarkodTipi)))
+				Assert.Equal(tip, ekmek.Barkodlar[urun.ID, "KG", "869" + (int)tip].BarkodTip);
+			Assert.Equal(new[] { "Kucuk", "Buyuk" }, ekmek.Kriterler.ConvertAll(k => k.Kriter));
+
+			ekmek.SetUnits(new StokBirimList { new StokBirim(urun.ID, "KOLI"), new StokBirim(1, "KOLI") });
+			ekmek.SetBarcodes(new StokBarkodList { new StokBarkod(1, "KG", "1"), new StokBarkod(urun.ID, "KG", "2") });
+			ekmek.SetCriterias(new StokKriterList { new StokKriter(1, "Boy", 1, 1) });
+			Assert.Equal(urun.ID, Assert.Single(ekmek.Birimler).StokID);
+			Assert.Equal("2", Assert.Single(ekmek.Barkodlar).Barkod);
+			Assert.Empty(ekmek.Kriterler);
+
+			Assert.True(new StokCariTanim(urun.ID, 7) { StokKod = "E-1", StokIsim = "Ekmek" }.Save(scn, null).Success);
+			Assert.True(new StokCariTanim(urun.ID, 8) { StokKod = "EK" }.Save(scn, null).Success);
+			StokCariTanimList tanimlar = new StokCariTanimList();
+			Assert.Equal("2", tanimlar.Load(scn, null, "StokID=" + urun.ID, "CariID").Message);
+			Assert.Equal("E-1", tanimlar[urun.ID, 7].StokKod);
+			Assert.True(new StokCariXML(urun.ID, 7, "1", "Renk") { Deger = "Beyaz" }.Save(scn, null).Success);
+			Assert.True(new StokCariXML(urun.ID, 7, "1", "Boy") { Deger = "30" }.Save(scn, null).Success);
+			StokCariXMLList xmller = new StokCariXMLList();
+			Assert.Equal("2", xmller.Load(scn, null, "CariID=7", "Etiket").Message);
+			Assert.Equal("Beyaz", xmller[urun.ID, 7, "1", "Renk"].Deger);
+			StokKarti paket = kartlar["Paket"];
+			Assert.True(new StokPaketIcerik(paket.ID, urun.ID, false) { Miktar = 4 }.Save(scn, null).Success);
+			Assert.True(new StokPaketIcerik(paket.ID, urun.ID, true) { Miktar = 1 }.Save(scn, null).Success);
+			StokPaketIcerik bayat = new StokPaketIcerik(scn, null, paket.ID, urun.ID, true);
+			Assert.Equal(1, bayat.Miktar);
+			Assert.True(bayat.Delete(scn, null).Success);
+			StokPaketIcerikList icerik = new StokPaketIcerikList();
+			Assert.Equal("1", icerik.Load(scn, null, "StokPaketID=" + paket.ID, "").Message);
+			Assert.Equal(4, icerik[paket.ID, urun.ID, false].Miktar);
+
+			Assert.True(kartlar["Genel"].Delete(scn, null).Success);
+			Assert.Equal("7", kartlar.Load(scn, null, "", "").Message);
+			Assert.Equal((int)NesneKayit.KayitIslemTipi.Delete, Kayit(scn, "Stok", 8, "KayitIslem"));
+		}
+	}
+
+	[Fact]
+	public void AUnitWithoutBothFactorsIsSavedAndLoadedAsVariable()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokKarti kart = Kart(scn, "PEYNIR", StokTipi.Stok);
+			StokBirim tartili = new StokBirim(kart.ID, "KALIP") { Carpan = 2 };
+			Assert.True(tartili.Save(scn, null).Success);
+			Assert.True(tartili.Degisken);
+			Assert.True(new StokBirim(kart.ID, "KOLI") { Carpan = 12, Bolen = 1 }.Save(scn, null).Success);
+			Assert.False(new StokBirim(scn, null, kart.ID, "KOLI").Degisken);
+			Assert.Equal(true, TestDb.Scalar(scn, "select Degisken from StokBirim where Birim='KALIP'"));
+		}
+	}
+
+	[Fact]
+	public void TaxExemptionsOfACardGoWithANonzeroRateAndWithTheCard()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokKarti muaf = new StokKarti(0, "KITAP") { Isim = "Kitap", Birim = "AD" };
+			Assert.True(muaf.Save(scn, null).Success);
+			StokKarti defter = Kart(scn, "DEFTER", StokTipi.Stok);
+			TestDb.Insert(scn, "NesneVergiIstisna", "StokKarti", muaf.ID, 0, 350, "Kitap");
+			TestDb.Insert(scn, "NesneVergiIstisna", "StokKarti", defter.ID, 0, 350, "Defter");
+			Assert.True(muaf.Save(scn, null).Success);
+			Assert.True(defter.Save(scn, null).Success);
+			Assert.Equal(muaf.ID, TestDb.Scalar(scn, "select NesneID from NesneVergiIstisna"));
+			Assert.True(muaf.Delete(scn, null).Success);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from NesneVergiIstisna"));
+		}
+	}
+
+	[Fact]
+	public void InUseAndInMovementFindWhereACardGroupOrWarehouseIsUsed()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokGurupTanim gida = new StokGurupTanim(0, 0, "GIDA");
+			StokGurupTanim bos = new StokGurupTanim(0, 0, "BOS");
+			Assert.True(gida.Save(scn, null).Success);
+			Assert.True(bos.Save(scn, null).Success);
+			StokGurupTanim unlu = new StokGurupTanim(0, gida.ID, "UNLU");
+			Assert.True(unlu.Save(scn, null).Success);
+			StokKarti un = Kart(scn, "UN", StokTipi.Hammadde);
+			StokKarti ekmek = Kart(scn, "EKMEK", StokTipi.Urun);
+			Assert.True(ekmek.SetGroups(gida, unlu));
+			Assert.True(ekmek.Save(scn, null).Success);
+			Assert.Equal(1, gida.InUse(scn, null));
+			Assert.Equal(1, unlu.InUse(scn, null));
+			Assert.Equal(0, bos.InUse(scn, null));
+
+			StokDepo depo = new StokDepo(0, "MERKEZ");
+			Assert.True(depo.Save(scn, null).Success);
+			Assert.Equal(0, un.InUse(scn, null));
+			Assert.Equal(0, depo.InUse(scn, null));
+			TestDb.Insert(scn, "Recete", 1L, "R1", "Ekmek", ekmek.ID, 1.0, 1, true);
+			Assert.Equal(1, ekmek.InUse(scn, null));
+			Assert.Equal(0, ekmek.InMovement(scn, null));
+			Hareket(scn, new DateTime(2024, 5, 6), un.ID, depo.ID, "Giris", 1, "");
+			Assert.Equal(1, un.InMovement(scn, null));
+			Assert.Equal(1, un.InUse(scn, null));
+			Assert.Equal(1, depo.InUse(scn, null));
+		}
+	}
+
+	[Fact]
+	public void WarehousesAndTheirDetails()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			foreach (StokDepo.DepoTipi tip in Enum.GetValues(typeof(StokDepo.DepoTipi)))
+				Assert.True(new StokDepo(0, tip.ToString()) { Tip = tip, Isim = tip + " depo", CariID = (long)tip }.Save(scn, null).Success);
+			StokDepo arac = new StokDepo(scn, null, "Arac");
+			Assert.Equal(StokDepo.DepoTipi.Arac, arac.Tip);
+			Assert.Equal("Data.NotFound", new StokDepo().Load(scn, null, "Kod='YOK'").Message);
+			arac.Isim = "34 ABC 12";
+			arac.Rapor = false;
+			Assert.True(arac.Save(scn, null).Success);
+			StokDepoList depolar = new StokDepoList();
+			Assert.Equal("6", depolar.Load(scn, null, "", "Tip").Message);
+			foreach (StokDepo.DepoTipi tip in Enum.GetValues(typeof(StokDepo.DepoTipi))) Assert.Equal(tip, depolar[tip.ToString()].Tip);
+			Assert.Equal("34 ABC 12", depolar["Arac"].Isim);
+			Assert.False(depolar["Arac"].Rapor);
+			Assert.Equal(30L, depolar["Arac"].CariID);
+			Assert.Equal((int)NesneKayit.KayitIslemTipi.Update, Kayit(scn, "Depo", arac.ID, "KayitIslem"));
+
+			StokDepo merkez = depolar["Genel"];
+			DateTime tarih = new DateTime(2024, 3, 1, 8, 0, 0);
+			Assert.True(new StokDepoDetay(merkez.ID, tarih, 0, 1, "KG") { Kapasite = 500, StokYeri = "A1" }.Save(scn, null).Success);
+			Assert.True(new StokDepoDetay(merkez.ID, tarih.AddDays(10), 0, 1, "KG") { Kapasite = 800 }.Save(scn, null).Success);
+			StokDepoDetay detay = new StokDepoDetay(scn, null, merkez.ID, tarih, 0, 1, "KG");
+			Assert.Equal("A1", detay.StokYeri);
+			detay.AsgariMiktar = 50;
+			Assert.Equal("DB.SqlUpdate", detay.Save(scn, null).Message);
+			StokDepoDetayList detaylar = new StokDepoDetayList();
+			Assert.Equal("2", detaylar.Load(scn, null, "DepoID=" + merkez.ID, "Tarih desc").Message);
+			Assert.Equal(50, detaylar[merkez.ID, tarih, 0, 1, "KG"].AsgariMiktar);
+			Assert.Equal(800, detaylar[0].Kapasite);
+
+			Assert.Equal(1, merkez.InUse(scn, null));
+			Assert.Equal(0, arac.InUse(scn, null));
+			Assert.Equal("1", detaylar[0].Delete(scn, null).Message);
+			Assert.True(arac.Delete(scn, null).Success);
+			Assert.Equal("5", depolar.Load(scn, null, "", "").Message);
+			Assert.Equal((int)NesneKayit.KayitIslemTipi.Delete, Kayit(scn, "Depo", arac.ID, "KayitIslem"));
+		}
+	}
+
+	[Fact]
+	public void BarcodeLookupFindsCardUnitQuantityAndPrice()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokKarti ekmek = Kart(scn, "EKMEK", StokTipi.Urun);
+			StokKarti peynir = Kart(scn, "PEYNIR", StokTipi.Stok);
+			Assert.True(new StokBarkod(ekmek.ID, "AD", "8690000000011").Save(scn, null).Success);
+			Assert.True(new StokBarkod(peynir.ID, "KG", "2712345") { BarkodFormat = "KKKKKKKMMMMMC", MiktarCarpan = 0.001 }.Save(scn, null).Success);
+			Assert.True(new StokBarkod(peynir.ID, "PKT", "2812345") { BarkodFormat = "KKKKKKKFFFFFC", FiyatCarpan = 0.01 }.Save(scn, null).Success);
+			StokKartiList kartlar = new StokKartiList();
+			kartlar.Load(scn, null, "", "Kod");
+
+			BarkodSonuc duz = new BarkodSonuc(kartlar, "8690000000011");
+			Assert.Equal("EKMEK", duz.Stok.Kod);
+			Assert.Equal("AD", duz.StokBarkod.StokBirim);
+			Assert.Equal(0, duz.Miktar);
+			BarkodSonuc tartili = new BarkodSonuc(scn, null, "2712345012508");
+			Assert.Equal("PEYNIR", tartili.Stok.Kod);
+			Assert.Equal("KG", tartili.StokBarkod.StokBirim);
+			Assert.Equal(1.25, tartili.Miktar, 6);
+			BarkodSonuc fiyatli = new BarkodSonuc(scn, null, "2812345004507");
+			Assert.Equal("PKT", fiyatli.StokBarkod.StokBirim);
+			Assert.Equal(4.5, fiyatli.Fiyat, 6);
+			Assert.Null(new BarkodSonuc(scn, null, "2712346012508").Stok);
+			Assert.Null(new BarkodSonuc(kartlar, "").StokBarkod);
+		}
+	}
+
+	[Fact]
+	public void StockCodeListsAndBatchNumbers()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokKarti ekmek = new StokKarti(0, "EKMEK") { Isim = "Ekmek", Birim = "AD", OzelKod1 = "FIRIN" };
+			Assert.True(ekmek.Save(scn, null).Success);
+			Assert.True(new StokKarti(0, "SIMIT") { Isim = "Simit", Birim = "AD", OzelKod1 = "BUFE" }.Save(scn, null).Success);
+			Assert.True(new StokKarti(0, "UN") { Isim = "Un", Birim = "KG", OzelKod1 = "FIRIN" }.Save(scn, null).Success);
+			Assert.Equal(new[] { "BUFE", "FIRIN" }, StokEkstra.KartKod_Getir(scn, null, StokEkstra.KartKodSahalari.OzelKod1));
+			Assert.Equal(new[] { "FIRIN" }, StokEkstra.KartKod_Getir(scn, null, StokEkstra.KartKodSahalari.OzelKod1, ekmek.ID));
+			Assert.Empty(StokEkstra.KartKod_Getir(scn, null, StokEkstra.KartKodSahalari.OzelKod2));
+
+			DateTime gun = new DateTime(2024, 5, 6, 9, 0, 0);
+			Hareket(scn, gun, ekmek.ID, 1, "Cikis", 4, "Uno");
+			Hareket(scn, gun.AddHours(5), ekmek.ID, 1, "Cikis", 7, "Efe");
+			Hareket(scn, gun.AddDays(1), 2, 1, "Cikis", 9, "Ak");
+			Hareket(scn, gun, 3, 1, "Giris", 1, "");
+			Assert.Equal(new[] { "Efe", "Uno" }, StokEkstra.KodMarka_Getir(scn, null, StokEkstra.MarkaKodSahalari.Marka, ekmek.ID));
+			Assert.Equal(new[] { "Ak", "Efe", "Uno" }, StokEkstra.KodMarka_Getir(scn, null, StokEkstra.MarkaKodSahalari.Marka));
+			Assert.Equal(8L, StokEkstra.PartiNo_Bul(scn, null, "Parti", gun.Date, "Cikis"));
+			Assert.Equal(2L, StokEkstra.PartiNo_Bul(scn, null, "Parti", gun.Date, "Giris"));
+			Assert.Equal(1L, StokEkstra.PartiNo_Bul(scn, null, null, gun.Date, "Cikis"));
+		}
+	}
+
+	[Fact]
+	public void StockOperationPlansWithTheirCards()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokKarti ekmek = Kart(scn, "EKMEK", StokTipi.Urun);
+			StokKarti simit = Kart(scn, "SIMIT", StokTipi.Urun);
+			Assert.True(new StokIslemPlan("Sevk", 1, 0, 1, ekmek.ID) { Gurup = "B", SiraNo = 1 }.Save(scn, null).Success);
+			Assert.True(new StokIslemPlan("Sevk", 1, 1, 1, simit.ID) { Gurup = "A", SiraNo = 2 }.Save(scn, null).Success);
+			Assert.True(new StokIslemPlan("Sevk", 1, 2, 1, ekmek.ID) { Gurup = "A", SiraNo = 3 }.Save(scn, null).Success);
+			StokIslemPlan plan = new StokIslemPlan(scn, null, "Sevk", 1, 1, 1, simit.ID);
+			plan.SiraNo = 5;
+			Assert.True(plan.Save(scn, null).Success);
+			Assert.Equal((int)NesneKayit.KayitIslemTipi.Update, Kayit(scn, "StokIslemPlan", 1, "KayitIslem"));
+			Assert.Equal("Data.NotFound", new StokIslemPlan().Load(scn, null, "Islem='Uretim'").Message);
+			StokIslemPlanList planlar = new StokIslemPlanList();
+			Assert.Equal("3", planlar.Load(scn, null, "DepoID=1", "SiraNo").Message);
+			Assert.Equal(5L, planlar["Sevk", 1, 1, 1, simit.ID].SiraNo);
+
+			StokKartiList pazartesi = StokEkstra.DepoStokListesi(scn, null, 1, "Sevk", new DateTime(2024, 5, 6), 1, "", "");
+			Assert.Equal(new[] { "SIMIT", "EKMEK" }, pazartesi.ConvertAll(k => k.Kod));
+			Assert.Equal("A", pazartesi[0].IslemGurubu);
+			Assert.Equal("KG", pazartesi[1].Birimler[0].Birim);
+			Assert.Single(StokEkstra.DepoStokListesi(scn, null, 1, "Sevk", new DateTime(2024, 5, 8), 1, "", ""));
+			Assert.Empty(StokEkstra.DepoStokListesi(scn, null, 1, "Sevk", new DateTime(2024, 5, 6), 1, "Yok=1", ""));
+			Assert.True(planlar[0].Delete(scn, null).Success);
+			Assert.Equal("2", planlar.Load(scn, null, "", "").Message);
+		}
+	}
+}
