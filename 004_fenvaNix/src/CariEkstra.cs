@@ -610,7 +610,7 @@ namespace fenvaNix
 				L.Load(scn,trn,
 					"(KaynakTip='Makbuz' or KaynakTip like 'Sevkiyat%')"+
 					" and IslemTipi="+((int)IslemTipi).ToString()+
-					" and (MakbuzSNo='"+s2.Replace("'","''")+l2.ToString("000000")+"%')",""
+					" and (MakbuzSNo like '"+s2.Replace("'","''")+l2.ToString("000000")+"%')",""
 					);
 				while(L.Count>0)
 				{
@@ -618,7 +618,7 @@ namespace fenvaNix
 					L.Load(scn,trn,
 						"(KaynakTip='Makbuz' or KaynakTip like 'Sevkiyat%')"+
 						" and IslemTipi="+((int)IslemTipi).ToString()+
-						" and (MakbuzSNo='"+s2.Replace("'","''")+l2.ToString("000000")+"%')",""
+						" and (MakbuzSNo like '"+s2.Replace("'","''")+l2.ToString("000000")+"%')",""
 						);
 				}
 				if(l2>999999) return "";
@@ -922,7 +922,7 @@ namespace fenvaNix
 
 			string sqlstr = "select distinct " + Saha.ToString() + " from CariKart";
 			if (CariID > 0)
-				sqlstr += " where CariID=" + CariID.ToString();
+				sqlstr += " where ID=" + CariID.ToString();
 			sqlstr += " order by " + Saha.ToString() + ";";
 
 			SqlCommand cmd = new SqlCommand(sqlstr, scn, trn);
