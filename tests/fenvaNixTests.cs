@@ -265,3 +265,333 @@ public class fenvaNixTests
 		}
 	}
 }
+
+public class fenvaNixEvrakTests
+{
+	internal static readonly DateTime Gun = new DateTime(2024, 3, 4);
+
+	internal static long Kart(SqlConnection scn, string Kod, string OzelKod1 = "")
+	{
+		CariKart ck = new CariKart(scn, null, Kod) { Tip = CariTipi.Cari, KisaUnvan = Kod, OzelKod1 = OzelKod1 };
+		Assert.True(ck.Save(scn, null).Success);
+		return ck.ID;
+	}
+
+	private static void Bagla(SqlConnection scn, long Alt, string HedefTip, long Ust, DateTime Tarih)
+	{
+		TestDb.Insert(scn, "NesneBaglanti", "Cari", "CariKart", Alt, HedefTip, Ust, "TarihSaat", DBNull.Value, DBNull.Value, Tarih);
+	}
+
+	// A layout with lines 11 to 20 for the items, and one field.
+	private static EvrakDizayn Dizayn(SqlConnection scn, string Veri)
+	{
+		TestDb.Insert(scn, "EvrakDizayn", Veri, "Fatura", "<Taslak><Yazdirma><KalemUst>11</KalemUst><KalemAlt>20</KalemAlt></Yazdirma><Saha><Veri>" + Veri + "</Veri></Saha></Taslak>");
+		return new EvrakDizayn(scn, null, Veri);
+	}
+
+	private static EvrakKalemList Kalemler(int Sayi, int SatirTip = 0)
+	{
+		EvrakKalemList l = new EvrakKalemList();
+		for (int i = 0; i < Sayi; i++) l.Add(new EvrakKalem { SatirTip = SatirTip });
+		return l;
+	}
+
+	[Fact]
+	public void CariEvrakOfEachTypeTakesTheNextSerialAndIsListedLoadedAndDeleted()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = Kart(scn, "C1");
+			foreach (CariEvrak.EvrakTipi tip in Enum.GetValues(typeof(CariEvrak.EvrakTipi)))
+				for (int i = 0; i < 2; i++)
+					Assert.True(new CariEvrak(0, tip, CariEkstra.EvrakSeriNoBul(scn, null, tip, "ts")) { CariID = id, Tarih = Gun, Tutar = 10 + i }.Save(scn, null).Success);
+			CariEvrakList l = new CariEvrakList();
+			Assert.Equal("22", l.Load(scn, null, "CariID=" + id, "Tip,SeriNo").Message);
+			Assert.Equal(id, l[CariEvrak.EvrakTipi.TeklifSatis, "TS000002"].CariID);
+			CariEvrak e = new CariEvrak(scn, null, CariEvrak.EvrakTipi.SiparisArac, "TS000002") { Aciklama = "Degisti" };
+			Assert.Equal(11.0, e.Tutar);
+			Assert.Equal("DB.SqlUpdate", e.Save(scn, null).Message);
+			Assert.Equal("1", l.Load(scn, null, "Aciklama='Degisti'", "").Message);
+			Assert.Equal("1", e.Delete(scn, null).Message);
+			Assert.Equal("TS000002", CariEkstra.EvrakSeriNoBul(scn, null, CariEvrak.EvrakTipi.SiparisArac, "TS"));
+			Assert.False(new CariEvrak(0, CariEvrak.EvrakTipi.SiparisArac, "TS1").Save(scn, null).Success);
+		}
+	}
+
+	[Fact]
+	public void SerialNumbersFollowTheHighestStoredOne()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = Kart(scn, "C1");
+			CariEvrak ce = new CariEvrak(0, CariEvrak.EvrakTipi.SiparisSatis, "AB000003") { BitisSeriNo = "AB000005", Tarih = Gun };
+			Assert.True(ce.Save(scn, null).Success);
+			Assert.Equal("AB000006", CariEkstra.EvrakSeriNoBul(scn, null, CariEvrak.EvrakTipi.SiparisSatis, "ab", 4));
+			Assert.Equal("AB000009", CariEkstra.EvrakSeriNoBul(scn, null, CariEvrak.EvrakTipi.SiparisSatis, "ab", 9));
+
+			IrsaliyeFatura.EvrakTipi fs = IrsaliyeFatura.EvrakTipi.FaturaSatis;
+			Assert.True(new IrsaliyeFatura(0, fs, "ABC2024000000001", id) { BitisSeriNo = "ABC2024000000003", Tarih = Gun }.Save(scn, null).Success);
+			Assert.Equal("ABC000000004", CariEkstra.IrsFatSeriNoBul(scn, null, fs, "abc", 2024, 0));
+			Assert.Equal("ABC000000004", CariEkstra.IrsFatSeriNoBul(scn, null, fs, "abc", 2024, 2));
+			Assert.Equal("ABC000000001", CariEkstra.IrsFatSeriNoBul(scn, null, fs, "abc", 2025, 0));
+
+			CariHareket.CariIslemTipi th = CariHareket.CariIslemTipi.Tahsilat;
+			Assert.True(new CariHareket { CariID = id, Tarih = Gun, BA = "Alacak", DTutar = 5, IslemTipi = th, KaynakTip = "Makbuz", MakbuzSNo = "MK000004" }.Save(scn, null).Success);
+			Assert.Equal("MK000005", CariEkstra.MakbuzSeriNoBul(scn, null, th, "mk", 0));
+			Assert.Equal("MK000005", CariEkstra.MakbuzSeriNoBul(scn, null, th, "mk", 4));
+			Assert.Equal("MK000002", CariEkstra.MakbuzSeriNoBul(scn, null, th, "mk", 2));
+
+			TestDb.Insert(scn, "CekSenetKarti", DBNull.Value, "PF000003", 1, "1", "", "", Gun, "TL", 1.0, "", 0, 0, 0L, Gun);
+			TestDb.Insert(scn, "CekSenetHareket", DBNull.Value, 1L, Gun, 1, 1, 1.0, 1.0, 1.0, "", id, 0L, Gun, "BR000007", "", 0L);
+			TestDb.Insert(scn, "CekSenetHareket", DBNull.Value, 1L, Gun, 2, 1, 1.0, 1.0, 1.0, "", id, 0L, Gun, "", "", 0L);
+			Assert.Equal("PF000004", CariEkstra.PortfoySeriNoBul(scn, null, "pf"));
+			Assert.Equal("BR000008", CariEkstra.BordroSeriNoBul(scn, null, "br"));
+		}
+	}
+
+	[Fact]
+	public void SerialsAreWrittenInTheirFixedForm()
+	{
+		Assert.Equal("AB000012", CariEkstra.EvrakSeriNo("ab12"));
+		Assert.Equal("X 000000", CariEkstra.EvrakSeriNo("x1234567"));
+		Assert.Equal("AB-000000123", CariEkstra.IrsFatSeriNo("ab-12x3"));
+		Assert.Equal("ABC000000012", CariEkstra.IrsFatSeriNo("ABC12", true));
+		Assert.Equal("", CariEkstra.EIrsFatSeriNo("1BC12"));
+	}
+
+	[Fact]
+	public void DocumentsRunOverAsManyPagesAsTheirLinesNeed()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			CariEvrak ce = new CariEvrak(0, CariEvrak.EvrakTipi.SiparisSatis, "AB000001");
+			EvrakKalemList kalemler = Kalemler(25);
+			kalemler.AddRange(Kalemler(5, 2));
+			CariEkstra.EvrakBitisBul(ce, Dizayn(scn, "Toplam"), kalemler);
+			Assert.Equal(3, ce.SayfaSayi);
+			Assert.Equal("AB000003", ce.BitisSeriNo);
+
+			IrsaliyeFatura f = new IrsaliyeFatura(0, IrsaliyeFatura.EvrakTipi.FaturaSatis, "ABC2024000000001");
+			EvrakDizayn araToplam = Dizayn(scn, "Ara Toplam");
+			CariEkstra.IrsFatBitisBul(f, araToplam, Kalemler(18));
+			Assert.Equal(2, f.SayfaSayi);
+			CariEkstra.IrsFatBitisBul(f, araToplam, Kalemler(19));
+			Assert.Equal(3, f.SayfaSayi);
+			Assert.Equal("ABC2024000000003", f.BitisSeriNo);
+			f.EFatura = 1;
+			CariEkstra.IrsFatBitisBul(f, araToplam, Kalemler(19));
+			Assert.Equal(1, f.SayfaSayi);
+			Assert.Equal(f.SeriNo, f.BitisSeriNo);
+		}
+	}
+
+	[Fact]
+	public void DocumentLinesAreRenumberedFromZero()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			foreach (int satir in new[] { 9, 2, 5 })
+				Assert.True(new EvrakKalem("Siparis", Gun, "AB000001", 1, satir) { KaynakTip = "CariEvrak", KaynakID = 7, Miktar1 = satir }.Save(scn, null).Success);
+			Assert.True(CariEkstra.EvrakSatirNoSirala(scn, null, "CariEvrak", 7).Success);
+			EvrakKalemList l = new EvrakKalemList();
+			Assert.True(l.Load(scn, null, "KaynakID=7", "SatirNo").Success);
+			Assert.Equal(new[] { 0, 1, 2 }, l.ConvertAll(k => k.SatirNo));
+			Assert.Equal(new[] { 2.0, 5.0, 9.0 }, l.ConvertAll(k => k.Miktar1));
+		}
+	}
+
+	[Fact]
+	public void CodesInUseAreListedOnceEachInOrder()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long a = Kart(scn, "C1", "Y"), b = Kart(scn, "C2", "X");
+			Kart(scn, "C3", "Y");
+			foreach (string kod in new[] { "B", "A", "B" })
+				Assert.True(new CariHareket { CariID = a, Tarih = Gun, BA = "Borc", DTutar = 1, Kod1 = kod }.Save(scn, null).Success);
+			Assert.True(new CariHareket { CariID = b, Tarih = Gun, BA = "Borc", DTutar = 1, Kod1 = "C" }.Save(scn, null).Success);
+			Assert.Equal(new[] { "A", "B", "C" }, CariEkstra.Kod_Getir(scn, null, CariEkstra.KodSahalari.Kod1));
+			Assert.Equal(new[] { "A", "B" }, CariEkstra.Kod_Getir(scn, null, CariEkstra.KodSahalari.Kod1, a));
+			Assert.Equal(new[] { "X", "Y" }, CariEkstra.KartKod_Getir(scn, null, CariEkstra.KartKodSahalari.OzelKod1));
+			Assert.Equal(new[] { "X" }, CariEkstra.KartKod_Getir(scn, null, CariEkstra.KartKodSahalari.OzelKod1, b));
+		}
+	}
+
+	[Fact]
+	public void ParentAccountsAreFollowedUpAndDownAsOfTheDate()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long c = Kart(scn, "C1"), u1 = Kart(scn, "U1"), u2 = Kart(scn, "U2"), f = Kart(scn, "F1");
+			Bagla(scn, c, "UstCari_1", u1, new DateTime(2024, 3, 1));
+			Bagla(scn, u1, "UstCari_1", u2, new DateTime(2024, 3, 5));
+			Bagla(scn, c, "UstCariFatura_1", f, new DateTime(2024, 3, 1));
+			Assert.Equal(u1, CariEkstra.UstCari_Getir(scn, null, c, Gun).ID);
+			Assert.Equal(u2, CariEkstra.UstCari_Getir(scn, null, c, new DateTime(2024, 3, 5)).ID);
+			Assert.Equal(c, CariEkstra.UstCari_Getir(scn, null, c, new DateTime(2024, 2, 1)).ID);
+			Assert.Equal(f, CariEkstra.UstCariFatura_Getir(scn, null, c, Gun).ID);
+
+			CariKartList alt = new CariKartList();
+			CariEkstra.UstCari_Kapsam(scn, null, new CariKart(scn, null, "U2"), new DateTime(2024, 3, 5), alt);
+			Assert.Equal(new[] { "U1", "C1" }, alt.ConvertAll(k => k.Kod));
+			Assert.Equal("(CariID=" + f + " or KarsiCariID=" + f + " or UstCariID=" + f + " or KarsiUstCariID=" + f + " or CariID=" + c + " or KarsiCariID=" + c + ")",
+				CariEkstra.UstCariFatura_KapsamKosul(scn, null, new CariKart(scn, null, "F1"), Gun, false));
+			Assert.Equal("(CariID=" + u1 + " or CariID=" + c + ")", CariEkstra.UstCari_KapsamKosul(scn, null, new CariKart(scn, null, "U1"), Gun, true));
+		}
+	}
+
+	[Fact]
+	public void RouteAccountsComeInTheRoutesOrder()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long a = Kart(scn, "C1"), b = Kart(scn, "C2"), c = Kart(scn, "C3");
+			TestDb.Insert(scn, "AracGuzergahDetay", 1L, 2, "", a, 0.0);
+			TestDb.Insert(scn, "AracGuzergahDetay", 1L, 1, "", b, 0.0);
+			TestDb.Insert(scn, "AracGuzergahDetay", 2L, 1, "", c, 0.0);
+			Assert.Equal(new[] { "C2", "C1" }, CariEkstra.GuzzergahCariListe(scn, null, 1, "").ConvertAll(k => k.Kod));
+			Assert.Equal(new[] { "C1" }, CariEkstra.GuzzergahCariListe(scn, null, 1, "Kod<>'C2'").ConvertAll(k => k.Kod));
+		}
+	}
+}
+
+public class fenvaNixIrsaliyeFaturaTests
+{
+	private static readonly DateTime Gun = fenvaNixEvrakTests.Gun;
+
+	private static IrsaliyeFatura Evrak(long CariID, int No, DateTime Tarih, IrsaliyeFatura.EvrakTipi Tip = IrsaliyeFatura.EvrakTipi.FaturaSatis)
+	{
+		return new IrsaliyeFatura(0, Tip, "ABC2024" + No.ToString("000000000"), CariID) { Tarih = Tarih, Tutar = No };
+	}
+
+	[Fact]
+	public void IrsaliyeFaturaOfEachTypeIsSavedListedLoadedAndDeletedWithItsDetails()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = fenvaNixEvrakTests.Kart(scn, "C1");
+			foreach (IrsaliyeFatura.EvrakTipi tip in Enum.GetValues(typeof(IrsaliyeFatura.EvrakTipi)))
+				for (int i = 1; i <= 2; i++)
+					Assert.Equal("DB.SqlInsert", Evrak(id, i, Gun, tip).Save(scn, null).Message);
+			IrsaliyeFaturaList l = new IrsaliyeFaturaList();
+			Assert.Equal("18", l.Load(scn, null, "CariID=" + id, "Tip,SeriNo").Message);
+			Assert.Equal(2.0, l[IrsaliyeFatura.EvrakTipi.IrsaliyeSevk, "ABC2024000000002", id].Tutar);
+
+			IrsaliyeFatura f = new IrsaliyeFatura(scn, null, IrsaliyeFatura.EvrakTipi.FaturaSatis, "ABC2024000000002");
+			Assert.Equal(id, f.CariID);
+			f.Aciklama = "Degisti";
+			Assert.Equal("DB.SqlUpdate", f.Save(scn, null).Message);
+			Assert.Equal("1", l.Load(scn, null, "Aciklama='Degisti'", "").Message);
+
+			for (int no = 1; no <= 2; no++)
+				Assert.True(new IrsaliyeFaturaBilgi(f.ID, 110, 1, no) { Icerik = "Not" + no }.Save(scn, null).Success);
+			IrsaliyeFaturaBilgi b = new IrsaliyeFaturaBilgi(scn, null, f.ID, 110, 1, 2) { NesneID = 9 };
+			Assert.Equal("Not2", b.Icerik);
+			Assert.Equal("DB.SqlUpdate", b.Save(scn, null).Message);
+			IrsaliyeFaturaBilgiList bl = new IrsaliyeFaturaBilgiList();
+			Assert.True(bl.Load(scn, null, "IrsaliyeFaturaID=" + f.ID, "BilgiNo").Success);
+			Assert.Equal(9L, bl[f.ID, 110, 1, 2].NesneID);
+			Assert.Equal("1", bl[0].Delete(scn, null).Message);
+			TestDb.Insert(scn, "NesneVergiIstisna", "IrsaliyeFatura", f.ID, 0, 301, "Ihracat");
+			TestDb.Insert(scn, "NesneVergiIstisna", "IrsaliyeFatura", f.ID + 1, 0, 301, "Ihracat");
+
+			Assert.Equal("1", f.Delete(scn, null).Message);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from IrsaliyeFaturaBilgi"));
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from NesneVergiIstisna"));
+			Assert.Equal("17", l.Load(scn, null, "", "").Message);
+			Assert.False(new IrsaliyeFatura(0, IrsaliyeFatura.EvrakTipi.FaturaSatis, "ABC000000003", id).Save(scn, null).Success);
+
+			Assert.Equal("DB.SqlInsert", new Tevkifat(601, 1) { Isim = "Yapim", Pay = 4, Payda = 10 }.Save(scn, null).Message);
+			Assert.True(new Tevkifat(601, 2) { Isim = "Etut", Pay = 9, Payda = 10 }.Save(scn, null).Success);
+			Tevkifat t = new Tevkifat(scn, null, 601, 1) { Payda = 5 };
+			Assert.Equal("DB.SqlUpdate", t.Save(scn, null).Message);
+			TevkifatList tl = new TevkifatList();
+			Assert.True(tl.Load(scn, null, "Kod=601", "Secenek").Success);
+			Assert.Equal(5, tl[601, 1].Payda);
+			Assert.Equal("1", tl[601, 2].Delete(scn, null).Message);
+			Assert.Equal("1", tl.Load(scn, null, "", "").Message);
+		}
+	}
+
+	[Fact]
+	public void ASaleMayNotTakeASerialBelowOneOfALaterDate()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = fenvaNixEvrakTests.Kart(scn, "C1");
+			Assert.True(Evrak(id, 1, Gun).Save(scn, null).Success);
+			Assert.Equal("SeriNoKontrol", Evrak(id, 2, Gun.AddDays(-1)).Save(scn, null).Message);
+			Assert.True(Evrak(id, 3, Gun.AddHours(1)).Save(scn, null).Success);
+			Assert.True(Evrak(id, 2, Gun.AddDays(-1), IrsaliyeFatura.EvrakTipi.FaturaAlis).Save(scn, null).Success);
+			TestDb.Insert(scn, "Parametre", "IrsaliyeFatura", "SeriNoKontrol.Fatura620", "Kontrol", "Metin", "Hayir", DBNull.Value, DBNull.Value);
+			Assert.True(Evrak(id, 2, Gun.AddDays(-1)).Save(scn, null).Success);
+		}
+	}
+
+	[Fact]
+	public void AWaybillThatAnInvoiceNamesIsInUseAndKeptAsItIs()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = fenvaNixEvrakTests.Kart(scn, "C1");
+			IrsaliyeFatura irs = Evrak(id, 1, Gun, IrsaliyeFatura.EvrakTipi.IrsaliyeSatis), fat = Evrak(id, 1, Gun);
+			Assert.True(irs.Save(scn, null).Success);
+			Assert.True(fat.Save(scn, null).Success);
+			Assert.Equal(0, irs.InUse(scn, null));
+			Assert.True(new IrsaliyeFaturaBilgi(fat.ID, 220, 0, 1) { NesneTip = "IrsaliyeFatura", NesneID = irs.ID }.Save(scn, null).Success);
+			Assert.Equal(1, irs.InUse(scn, null));
+			Assert.Equal(0, fat.InUse(scn, null));
+			Assert.Equal("RefearansKontrol", irs.Save(scn, null).Message);
+			Assert.Equal("RefearansKontrol", irs.Delete(scn, null).Message);
+			Assert.Equal("1", fat.Delete(scn, null).Message);
+			Assert.True(irs.ReferansKontrol(scn, null).Success);
+		}
+	}
+
+	[Fact]
+	public void PoolLockKeepsLockedDocumentsFromChanging()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			CariEvrak ce = new CariEvrak(0, CariEvrak.EvrakTipi.SiparisSatis, "AB000001") { Tarih = Gun, IslemID = 5 };
+			Assert.True(ce.Save(scn, null).Success);
+			TestDb.Insert(scn, "Parametre", "Havuz", "KilitIslem", "Kilit", "Metin", "Evet", DBNull.Value, DBNull.Value);
+			Assert.Equal("Havuz Kilidi İşlem", ce.Save(scn, null).Message);
+			Assert.Equal("Havuz Kilidi İşlem", ce.Delete(scn, null).Message);
+			IrsaliyeFatura f = Evrak(fenvaNixEvrakTests.Kart(scn, "C1"), 1, Gun);
+			f.IslemID = 5;
+			Assert.Equal("Havuz Kilidi İşlem", f.Save(scn, null).Message);
+			f.KilitAtla = ce.KilitAtla = true;
+			Assert.True(f.Save(scn, null).Success);
+			Assert.Equal("1", ce.Delete(scn, null).Message);
+		}
+	}
+
+	[Fact]
+	public void DocumentLinesAndTheirDiscountsAreSavedListedAndDeleted()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			string sno = "ABC2024000000001";
+			EvrakKalem k = new EvrakKalem("Fatura", Gun, sno, 3, 1) { Miktar1 = 2, TeslimZamani = Gun, VadeTarihi = Gun };
+			Assert.Equal("DB.SqlInsert", k.Save(scn, null).Message);
+			k.Miktar1 = 3;
+			Assert.Equal("DB.SqlUpdate", k.Save(scn, null).Message);
+			EvrakKalemList kl = new EvrakKalemList();
+			Assert.True(kl.Load(scn, null, "EvrakTip='Fatura'", "SatirNo").Success);
+			Assert.Equal(3.0, Assert.Single(kl).Miktar1);
+
+			Assert.Equal("DB.SqlInsert", new EvrakKalemDetay("Fatura", Gun, sno, 1, 3) { IskontoYuzde1 = 10 }.Save(scn, null).Message);
+			Assert.True(new EvrakKalemDetay("Fatura", Gun, sno, 2) { IskontoYuzde1 = 5 }.Save(scn, null).Success);
+			EvrakKalemDetay d = new EvrakKalemDetay(scn, null, "Fatura", Gun, sno, 1, 3) { IskontoYuzde2 = 1 };
+			Assert.Equal(10.0, d.IskontoYuzde1);
+			Assert.Equal("DB.SqlUpdate", d.Save(scn, null).Message);
+			EvrakKalemDetayList dl = new EvrakKalemDetayList();
+			Assert.True(dl.Load(scn, null, "EvrakTip='Fatura'", "SatirNo").Success);
+			Assert.Equal(1.0, dl["Fatura", Gun, sno, 1, 3].IskontoYuzde2);
+			Assert.Equal("1", d.Delete(scn, null).Message);
+			Assert.True(dl.Load(scn, null, "", "").Success);
+			Assert.Equal(2, Assert.Single(dl).SatirNo);
+		}
+	}
+}
