@@ -992,8 +992,8 @@ namespace fenvaNix
 			
 			// Movements are replayed oldest first and each one overwrites the card fields, so the
 			// last one decides. With no rows the card keeps the reset values: IslemYok, today's
-			// date, position 0 and no holder. Kapandi and Iptal have no case below, so SonDurum
-			// keeps the value from the movement before them while SonPozisyon takes their code.
+			// date, position 0 and no holder. Kapandi has no case below, so SonDurum keeps the
+			// value from the movement before it while SonPozisyon takes its code.
 			while (dr.Read())
 			{
 				// These casts need non-null datetime, int and bigint columns; a DBNull value
@@ -1048,6 +1048,9 @@ namespace fenvaNix
 					case CS_IslemTipi.OdendiBanka:
 					case CS_IslemTipi.OdendiCiro:
 						objCekSenet.SonDurum = CekSenetKarti.CS_Durum.Odendi;
+						break;
+					case CS_IslemTipi.Iptal:
+						objCekSenet.SonDurum = CekSenetKarti.CS_Durum.Iptal;
 						break;
 					case CS_IslemTipi.ParcaTahsilKasa:
 					case CS_IslemTipi.ParcaTahsilBanka:
