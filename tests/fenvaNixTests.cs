@@ -595,3 +595,177 @@ public class fenvaNixIrsaliyeFaturaTests
 		}
 	}
 }
+
+public class fenvaNixCekSenetTests
+{
+	private static readonly DateTime s_d1 = new DateTime(2024, 3, 1), s_d2 = new DateTime(2024, 3, 5);
+
+	private static long Cari(SqlConnection scn, string Kod, CariTipi Tip)
+	{
+		CariKart ck = new CariKart(scn, null, Kod) { Tip = Tip, KisaUnvan = Kod };
+		Assert.True(ck.Save(scn, null).Success);
+		return ck.ID;
+	}
+
+	private static long Kart(SqlConnection scn, string PortfoySNo, CekSenetKarti.CS_Tip Tip)
+	{
+		CekSenetKarti cs = new CekSenetKarti(scn, null, PortfoySNo) { CekSenetTip = Tip, CekSenetNo = "N" + PortfoySNo, Banka = "Ziraat", Tutar = 1000, ParaBirimi = "TL" };
+		Assert.True(cs.Save(scn, null).Success);
+		return new CekSenetKarti(scn, null, PortfoySNo).ID;
+	}
+
+	private static CekSenetHareket Hareket(SqlConnection scn, long CekSenetID, DateTime Tarih, CekSenetHareket.CS_IslemTipi Tip, long CariID, long KarsiCariID, bool Kaydet = true)
+	{
+		CekSenetHareket csh = new CekSenetHareket(scn, null, CekSenetID, Tarih, 1) { IslemTipi = Tip, CariID = CariID, KarsiCariID = KarsiCariID, DTutar = 1000 };
+		if (Kaydet) Assert.True(csh.Save(scn, null).Success);
+		return csh;
+	}
+
+	/// <summary>Customer C1's cheque P1 taken into the portfolio PF, then endorsed to supplier T1.</summary>
+	private static long GirisCiro(SqlConnection scn, out long Musteri, out long Tedarikci, out long Portfoy)
+	{
+		Musteri = Cari(scn, "C1", CariTipi.Cari); Tedarikci = Cari(scn, "T1", CariTipi.Tedarikci); Portfoy = Cari(scn, "PF", CariTipi.Kasa);
+		long id = Kart(scn, "P1", CekSenetKarti.CS_Tip.CekAlacak);
+		Hareket(scn, id, s_d1, CekSenetHareket.CS_IslemTipi.Giris, Musteri, Portfoy);
+		Hareket(scn, id, s_d2, CekSenetHareket.CS_IslemTipi.CiroCari, Portfoy, Tedarikci);
+		return id;
+	}
+
+	[Fact]
+	public void ChequeIsTakenInEndorsedAndListedWithItsAccountEntries()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = GirisCiro(scn, out long musteri, out long tedarikci, out long portfoy);
+			CekSenetKartiList kl = new CekSenetKartiList();
+			Assert.True(kl.Load(scn, null, "", "").Success);
+			CekSenetKarti cs = kl["P1"];
+			Assert.Equal((CekSenetKarti.CS_Durum.Ciro, 210, tedarikci, s_d2), (cs.SonDurum, cs.SonPozisyon, cs.SonCariID, cs.SonIslemTarihi));
+			Assert.Equal("C1", cs.IlkCari.Kod);
+
+			CekSenetHareketList hl = new CekSenetHareketList();
+			Assert.True(hl.Load(scn, null, "CekSenetID=" + id, "Tarih").Success);
+			Assert.False(hl[id, s_d1, 1].SonHareket);
+			Assert.True(hl[id, s_d2, 1].SonHareket);
+			Assert.Equal(CariHareket.CariOdemeTipi.Cek, hl[id, s_d2, 1].CariOdemeTipi);
+			Assert.Equal("P1", hl[id, s_d2, 1].CekSenet.PortfoySNo);
+
+			Assert.Equal(4L, TestDb.Scalar(scn, "select count(*) from CariHareket where OdemeBilgi='Ziraat NP1' and CekSenetID=" + id));
+			Assert.Equal(1000.0, CariEkstra.DurumToplamAlacak(scn, null, musteri, s_d2));
+			Assert.Equal(1000.0, CariEkstra.DurumToplamRiskAlacak(scn, null, musteri, s_d2));
+			Assert.Equal(1000.0, CariEkstra.DurumToplamBorc(scn, null, tedarikci, s_d2));
+			Assert.Equal(1000.0, CariEkstra.DurumToplamRiskBorc(scn, null, tedarikci, s_d2));
+		}
+	}
+
+	[Fact]
+	public void OnlyTheLastMovementIsDeletedOrFullyChangedAndTheCardStepsBack()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = GirisCiro(scn, out long musteri, out long tedarikci, out long portfoy);
+			CekSenetHareket ilk = Hareket(scn, id, s_d1, CekSenetHareket.CS_IslemTipi.Iade, tedarikci, 0, false);
+			Assert.False(ilk.Delete(scn, null).Success);
+			ilk.Kur = 2;
+			Assert.True(ilk.Save(scn, null).Success);
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket where IslemTipi=110 and Kur=2 and CariID=" + musteri));
+			Assert.Equal(2000.0, TestDb.Scalar(scn, "select Tutar from CariHareket where KaynakTip='' and CSHareketID=" + ilk.ID));
+
+			Assert.True(new CekSenetHareket(scn, null, id, s_d2, 1).Delete(scn, null).Success);
+			CekSenetKarti cs = new CekSenetKarti(scn, null, "P1");
+			Assert.Equal((CekSenetKarti.CS_Durum.Portfoy, portfoy), (cs.SonDurum, cs.SonCariID));
+			Assert.Equal(0.0, CariEkstra.DurumToplamBorc(scn, null, tedarikci, s_d2));
+			Assert.Equal(0.0, CariEkstra.DurumToplamRiskBorc(scn, null, tedarikci, s_d2));
+
+			Assert.True(new CekSenetHareket(scn, null, id, s_d1, 1).Delete(scn, null).Success);
+			Assert.Equal(CekSenetKarti.CS_Durum.IslemYok, new CekSenetKarti(scn, null, "P1").SonDurum);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
+			Assert.Equal(0.0, CariEkstra.DurumToplamRiskAlacak(scn, null, musteri, s_d2));
+		}
+	}
+
+	[Fact]
+	public void ChangingTheLastMovementTakesBackItsEntriesAndPostsTheNewOnes()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = GirisCiro(scn, out long musteri, out long tedarikci, out long portfoy), diger = Cari(scn, "T2", CariTipi.Tedarikci);
+			CekSenetHareket csh = new CekSenetHareket(scn, null, id, s_d2, 1) { KarsiCariID = diger };
+			Assert.Equal("DB.SqlUpdate", csh.Save(scn, null).Message);
+			Assert.Equal(0.0, CariEkstra.DurumToplamRiskBorc(scn, null, tedarikci, s_d2));
+			Assert.Equal(1000.0, CariEkstra.DurumToplamRiskBorc(scn, null, diger, s_d2));
+			Assert.Equal(4L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
+			Assert.Equal(diger, new CekSenetKarti(scn, null, "P1").SonCariID);
+		}
+	}
+
+	[Fact]
+	public void LockDateRefusesChequeMovementsOnOrBeforeIt()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long musteri = Cari(scn, "C1", CariTipi.Cari), portfoy = Cari(scn, "PF", CariTipi.Kasa), id = Kart(scn, "P1", CekSenetKarti.CS_Tip.CekAlacak);
+			CekSenetHareket giris = Hareket(scn, id, s_d1, CekSenetHareket.CS_IslemTipi.Giris, musteri, portfoy);
+			TestDb.Insert(scn, "Parametre", "Sistem", "KilitTarihi", "Kilit", "TarihSaat", "", DBNull.Value, s_d2);
+			Assert.Equal("SistemKilit", Hareket(scn, id, s_d2, CekSenetHareket.CS_IslemTipi.Iade, portfoy, musteri, false).Save(scn, null).Message);
+			Assert.Equal("SistemKilit", giris.Delete(scn, null).Message);
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket"));
+			Assert.Equal(1000.0, CariEkstra.DurumToplamRiskAlacak(scn, null, musteri, s_d2));
+		}
+	}
+
+	[Fact]
+	public void EachMovementTypeSetsItsCardStatusAndOnlyHandingOnesMoveTheHolder()
+	{
+		var durumlar = new (CekSenetHareket.CS_IslemTipi Tip, CekSenetKarti.CS_Durum Durum, bool ElDegistirir)[]
+		{
+			(CekSenetHareket.CS_IslemTipi.Transfer, CekSenetKarti.CS_Durum.Portfoy, true),
+			(CekSenetHareket.CS_IslemTipi.CiroTeminat, CekSenetKarti.CS_Durum.Ciro, true),
+			(CekSenetHareket.CS_IslemTipi.GeriAlindiTahsilat, CekSenetKarti.CS_Durum.GeriAlindi, true),
+			(CekSenetHareket.CS_IslemTipi.KarsiliksizTeminat, CekSenetKarti.CS_Durum.Karsiliksiz, false),
+			(CekSenetHareket.CS_IslemTipi.Iade, CekSenetKarti.CS_Durum.Iade, true),
+			(CekSenetHareket.CS_IslemTipi.TahsilEdildiKasa, CekSenetKarti.CS_Durum.TahsilEdildi, false),
+			(CekSenetHareket.CS_IslemTipi.OdendiCiro, CekSenetKarti.CS_Durum.Odendi, false),
+			(CekSenetHareket.CS_IslemTipi.Iptal, CekSenetKarti.CS_Durum.Iptal, false),
+			(CekSenetHareket.CS_IslemTipi.ParcaTahsilBanka, CekSenetKarti.CS_Durum.ParcaTahsil, false),
+			(CekSenetHareket.CS_IslemTipi.ParcaOdemeKasa, CekSenetKarti.CS_Durum.ParcaOdeme, false),
+		};
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long musteri = Cari(scn, "C1", CariTipi.Cari), diger = Cari(scn, "C2", CariTipi.Cari), banka = Cari(scn, "B1", CariTipi.Banka), portfoy = Cari(scn, "PF", CariTipi.Kasa);
+			foreach (var d in durumlar)
+			{
+				long id = Kart(scn, "P" + (int)d.Tip, CekSenetKarti.CS_Tip.SenetAlacak);
+				Hareket(scn, id, s_d1, CekSenetHareket.CS_IslemTipi.Giris, musteri, portfoy);
+				Hareket(scn, id, s_d2, d.Tip, banka, diger);
+				CekSenetKarti cs = new CekSenetKarti(scn, null, "P" + (int)d.Tip);
+				Assert.Equal((d.Durum, d.ElDegistirir ? diger : portfoy), (cs.SonDurum, cs.SonCariID));
+			}
+		}
+	}
+
+	[Fact]
+	public void CashAndBankMovementsPostWithoutCounterAccountAndTakeTheCallersPaymentType()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long musteri = Cari(scn, "C1", CariTipi.Cari), banka = Cari(scn, "B1", CariTipi.Banka), portfoy = Cari(scn, "PF", CariTipi.Kasa);
+			long id = Kart(scn, "P1", CekSenetKarti.CS_Tip.SenetAlacak);
+			Hareket(scn, id, s_d1, CekSenetHareket.CS_IslemTipi.Giris, musteri, portfoy);
+			Assert.Equal(2L, TestDb.Scalar(scn, "select count(*) from CariHareket where OdemeTipi=310 and OdemeBilgi='P1'"));
+			CekSenetHareket csh = Hareket(scn, id, s_d2, CekSenetHareket.CS_IslemTipi.TahsilEdildiBanka, banka, musteri, false);
+			csh.CariOdemeTipi = CariHareket.CariOdemeTipi.Havale;
+			Assert.True(csh.Save(scn, null).Success);
+			CariHareketList hl = new CariHareketList();
+			Assert.True(hl.Load(scn, null, "KarsiCariID=0 and CSHareketID=" + csh.ID, "BA").Success);
+			Assert.Equal((portfoy, CariHareket.CariOdemeTipi.Senet), (hl.ToArray()[0].CariID, hl.ToArray()[0].OdemeTipi));
+			Assert.Equal((banka, CariHareket.CariOdemeTipi.Havale), (hl.ToArray()[1].CariID, hl.ToArray()[1].OdemeTipi));
+			Assert.Equal(1000.0, CariEkstra.DurumToplamAlacak(scn, null, portfoy, s_d2));
+
+			CekSenetHareket parca = Hareket(scn, Kart(scn, "P2", CekSenetKarti.CS_Tip.SenetBorc), s_d2, CekSenetHareket.CS_IslemTipi.ParcaOdemeBanka, banka, musteri, false);
+			parca.DTutar = 400;
+			Assert.True(parca.Save(scn, null).Success);
+			Assert.Equal(400.0, TestDb.Scalar(scn, "select Tutar from CariHareket where BA='Alacak' and CSHareketID=" + parca.ID));
+		}
+	}
+}
