@@ -642,6 +642,8 @@ public class fenvaNixCekSenetTests
 			CekSenetKarti cs = kl["P1"];
 			Assert.Equal((CekSenetKarti.CS_Durum.Ciro, 210, tedarikci, s_d2), (cs.SonDurum, cs.SonPozisyon, cs.SonCariID, cs.SonIslemTarihi));
 			Assert.Equal("C1", cs.IlkCari.Kod);
+			Assert.Equal(1L, cs.InUse(scn, null));
+			Assert.Equal(0L, new CekSenetKarti(scn, null, "P9").InUse(scn, null));
 
 			CekSenetHareketList hl = new CekSenetHareketList();
 			Assert.True(hl.Load(scn, null, "CekSenetID=" + id, "Tarih").Success);

@@ -320,7 +320,7 @@ namespace fenvaNix
 
             try
             {
-                string strLOG = "if exists (select top 1 * from CekSenetHareket where CekSenetID=" + m_lngID.ToString() + ";";
+                string strLOG = "if exists (select top 1 * from CekSenetHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
                 cmd.CommandText = strLOG;
                 lngResult += Convert.ToInt64(cmd.ExecuteScalar());
                 if (lngResult > 0)
@@ -329,7 +329,7 @@ namespace fenvaNix
                     return lngResult;
                 }
 
-                strLOG = "if exists (select top 1 * from CariHareket where CekSenetID=" + m_lngID.ToString() + ";";
+                strLOG = "if exists (select top 1 * from CariHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
                 cmd.CommandText = strLOG;
                 lngResult += Convert.ToInt64(cmd.ExecuteScalar());
             }
