@@ -1780,6 +1780,7 @@ namespace pumaStok
                     if (m_strGC != TGC && m_strGC == "Cikis")
                         m_strGC = "Giris";
                     m_strKaynakTip = TKaynakTip;
+                    m_lngKaynakID = TKaynakID;
                     m_blnKarsiHareket = true;
                     if (!RC.Success)
                     {
