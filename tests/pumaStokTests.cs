@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using priraTia;
 using pumaStok;
 using Xunit;
+using IslemTipi = pumaStok.StokHareket.StokIslemTipi;
 
 public class pumaStokTests
 {
@@ -294,6 +295,180 @@ public class pumaStokTests
 			Assert.Empty(StokEkstra.DepoStokListesi(scn, null, 1, "Sevk", new DateTime(2024, 5, 6), 1, "Yok=1", ""));
 			Assert.True(planlar[0].Delete(scn, null).Success);
 			Assert.Equal("2", planlar.Load(scn, null, "", "").Message);
+		}
+	}
+}
+
+public class pumaStokHareketTests
+{
+	private static readonly DateTime s_Gun1 = new DateTime(2024, 5, 6), s_Gun2 = new DateTime(2024, 5, 8);
+
+	private static SqlConnection Firma(out long Un, out long A, out long B)
+	{
+		SqlConnection scn = TestDb.Company();
+		StokKarti un = new StokKarti(0, "UN") { Isim = "Un", Birim = "KG" };
+		StokDepo a = new StokDepo(0, "A"), b = new StokDepo(0, "B");
+		Assert.True(un.Save(scn, null).Success && a.Save(scn, null).Success && b.Save(scn, null).Success);
+		Un = un.ID; A = a.ID; B = b.ID;
+		return scn;
+	}
+
+	private static StokHareket Hareket(DateTime Tarih, IslemTipi Tip, long StokID, long DepoID, string GC, double Miktar)
+	{
+		return new StokHareket { Tarih = Tarih, IslemTipi = Tip, StokID = StokID, DepoID = DepoID, GC = GC, Miktar1 = Miktar, Birim1 = "KG", Miktar2 = Miktar, Birim2 = "KG", KaynakTip = "Elle" };
+	}
+
+	private static double Durum(SqlConnection scn, long StokID, long DepoID, DateTime Tarih)
+	{
+		return StokEkstra.DurumGetir(scn, null, StokID, DepoID, Tarih, false);
+	}
+
+	[Fact]
+	public void EntriesExitsAndATransferOnTwoDatesGiveTheStatusPerWarehouse()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			StokKarti seker = new StokKarti(0, "SEKER") { Isim = "Seker", Birim = "KG" };
+			Assert.True(seker.Save(scn, null).Success);
+			StokHareket transfer = Hareket(s_Gun2, IslemTipi.Transfer, un, a, "Cikis", 2);
+			transfer.KarsiDepoID = b;
+			SqlTransaction trn = scn.BeginTransaction();
+			foreach (StokHareket h in new[] { Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 10), Hareket(s_Gun1, IslemTipi.Alis, seker.ID, b, "Giris", 5), Hareket(s_Gun2, IslemTipi.Satis, un, a, "Cikis", 3), transfer })
+				Assert.True(h.Save(scn, trn).Success);
+			Assert.Equal("Miktar,Birim,GC Kontrol", Hareket(s_Gun2, IslemTipi.Satis, un, a, "Cks", 1).Save(scn, trn).Message);
+			trn.Commit();
+
+			Assert.Equal(10, Durum(scn, un, a, s_Gun1));
+			Assert.Equal(10, StokEkstra.DurumToplamGiris(scn, null, un, a, s_Gun2, false));
+			Assert.Equal(5, StokEkstra.DurumToplamCikis(scn, null, un, a, s_Gun2, false));
+			Assert.Equal(0, Durum(scn, un, b, s_Gun1));
+			Assert.Equal(2, Durum(scn, un, b, s_Gun2));
+			Assert.Equal(5, Durum(scn, seker.ID, b, s_Gun2));
+			Assert.Equal(7, StokEkstra.DurumGetir(scn, null, un, s_Gun2, false));
+			Assert.Equal(s_Gun2, StokEkstra.DurumSonKayit(scn, null, un, a, false));
+			StokDurumList durumlar = new StokDurumList();
+			Assert.Equal("4", durumlar.Load(scn, null, "", "").Message);
+			Assert.Equal(5, durumlar[un, false, a, s_Gun2].ToplamCikis);
+			Assert.Equal(10, new StokDurum(scn, null, un, false, a, s_Gun1).ToplamGiris);
+			Assert.Equal(s_Gun2, TestDb.Scalar(scn, "select Tarih from NesneIslem where IslemKod='SH.620' and DepoID=" + a));
+
+			StokHareketList hareketler = new StokHareketList();
+			Assert.Equal("4", hareketler.Load(scn, null, "StokID=" + un, "ID").Message);
+			Assert.Equal(new[] { "Giris", "Cikis", "Cikis", "Giris" }, hareketler.ConvertAll(h => h.GC));
+			Assert.Equal(b, hareketler[transfer.ID].KarsiDepoID);
+			Assert.Equal(new[] { a, a, a, b }, hareketler.ConvertAll(h => h.DepoID));
+
+			StokDepoDetayList detaylar = new StokDepoDetayList { new StokDepoDetay(a, s_Gun2, 0, un, "KG") { Kapasite = 200 }, new StokDepoDetay(a, s_Gun1, 0, un, "KG"), new StokDepoDetay(a, s_Gun2, 0, un, "AD") };
+			Assert.Equal(200, StokEkstra.DepoDetayGetir(detaylar, 0, un, "KG").Kapasite);
+		}
+	}
+
+	[Fact]
+	public void ATransferWritesItsCounterMovementWhichFollowsAChangeAndGoesWithTheCounterWarehouse()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			StokHareket transfer = Hareket(s_Gun1, IslemTipi.Transfer, un, a, "Giris", 4);
+			transfer.KarsiDepoID = b;
+			Assert.True(transfer.Save(scn, null).Success);
+			Assert.Equal(0, transfer.KaynakID);
+			StokHareket karsi = new StokHareket();
+			Assert.Equal("Data.Found", karsi.Load(scn, null, "KaynakTip='KarsiHareket' and KaynakID=" + transfer.ID).Message);
+			Assert.Equal(new object[] { "Cikis", b, a, IslemTipi.Transfer }, new object[] { karsi.GC, karsi.DepoID, karsi.KarsiDepoID, karsi.IslemTipi });
+			Assert.Equal(2L, TestDb.Scalar(scn, "select count(*) from NesneIslem where IslemKod='SH.690'"));
+
+			Assert.True(new StokHareket(scn, null, transfer.ID) { Miktar1 = 6, Miktar2 = 6 }.Save(scn, null).Success);
+			Assert.Equal(6, Durum(scn, un, a, s_Gun1));
+			Assert.Equal(-6, Durum(scn, un, b, s_Gun1));
+			Assert.Equal(6.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where KaynakTip='KarsiHareket'"));
+
+			Assert.True(new StokHareket(scn, null, transfer.ID) { KarsiDepoID = 0 }.Save(scn, null).Success);
+			Assert.Equal(0, Durum(scn, un, b, s_Gun1));
+			Assert.Equal(6, Durum(scn, un, a, s_Gun1));
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from StokHareket"));
+		}
+	}
+
+	[Fact]
+	public void DeletingMovementsTakesTheirStatusCounterMovementAndAccountEntryBackOut()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			fenvaNix.CariKart cari = new fenvaNix.CariKart(scn, null, "C1") { KisaUnvan = "C1" };
+			Assert.True(cari.Save(scn, null).Success);
+			StokHareket alis = Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 10);
+			alis.CariID = cari.ID;
+			alis.DFiyat = 2.5;
+			StokHareket transfer = Hareket(s_Gun2, IslemTipi.Transfer, un, a, "Cikis", 4);
+			transfer.KarsiDepoID = b;
+			StokHareket fire = Hareket(s_Gun2, IslemTipi.Fire, un, a, "Cikis", 1);
+			Assert.True(alis.Save(scn, null).Success && transfer.Save(scn, null).Success && fire.Save(scn, null).Success);
+			Assert.Equal(25.0, TestDb.Scalar(scn, "select ToplamAlacak from CariDurum"));
+
+			Assert.True(new StokHareket(scn, null, fire.ID) { Miktar1 = 0 }.Save(scn, null).Success);
+			StokHareketList hareketler = new StokHareketList();
+			Assert.Equal("2", hareketler.Load(scn, null, "KaynakTip='Elle'", "ID").Message);
+			foreach (StokHareket h in hareketler) Assert.True(h.Delete(scn, null).Success);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from StokHareket"));
+			Assert.Equal(0.0, TestDb.Scalar(scn, "select sum(ToplamGiris+ToplamCikis) from StokDurum"));
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
+			Assert.Equal(0.0, TestDb.Scalar(scn, "select ToplamAlacak from CariDurum"));
+		}
+	}
+
+	[Fact]
+	public void TheSystemLockAndThePoolLockRefuseSavingAndDeleting()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			StokHareket eski = Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 1);
+			StokHareket kiosk = Hareket(s_Gun2, IslemTipi.Satis, un, a, "Cikis", 1);
+			kiosk.KIOSKID = 3;
+			Assert.True(eski.Save(scn, null).Success && kiosk.Save(scn, null).Success);
+			TestDb.Insert(scn, "Parametre", "Sistem", "KilitTarihi", "Kilit", "TarihSaat", "", DBNull.Value, s_Gun1);
+			TestDb.Insert(scn, "Parametre", "Havuz", "KilitKIOSK", "Kiosk", "Metin", "Evet", DBNull.Value, DBNull.Value);
+			Assert.Equal("SistemKilit", Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 1).Save(scn, null).Message);
+			Assert.Equal("SistemKilit", new StokHareket(scn, null, eski.ID).Delete(scn, null).Message);
+
+			kiosk = new StokHareket(scn, null, kiosk.ID) { Miktar1 = 2, Miktar2 = 2 };
+			Assert.Equal("Havuz Kilidi KIOSK", kiosk.Save(scn, null).Message);
+			Assert.Equal("Havuz Kilidi KIOSK", kiosk.Delete(scn, null).Message);
+			Assert.Equal(0, Durum(scn, un, a, s_Gun2));
+			kiosk.KilitAtla = true;
+			Assert.True(kiosk.Save(scn, null).Success);
+			Assert.Equal(-1, Durum(scn, un, a, s_Gun2));
+		}
+	}
+
+	[Fact]
+	public void TheUnitsQuantityDecimalsRoundTheStatusAndTheLoadedMovements()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			TestDb.Insert(scn, "Parametre", "Stok", "MiktarOndalik.KG", "KG", "Sayisal", "", 0.0, DBNull.Value);
+			Assert.True(Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 2.4).Save(scn, null).Success);
+			Assert.Equal(2.4, StokEkstra.DurumToplamGiris(scn, null, un, a, s_Gun1, false));
+			Assert.Equal(2, Durum(scn, un, a, s_Gun1));
+			StokHareketList hareketler = new StokHareketList();
+			hareketler.Load(scn, null, "", "");
+			Assert.Equal(2, Assert.Single(hareketler).Miktar1);
+		}
+	}
+
+	[Fact]
+	public void AMovementOnTheDayOfAnAutomaticSaleChangesItAndItsDeleteChangesItBack()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			StokHareket otomatik = Hareket(s_Gun2, IslemTipi.Satis, un, a, "Cikis", 5);
+			otomatik.KaynakTip = "GHK_HTC_Satis";
+			StokHareket giris = Hareket(s_Gun2, IslemTipi.Alis, un, a, "Giris", 3);
+			Assert.True(otomatik.Save(scn, null).Success && giris.Save(scn, null).Success);
+			Assert.True(Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 2).Save(scn, null).Success);
+			Assert.Equal(8.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where ID=" + otomatik.ID));
+			Assert.Equal(-3, Durum(scn, un, a, s_Gun2));
+			Assert.True(new StokHareket(scn, null, giris.ID).Delete(scn, null).Success);
+			Assert.Equal(5.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where ID=" + otomatik.ID));
 		}
 	}
 }
