@@ -99,12 +99,12 @@ namespace priraTia
 		public string ParaBirimi { get { return m_strParaBirimi; } set { this.m_strParaBirimi = value; } }
 		public double Kur { get { return m_dblKur; } set { this.m_dblKur = value; } }
 		public double Fiyat { get { return m_dblFiyat; } set { this.m_dblFiyat = value; } }
-		public double DFiyat { get { return m_dblDFiyat; } set { this.m_dblDFiyat = value; } }
+		public double DFiyat { get { return m_dblDFiyat; } set { this.m_dblDFiyat = Araclar.SayiYuvarla(value, 5); this.m_dblIskontoYuzde = 0; TutarHesapla(); } }
 		public double NetTutar { get { return m_dblNetTutar; } set { this.m_dblNetTutar = value; } }
 		public double DNetTutar { get { return m_dblDNetTutar; } set { this.m_dblDNetTutar = value; } }
-		public double IskontoYuzde { get { return m_dblIskontoYuzde; } set { this.m_dblIskontoYuzde = value; } }
+		public double IskontoYuzde { get { return m_dblIskontoYuzde; } set { this.m_dblIskontoYuzde = value; this.m_dblDIskontoTutar = 0; TutarHesapla(); } }
 		public double IskontoTutar { get { return m_dblIskontoTutar; } set { this.m_dblIskontoTutar = value; } }
-		public double DIskontoTutar { get { return m_dblDIskontoTutar; } set { this.m_dblDIskontoTutar = value; } }
+		public double DIskontoTutar { get { return m_dblDIskontoTutar; } set { this.m_dblDIskontoTutar = Araclar.SayiYuvarla(value, 2); this.m_dblIskontoYuzde = 0; TutarHesapla(); } }
 		public double MatrahTutar { get { return m_dblMatrahTutar; } set { this.m_dblMatrahTutar = value; } }
 		public double DMatrahTutar { get { return m_dblDMatrahTutar; } set { this.m_dblDMatrahTutar = value; } }
 		public double KDVYuzde { get { return m_dblKDVYuzde; } set { this.m_dblKDVYuzde = value; } }
@@ -218,6 +218,42 @@ namespace priraTia
 			this.m_strStokKriter9="";
 			this.m_strStokKriter10="";
 		}//end of Init()
+
+		/// <summary>
+		/// The discount and the amounts of the line from its quantity, price, discount and VAT, worked out and
+		/// rounded as StokHareket does (prices to 5 decimals, amounts to 2); a new price or discount sets them.
+		/// </summary>
+		private void TutarHesapla()
+		{
+			double dblMiktar = m_blnHesapBirim2 ? m_dblMiktar2 : m_dblMiktar1;
+			double dblTem = m_dblDFiyat * dblMiktar;
+			if (m_blnKDVDahil) dblTem = dblTem / (1 + (m_dblKDVYuzde / 100));
+			if (m_dblIskontoYuzde > 0) m_dblDIskontoTutar = dblTem * m_dblIskontoYuzde / 100;
+			else if (dblTem != 0) m_dblIskontoYuzde = m_dblDIskontoTutar / dblTem * 100;
+			m_dblIskontoTutar = Araclar.SayiYuvarla(m_dblDIskontoTutar * m_dblKur, 2);
+			m_dblDIskontoTutar = Araclar.SayiYuvarla(m_dblDIskontoTutar, 2);
+
+			double dblFiyat = m_blnKDVDahil ? m_dblDFiyat / (1 + (m_dblKDVYuzde / 100)) : m_dblDFiyat;
+			m_dblDMatrahTutar = Araclar.SayiYuvarla(dblMiktar * Araclar.SayiYuvarla(dblFiyat, 5) - m_dblDIskontoTutar, 5);
+			m_dblDKDVTutar = Araclar.SayiYuvarla(m_dblDMatrahTutar * m_dblKDVYuzde / 100, 5);
+			m_dblDTevkifatTutar = 0;
+			if (m_intTevkifatPay > 0 && m_intTevkifatPayda > 0)
+			{
+				m_dblDTevkifatTutar = Araclar.SayiYuvarla(m_dblDKDVTutar * ((double)m_intTevkifatPay / m_intTevkifatPayda), 5);
+				m_dblDKDVTutar -= m_dblDTevkifatTutar;
+			}
+			m_dblDTutar = Araclar.SayiYuvarla(m_dblDMatrahTutar + m_dblDKDVTutar, 2);
+			m_dblDKDVTutar = Araclar.SayiYuvarla(m_dblDKDVTutar, 2);
+			m_dblDTevkifatTutar = Araclar.SayiYuvarla(m_dblDTevkifatTutar, 2);
+			m_dblDMatrahTutar = m_dblDTutar - m_dblDKDVTutar;
+			m_dblFiyat = Araclar.SayiYuvarla(m_dblDFiyat * m_dblKur, 5);
+			m_dblMatrahTutar = Araclar.SayiYuvarla(m_dblDMatrahTutar * m_dblKur, 2);
+			m_dblKDVTutar = Araclar.SayiYuvarla(m_dblDKDVTutar * m_dblKur, 2);
+			m_dblTevkifatTutar = Araclar.SayiYuvarla(m_dblDTevkifatTutar * m_dblKur, 2);
+			m_dblNetTutar = Araclar.SayiYuvarla(m_dblMatrahTutar + m_dblIskontoTutar, 2);
+			m_dblDNetTutar = Araclar.SayiYuvarla(m_dblDMatrahTutar + m_dblDIskontoTutar, 2);
+			m_dblTutar = Araclar.SayiYuvarla(m_dblDTutar * m_dblKur, 2);
+		}//end of TutarHesapla()
 		#endregion //Properties
 
 		#region Constructors
