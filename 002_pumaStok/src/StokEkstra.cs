@@ -139,9 +139,9 @@ namespace pumaStok
                     if (stok == null) { return Varsayilan; }
                     return stok.KDVDahil;
                 case CariKart.CariKDVSekli.Dahil:
-                    return false;
-                case CariKart.CariKDVSekli.Haric:
                     return true;
+                case CariKart.CariKDVSekli.Haric:
+                    return false;
                 default:
                     return Varsayilan;
             }
@@ -710,7 +710,7 @@ namespace pumaStok
                     if (Kalem.KDVDahil)
                     { Kalem.DIskontoTutar = (fdif / (1 + Kalem.KDVYuzde / 100)) * Kalem.Miktar2; }
                     else
-                    { Kalem.DIskontoTutar = fdif * Kalem.Miktar1; }
+                    { Kalem.DIskontoTutar = fdif * Kalem.Miktar2; }
                 }
                 else
                 {
@@ -745,7 +745,7 @@ namespace pumaStok
                     if (Kalem.KDVDahil)
                     { Kalem.DIskontoTutar = (fdif / (1 + Kalem.KDVYuzde / 100)) * Kalem.Miktar2; }
                     else
-                    { Kalem.DIskontoTutar = fdif * Kalem.Miktar1; }
+                    { Kalem.DIskontoTutar = fdif * Kalem.Miktar2; }
                 }
                 else
                 {
