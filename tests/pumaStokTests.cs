@@ -472,3 +472,132 @@ public class pumaStokHareketTests
 		}
 	}
 }
+
+public class pumaStokHesapTests
+{
+	private static readonly DateTime Gun = new DateTime(2024, 5, 6);
+
+	private static StokHareket Satir(double DFiyat, int VadeGun)
+	{
+		return new StokHareket { Miktar1 = 1, DFiyat = DFiyat, VadeTarihi = Gun.AddDays(VadeGun) };
+	}
+
+	private static EvrakKalem Kalem(int SatirNo, double Miktar1, double KDVYuzde, double DFiyat)
+	{
+		return new EvrakKalem("Irsaliye", Gun, "ABC2024000000001", 1, SatirNo) { Miktar1 = Miktar1, Birim1 = "KG", Kur = 1, KDVYuzde = KDVYuzde, DFiyat = DFiyat, VadeTarihi = Gun };
+	}
+
+	[Fact]
+	public void ShipmentPricesAreCorrectedOnMovementsWaybillLinesAndWaybillTotals()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			fenvaNix.CariKart cari = new fenvaNix.CariKart(scn, null, "C1") { KisaUnvan = "C1" };
+			Assert.True(cari.Save(scn, null).Success);
+			StokKarti kart = new StokKarti(0, "EKMEK") { Tip = StokTipi.Urun, Isim = "Ekmek", Birim = "KG", KDVYuzde = 10 };
+			Assert.True(kart.Save(scn, null).Success);
+			fenvaNix.IrsaliyeFatura irs = new fenvaNix.IrsaliyeFatura(0, fenvaNix.IrsaliyeFatura.EvrakTipi.IrsaliyeSevk, "ABC2024000000001", cari.ID) { Tarih = Gun };
+			Assert.True(irs.Save(scn, null).Success);
+			for (int i = 1; i <= 2; i++)
+			{
+				StokHareket sh = new StokHareket { Tarih = Gun, IslemTipi = i == 1 ? StokHareket.StokIslemTipi.Sevkiyat : StokHareket.StokIslemTipi.SevkiyatIade, StokID = kart.ID, DepoID = 1, GC = i == 1 ? "Cikis" : "Giris", Miktar1 = 10 * i, Birim1 = "KG", Miktar2 = 10 * i, Birim2 = "KG", KDVYuzde = 10, DFiyat = 6, CariID = cari.ID, IrsaliyeID = irs.ID, KaynakTip = "Sevkiyat", VadeTarihi = Gun };
+				Assert.True(sh.Save(scn, null).Success);
+				EvrakKalem ek = Kalem(i, 10 * i, 10, 6);
+				ek.StokID = kart.ID; ek.IrsaliyeID = irs.ID; ek.StokHareketID = sh.ID;
+				Assert.True(ek.Save(scn, null).Success);
+			}
+			StokHareketList hareketler = new StokHareketList();
+			EvrakKalemList kalemler = new EvrakKalemList();
+
+			// an account price above the sale price is refused, and nothing is touched
+			Assert.False(StokEkstra.SevkiyatFiyatDuzelt(scn, null, cari.ID, kart.ID, "KG", 5, 6, Gun, Gun, false).Success);
+			hareketler.Load(scn, null, "", "ID");
+			Assert.Equal(new[] { 66.0, 132.0 }, hareketler.ConvertAll(h => h.Tutar));
+
+			// the movements get the account price as a discount; the waybill lines keep the sale price
+			Assert.True(StokEkstra.SevkiyatFiyatDuzelt(scn, null, cari.ID, kart.ID, "KG", 5, 4, Gun, Gun, false).Success);
+			hareketler.Load(scn, null, "", "ID");
+			kalemler.Load(scn, null, "", "SatirNo");
+			Assert.Equal(new[] { 44.0, 88.0 }, hareketler.ConvertAll(h => h.Tutar));
+			Assert.Equal(new[] { 55.0, 110.0 }, kalemler.ConvertAll(k => k.Tutar));
+			Assert.Equal(165.0, new fenvaNix.IrsaliyeFatura(scn, null, irs.Tip, irs.SeriNo, cari.ID).Tutar);
+
+			TestDb.Insert(scn, "Parametre", "Sevkiyat", "Sevkiyat.Iskonto", "", "Metin", "Evet", DBNull.Value, DBNull.Value);
+			Assert.True(StokEkstra.SevkiyatFiyatDuzelt(scn, null, cari.ID, kart.ID, "KG", 5, 4, Gun, Gun, false).Success);
+			kalemler.Load(scn, null, "", "SatirNo");
+			Assert.Equal(new[] { 44.0, 88.0 }, kalemler.ConvertAll(k => k.Tutar));
+			fenvaNix.IrsaliyeFatura sonuc = new fenvaNix.IrsaliyeFatura(scn, null, irs.Tip, irs.SeriNo, cari.ID);
+			Assert.Equal(new[] { 150.0, 30.0, 120.0, 12.0, 132.0, 132.0 }, new[] { sonuc.NetToplam, sonuc.IskontoToplami, sonuc.MatrahToplami, sonuc.KDVToplami, sonuc.Tutar, sonuc.NakitTutar });
+		}
+	}
+
+	[Fact]
+	public void TotalsSplitCashFromTermAndWeighTheDueDaysInEachFormAndWhenMerged()
+	{
+		StokHareketList hareketler = new StokHareketList { Satir(100, 0), Satir(100, 30), Satir(200, 61) };
+		EvrakKalemList kalemler = new EvrakKalemList();
+		foreach (StokHareket sh in hareketler) kalemler.Add(new EvrakKalem { Miktar1 = 1, Kur = 1, DFiyat = sh.DFiyat, VadeTarihi = sh.VadeTarihi });
+		fenvaNix.IrsaliyeFatura irs1 = new fenvaNix.IrsaliyeFatura { Tarih = Gun }, irs2 = new fenvaNix.IrsaliyeFatura { Tarih = Gun };
+		fenvaNix.CariEvrak ce1 = new fenvaNix.CariEvrak { Tarih = Gun }, ce2 = new fenvaNix.CariEvrak { Tarih = Gun };
+		StokEkstra.IrsFat_Hesapla(irs1, hareketler);
+		StokEkstra.IrsFat_Hesapla(irs2, kalemler);
+		StokEkstra.CariEvrak_Hesapla(ce1, hareketler);
+		StokEkstra.CariEvrak_Hesapla(ce2, kalemler);
+		foreach (dynamic e in new object[] { irs1, irs2, ce1, ce2 })
+		{
+			Assert.Equal(new[] { 400.0, 100.0, 300.0 }, new double[] { e.Tutar, e.NakitTutar, e.VadeliTutar });
+			Assert.Equal(50, e.OrtalamaVadeGun);	// (30*100 + 61*200) / 300 = 50.67, cut to whole days
+			Assert.Equal(Gun.AddDays(50), e.OrtalamaVadeTarihi);
+		}
+
+		fenvaNix.IrsaliyeFatura birlesik = new fenvaNix.IrsaliyeFatura { Tarih = Gun.AddDays(1) };
+		StokEkstra.IrsFat_HesapBirlestir(birlesik, new fenvaNix.IrsaliyeFaturaList { irs1,
+			new fenvaNix.IrsaliyeFatura { NetToplam = 100, Tutar = 100, VadeliTutar = 100, OrtalamaVadeGun = 10 },
+			new fenvaNix.IrsaliyeFatura { Tutar = 500, VadeliTutar = 500, OrtalamaVadeGun = 90 } });
+		Assert.Equal(new[] { 500.0, 100.0, 400.0 }, new[] { birlesik.Tutar, birlesik.NakitTutar, birlesik.VadeliTutar });
+		Assert.Equal(40, birlesik.OrtalamaVadeGun);
+		Assert.Equal(Gun.AddDays(41), birlesik.OrtalamaVadeTarihi);
+	}
+
+	[Fact]
+	public void WithholdingIsRoundedOnEachLineBeforeItIsAdded()
+	{
+		fenvaNix.IrsaliyeFatura irs = new fenvaNix.IrsaliyeFatura { Tarih = Gun };
+		StokEkstra.IrsFat_Hesapla(irs, new EvrakKalemList { new EvrakKalem { TevkifatTutar = 1.005 }, new EvrakKalem { TevkifatTutar = 1.005 } });
+		Assert.Equal(2.02, irs.TevkifatToplami);
+	}
+
+	[Fact]
+	public void TheAccountsVatFormDecidesOverTheStockCards()
+	{
+		StokKarti dahil = new StokKarti(0, "S") { KDVDahil = true, KDVYuzde = 20 };
+		Func<fenvaNix.CariKart.CariKDVSekli, fenvaNix.CariKart> cari = (Sekil) => new fenvaNix.CariKart { KDVSekli = Sekil };
+		Assert.True(StokEkstra.KDVDahil(cari(fenvaNix.CariKart.CariKDVSekli.Yok), dahil, false));
+		Assert.False(StokEkstra.KDVDahil(cari(fenvaNix.CariKart.CariKDVSekli.Haric), dahil, true));
+		Assert.True(StokEkstra.KDVDahil(cari(fenvaNix.CariKart.CariKDVSekli.Dahil), new StokKarti(), false));
+		Assert.True(StokEkstra.KDVDahil(cari(fenvaNix.CariKart.CariKDVSekli.Muaf), new StokKarti(), true));
+		Assert.True(StokEkstra.KDVDahil(null, dahil, false));
+		Assert.Equal(0, StokEkstra.KDVYuzde(cari(fenvaNix.CariKart.CariKDVSekli.Muaf), dahil));
+		Assert.Equal(20, StokEkstra.KDVYuzde(cari(fenvaNix.CariKart.CariKDVSekli.Dahil), dahil));
+		Assert.Equal(0, StokEkstra.KDVYuzde(cari(fenvaNix.CariKart.CariKDVSekli.Haric), null));
+	}
+
+	[Fact]
+	public void ShipmentDiscountBringsTheLineToTheAccountPrice()
+	{
+		// priced per second unit, VAT on top: 2 boxes at 50 less 10 a box
+		StokHareket sh = new StokHareket { Miktar1 = 10, Miktar2 = 2, HesapBirim2 = true, KDVYuzde = 10 };
+		StokEkstra.SevkiyatFiyatUygula(sh, 50, 40);
+		Assert.Equal(new[] { 50.0, 20.0, 80.0, 88.0 }, new[] { sh.DFiyat, sh.DIskontoTutar, sh.MatrahTutar, sh.Tutar });
+
+		// VAT in the price: the difference comes off the base without its VAT
+		EvrakKalem ek = Kalem(1, 3, 20, 0);
+		ek.KDVDahil = true;
+		StokEkstra.SevkiyatFiyatUygula(ek, 12, 6);
+		Assert.Equal(new[] { 12.0, 15.0, 15.0, 3.0, 18.0 }, new[] { ek.DFiyat, ek.DIskontoTutar, ek.MatrahTutar, ek.KDVTutar, ek.Tutar });
+
+		// an account price at or above the sale price is the price, without discount
+		StokEkstra.SevkiyatFiyatUygula(ek, 5, 6);
+		Assert.Equal(new[] { 6.0, 0.0, 18.0 }, new[] { ek.DFiyat, ek.DIskontoTutar, ek.Tutar });
+	}
+}
