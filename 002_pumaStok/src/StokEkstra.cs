@@ -577,18 +577,19 @@ namespace pumaStok
             {
                 if (result.Success)
                 {
-                    SF.Bitis = Baslangic.AddDays(-1).Date;
                     result = SF.Delete(scn, trn);
                 }
                 if (result.Success)
                 {
                     StokFiyat SF2 = new StokFiyat(scn, trn, SF.IslemTipi, SF.ListeNo, SF.VadeGun, SF.CariID, SF.StokID, SF.BayatStok, SF.StokBirim, Bitis.AddDays(1).Date, SF.Bitis, SF.ParaBirimi);
-                    SF2.Fiyat = Fiyat.Fiyat;
-                    SF2.AltLimit = Fiyat.AltLimit;
-                    SF2.UstLimit = Fiyat.UstLimit;
-                    SF2.IskontoYuzde = Fiyat.IskontoYuzde;
-                    SF2.IskontoTutar = Fiyat.IskontoTutar;
+                    SF2.Fiyat = SF.Fiyat;
+                    SF2.AltLimit = SF.AltLimit;
+                    SF2.UstLimit = SF.UstLimit;
+                    SF2.IskontoYuzde = SF.IskontoYuzde;
+                    SF2.IskontoTutar = SF.IskontoTutar;
                     result = SF2.Save(scn, trn);
+                    SF.Bitis = Baslangic.AddDays(-1).Date;
+                    if (result.Success) { result = SF.Save(scn, trn); }
                 }
             }
 
@@ -600,9 +601,10 @@ namespace pumaStok
             }
 
             //yukarıdan kesen fiyat nesneleri görülüyor        
-            SFlist.Load(scn, trn, sql + " and Baslangic>='" + Baslangic.ToString("yyyy-MM-dd") + "' and Bitis>'" + Bitis.ToString("yyyy-MM-dd") + "'", "");
+            SFlist.Load(scn, trn, sql + " and Baslangic>='" + Baslangic.ToString("yyyy-MM-dd") + "' and Baslangic<='" + Bitis.ToString("yyyy-MM-dd") + "' and Bitis>'" + Bitis.ToString("yyyy-MM-dd") + "'", "");
             foreach (StokFiyat SF in SFlist)    //nesnelerin baş tarihi yeniden düzenleniyor
             {
+                if (result.Success) { result = SF.Delete(scn, trn); }
                 if (result.Success)
                 {
                     SF.Baslangic = Bitis.AddDays(1).Date;
@@ -611,9 +613,10 @@ namespace pumaStok
             }
 
             //aşağıdan kesen fiyat nesneleri görülüyor        
-            SFlist.Load(scn, trn, sql + " and Baslangic<'" + Baslangic.ToString("yyyy-MM-dd") + "' and Bitis<='" + Bitis.ToString("yyyy-MM-dd") + "'", "");
+            SFlist.Load(scn, trn, sql + " and Baslangic<'" + Baslangic.ToString("yyyy-MM-dd") + "' and Bitis>='" + Baslangic.ToString("yyyy-MM-dd") + "' and Bitis<='" + Bitis.ToString("yyyy-MM-dd") + "'", "");
             foreach (StokFiyat SF in SFlist)    //nesnelerin bitiş tarihi yeniden düzenleniyor
             {
+                if (result.Success) { result = SF.Delete(scn, trn); }
                 if (result.Success)
                 {
                     SF.Bitis = Baslangic.AddDays(-1).Date;
