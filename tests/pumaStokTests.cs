@@ -601,3 +601,170 @@ public class pumaStokHesapTests
 		Assert.Equal(new[] { 6.0, 0.0, 18.0 }, new[] { ek.DFiyat, ek.DIskontoTutar, ek.Tutar });
 	}
 }
+
+public class StokFiyatTests
+{
+	private const StokHareket.StokIslemTipi Satis = StokHareket.StokIslemTipi.Satis;
+	private static readonly DateTime Ocak = new DateTime(2024, 1, 1), Yilsonu = new DateTime(2024, 12, 31);
+
+	private static StokFiyat Fiyat(int ListeNo, int VadeGun, long CariID, DateTime Baslangic, DateTime Bitis, double Tutar)
+	{
+		return new StokFiyat(Satis, ListeNo, VadeGun, CariID, 5, false, "KG", Baslangic, Bitis, "TL") { Fiyat = Tutar };
+	}
+
+	private static string Donemler(SqlConnection scn, int ListeNo)
+	{
+		StokFiyatList liste = new StokFiyatList();
+		liste.Load(scn, null, "ListeNo=" + ListeNo, "Baslangic");
+		return string.Join(" ", liste.ConvertAll(f => f.Baslangic.ToString("MMdd") + "-" + f.Bitis.ToString("MMdd") + ":" + f.Fiyat));
+	}
+
+	[Fact]
+	public void PricesSetForAPeriodAreFoundByDateKeptAsLastPriceAndCleared()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			Assert.True(StokEkstra.FiyatDuzenle(scn, null, Satis, 1, 0, 5, 0, false, "TL", "KG", Ocak, Yilsonu, new StokFiyat { Fiyat = 100 }).Success);
+			Assert.True(StokEkstra.FiyatDuzenle(scn, null, Satis, 1, 0, 5, 0, false, "TL", "KG", new DateTime(2024, 4, 1), new DateTime(2024, 4, 30), new StokFiyat { Fiyat = 120, IskontoYuzde = 10 }).Success);
+			Assert.Equal("0101-0331:100 0401-0430:120 0501-1231:100", Donemler(scn, 1));
+			StokFiyatList fiyatlar = new StokFiyatList();
+			Assert.Equal("3", fiyatlar.Load(scn, null, "StokID=5", "").Message);
+			Assert.Equal(100, StokEkstra.FiyatGetir(fiyatlar, Satis, 1, 0, 5, 0, new DateTime(2024, 3, 31), false, "TL", "KG"));
+			Assert.Equal(108, StokEkstra.FiyatGetir(fiyatlar, Satis, 1, 0, 5, 0, new DateTime(2024, 4, 15), false, "TL", "KG"));
+			Assert.Equal(100, new StokFiyat(scn, null, Satis, 1, 0, 0, 5, false, "KG", new DateTime(2024, 5, 1), Yilsonu, "TL").Fiyat);
+
+			StokSonFiyatList sonFiyatlar = new StokSonFiyatList();
+			Assert.Equal("1", sonFiyatlar.Load(scn, null, "StokID=5", "").Message);
+			Assert.Equal(new DateTime(2024, 5, 1), sonFiyatlar[0].Tarih);
+			Assert.Equal(100, StokEkstra.SonFiyatGetir(sonFiyatlar, Satis, 1, 0, 5, 0, new DateTime(2024, 6, 1), false, "TL", "KG"));
+			Assert.Equal(0, StokEkstra.SonFiyatGetir(sonFiyatlar, Satis, 1, 0, 5, 0, new DateTime(2024, 4, 30), false, "TL", "KG"));
+
+			Assert.True(StokEkstra.FiyatSifirla(scn, null, 5).Success);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from StokFiyat"));
+		}
+	}
+
+	[Fact]
+	public void PriceWinsByAccountTermListAndLatestStart()
+	{
+		StokFiyatList liste = new StokFiyatList
+		{
+			Fiyat(1, 0, 0, Ocak, Yilsonu, 100), Fiyat(1, 30, 0, Ocak, Yilsonu, 110), Fiyat(1, 60, 0, Ocak, Yilsonu, 120),
+			Fiyat(1, 0, 0, new DateTime(2024, 3, 1), Yilsonu, 105), Fiyat(2, 0, 0, Ocak, Yilsonu, 50),
+			new StokFiyat(Satis, 1, 0, 7, 5, false, "KG", new DateTime(2024, 6, 1), Yilsonu, "TL") { Fiyat = 90, IskontoTutar = 10, IskontoYuzde = 10 },
+			new StokFiyat(StokHareket.StokIslemTipi.Sevkiyat, 0, 0, 0, 5, true, "KG", Ocak, Yilsonu, "TL") { Fiyat = 40 }
+		};
+		DateTime subat = new DateTime(2024, 2, 1), temmuz = new DateTime(2024, 7, 1);
+		Assert.Equal(100, StokEkstra.FiyatGetir(liste, Satis, 1, 0, 5, 0, subat, false, "TL", "KG"));
+		Assert.Equal(105, StokEkstra.FiyatGetir(liste, Satis, 1, 0, 5, 0, temmuz, false, "TL", "KG"));
+		Assert.Equal(50, StokEkstra.FiyatGetir(liste, Satis, 2, 0, 5, 0, temmuz, false, "TL", "KG"));
+		Assert.Equal(72, StokEkstra.FiyatGetir(liste, Satis, 1, 0, 5, 7, temmuz, false, "TL", "KG"));
+		Assert.Equal(105, StokEkstra.FiyatGetir(liste, Satis, 1, 0, 5, 7, new DateTime(2024, 5, 31), false, "TL", "KG"));
+		Assert.Equal(30, StokEkstra.VadeBul(liste, Satis, 1, 45, 5, 0, subat, false, "TL", "KG"));
+		Assert.Equal(0, StokEkstra.VadeBul(liste, Satis, 1, 0, 5, 0, subat, false, "TL", "KG"));
+		Assert.Equal(110, StokEkstra.FiyatGetir(liste, Satis, 1, 45, 5, 0, subat, false, "TL", "KG"));
+		Assert.Equal(40, StokEkstra.FiyatGetir(liste, 5, 7, subat, true, "KG"));
+		Assert.Equal(0, StokEkstra.FiyatGetir(liste, 5, 7, subat, "KG"));
+		StokFiyat yok = StokEkstra.FiyatNesneGetir(liste, Satis, 1, 0, 5, 0, new DateTime(2025, 1, 1), false, "TL", "KG");
+		Assert.Equal(0, yok.Fiyat);
+		Assert.DoesNotContain(yok, liste);
+	}
+
+	[Fact]
+	public void FiyatDuzenleMovesOnlyThePeriodsItOverlaps()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			Assert.True(Fiyat(2, 0, 0, Ocak, new DateTime(2024, 1, 31), 70).Save(scn, null).Success);
+			Assert.True(Fiyat(2, 0, 0, new DateTime(2024, 3, 20), new DateTime(2024, 4, 10), 90).Save(scn, null).Success);
+			Assert.True(Fiyat(2, 0, 0, new DateTime(2024, 4, 20), new DateTime(2024, 6, 30), 100).Save(scn, null).Success);
+			Assert.True(Fiyat(2, 0, 0, new DateTime(2024, 7, 1), Yilsonu, 80).Save(scn, null).Success);
+			Assert.True(StokEkstra.FiyatDuzenle(scn, null, Satis, 2, 0, 5, 0, false, "TL", "KG", new DateTime(2024, 4, 1), new DateTime(2024, 4, 30), new StokFiyat { Fiyat = 120 }).Success);
+			Assert.Equal("0101-0131:70 0320-0331:90 0401-0430:120 0501-0630:100 0701-1231:80", Donemler(scn, 2));
+		}
+	}
+
+	[Fact]
+	public void LockedPeriodsAndPricesInUseAreRefused()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			TestDb.Insert(scn, "Parametre", "Sistem", "KilitTarihi", "Kilit", "TarihSaat", "", DBNull.Value, new DateTime(2024, 1, 31));
+			Assert.Equal("SistemKilit", StokEkstra.FiyatDuzenle(scn, null, Satis, 1, 0, 5, 0, false, "TL", "KG", new DateTime(2024, 1, 15), Yilsonu, new StokFiyat { Fiyat = 1 }).Message);
+			Assert.True(Fiyat(1, 0, 7, Ocak, Yilsonu, 100).Save(scn, null).Success);
+			StokHareket hareket = new StokHareket { Tarih = new DateTime(2024, 2, 1), StokID = 5, CariID = 7, DepoID = 1, GC = "Cikis", Miktar1 = 1, Birim1 = "KG", Miktar2 = 1, Birim2 = "KG", KaynakTip = "" };
+			Assert.True(hareket.Save(scn, null, false, false).Success);
+			Assert.Equal("InUse", StokEkstra.FiyatSifirla(scn, null, 5).Message);
+			Assert.Equal("InUse", StokEkstra.FiyatSifirlaCari(scn, null, 7).Message);
+			Assert.True(StokEkstra.FiyatSifirlaCari(scn, null, 8).Success);
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from StokFiyat"));
+		}
+	}
+}
+
+public class StokOrtalamaMaliyetTests
+{
+	private static StokHareket Kalem(DateTime Tarih, StokHareket.StokIslemTipi IslemTipi, string GC, double Miktar1, string Birim1, double Miktar2, double Fiyat, bool KDVDahil)
+	{
+		return new StokHareket { Tarih = Tarih, IslemTipi = IslemTipi, StokID = 5, DepoID = 1, GC = GC, Miktar1 = Miktar1, Birim1 = Birim1, Miktar2 = Miktar2, Birim2 = "KG", KDVYuzde = 10, KDVDahil = KDVDahil, DFiyat = Fiyat, KaynakTip = "" };
+	}
+
+	[Fact]
+	public void AverageAndCostPricesFromStoredMovements()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			StokHareket.StokIslemTipi alis = StokHareket.StokIslemTipi.Alis;
+			foreach (StokHareket hareket in new[] { Kalem(new DateTime(2024, 1, 5), StokHareket.StokIslemTipi.Devir, "Giris", 100, "KG", 100, 1, true),
+				Kalem(new DateTime(2024, 1, 10), alis, "Giris", 10, "KG", 10, 5, true), Kalem(new DateTime(2024, 2, 10), alis, "Giris", 30, "KG", 30, 7, true),
+				Kalem(new DateTime(2024, 3, 10), alis, "Giris", 20, "KG", 20, 10, true), Kalem(new DateTime(2024, 3, 12), StokHareket.StokIslemTipi.Satis, "Cikis", 5, "KG", 5, 12, true) })
+				Assert.True(hareket.Save(scn, null, false, false).Success);
+			DateTime subatSonu = new DateTime(2024, 2, 29);
+			Assert.Equal(6.5, StokEkstra.OrtalamaFiyatHesapla(scn, null, 5, "Giris", new DateTime(2024, 1, 1), subatSonu));
+			Assert.Equal(8.2, StokEkstra.OrtalamaFiyatHesapla(scn, null, 5, "Giris", 25), 9);
+			Assert.Equal(7, StokEkstra.OrtalamaFiyatHesapla(scn, null, 5, "Giris", 25, subatSonu));
+			Assert.Equal(8.2, StokEkstra.OrtalamaFiyatHesaplaKalem(scn, null, 5, "Giris", 2), 9);
+			Assert.Equal(6.5, StokEkstra.OrtalamaFiyatHesaplaKalem(scn, null, 5, "Giris", 2, subatSonu));
+			Assert.Equal(12, StokEkstra.OrtalamaFiyatHesaplaKalem(scn, null, 5, "Cikis", 2));
+
+			Assert.True(new pumaMaliyet.MaliyetSonuc(2024, 1, 1, 5) { Uretilen = 10, BirimMaliyet = 4 }.Save(scn, null).Success);
+			Assert.True(new pumaMaliyet.MaliyetSonuc(2024, 4, 1, 5) { Uretilen = 10, BirimMaliyet = 100 }.Save(scn, null).Success);
+			Assert.Equal(7.14286, StokEkstra.MaliyetFiyatHesapla(scn, null, 5, new DateTime(2024, 3, 31)));
+			Assert.True(StokEkstra.MaliyetFiyatKaydet(scn, null, 5, 2024, 2, 6.5).Success);
+			Assert.True(StokEkstra.MaliyetFiyatKaydet(scn, null, 5, new DateTime(2024, 5, 3), 8.5).Success);
+			Assert.Equal(6.5, StokEkstra.MaliyetFiyatGetir(scn, null, 5, 2024, 4));
+			Assert.Equal(8.5, StokEkstra.MaliyetFiyatGetir(scn, null, 5, new DateTime(2024, 6, 1)));
+			Assert.Equal(0, StokEkstra.MaliyetFiyatGetir(scn, null, 5, 2024, 1));
+		}
+	}
+
+	[Fact]
+	public void AverageOfADocumentWeighsSecondUnitQuantitiesWithTaxLessReturns()
+	{
+		DateTime gun = new DateTime(2024, 3, 1);
+		StokHareket indirimli = Kalem(gun, StokHareket.StokIslemTipi.Sevkiyat, "Cikis", 10, "KG", 10, 10, false);
+		indirimli.IskontoYuzde = 10;
+		StokHareket baskaDepo = Kalem(gun, StokHareket.StokIslemTipi.Sevkiyat, "Cikis", 25, "KG", 25, 20, true);
+		baskaDepo.DepoID = 2;
+		StokHareketList kalemler = new StokHareketList { indirimli, Kalem(gun, StokHareket.StokIslemTipi.Sevkiyat, "Cikis", 2, "KOLI", 20, 100, true),
+			Kalem(gun, StokHareket.StokIslemTipi.SevkiyatIade, "Giris", 5, "KG", 5, 11, true), baskaDepo };
+		Assert.Equal((99 + 200 - 55) / 25.0, StokEkstra.OrtalamaFiyatHesapla(kalemler, 1, 5), 9);
+		Assert.Equal((99 + 200 - 55 + 500) / 50.0, StokEkstra.OrtalamaFiyatHesapla(kalemler, 0, 5), 9);
+		Assert.Equal(0, StokEkstra.OrtalamaFiyatHesapla(kalemler, 1, 6));
+	}
+
+	[Fact]
+	public void CostOfAMonthIsRemovedWithZeroAndRefusedWhenLocked()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			Assert.True(StokEkstra.MaliyetFiyatKaydet(scn, null, 5, 2024, 2, 6.5).Success);
+			Assert.True(StokEkstra.MaliyetFiyatKaydet(scn, null, 5, 2024, 5, 8.5).Success);
+			Assert.True(StokEkstra.MaliyetFiyatKaydet(scn, null, 5, 2024, 5, 0).Success);
+			Assert.Equal(6.5, StokEkstra.MaliyetFiyatGetir(scn, null, 5, 2024, 6));
+			TestDb.Insert(scn, "Parametre", "Sistem", "KilitTarihi", "Kilit", "TarihSaat", "", DBNull.Value, new DateTime(2024, 2, 29));
+			Assert.Equal("SistemKilit", StokEkstra.MaliyetFiyatKaydet(scn, null, 5, 2024, 2, 0).Message);
+			Assert.Equal(6.5, StokEkstra.MaliyetFiyatGetir(scn, null, 5, 2024, 2));
+		}
+	}
+}
