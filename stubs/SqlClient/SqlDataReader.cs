@@ -13,6 +13,8 @@ namespace System.Data.SqlClient
 	{
 		private readonly SqliteCommand m_objCommand;
 		private SqliteDataReader m_objInner;
+		// The declared type of each min(X)/max(X) column, looked up once a reader.
+		private readonly Collections.Generic.Dictionary<int, string> m_dicAggregate = new Collections.Generic.Dictionary<int, string>();
 
 		internal SqlDataReader(SqliteCommand command, SqliteDataReader inner)
 		{
@@ -47,12 +49,16 @@ namespace System.Data.SqlClient
 			Match m = Regex.Match(m_objInner.GetName(ordinal), @"^(?:min|max)\((\w+)\)$", RegexOptions.IgnoreCase);
 			Match f = m.Success ? Regex.Match(m_objCommand.CommandText, @"\bfrom\s+(\w+)", RegexOptions.IgnoreCase) : m;
 			if (!f.Success) return m_objInner.GetDataTypeName(ordinal);
+			string declared;
+			if (m_dicAggregate.TryGetValue(ordinal, out declared)) return declared;
 			using (SqliteCommand cmd = m_objCommand.Connection.CreateCommand())
 			{
 				cmd.Transaction = m_objCommand.Transaction;
 				cmd.CommandText = "select " + m.Groups[1].Value + " from " + f.Groups[1].Value + " limit 0;";
-				using (SqliteDataReader dr = cmd.ExecuteReader()) return dr.GetDataTypeName(0);
+				using (SqliteDataReader dr = cmd.ExecuteReader()) declared = dr.GetDataTypeName(0);
 			}
+			m_dicAggregate[ordinal] = declared;
+			return declared;
 		}
 
 		public override Type GetFieldType(int ordinal) => MapType(Declared(ordinal)) ?? m_objInner.GetFieldType(ordinal);
