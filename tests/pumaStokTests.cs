@@ -739,6 +739,18 @@ public class StokOrtalamaMaliyetTests
 	}
 
 	[Fact]
+	public void CostPriceOfAMonthLeavesOutLaterPurchases()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			Assert.True(new pumaMaliyet.MaliyetSonuc(2024, 1, 1, 5) { Uretilen = 10, BirimMaliyet = 4 }.Save(scn, null).Success);
+			Assert.True(Kalem(new DateTime(2024, 3, 10), StokHareket.StokIslemTipi.Alis, "Giris", 20, "KG", 20, 10, true).Save(scn, null, false, false).Success);
+			Assert.True(Kalem(new DateTime(2024, 4, 10), StokHareket.StokIslemTipi.Alis, "Giris", 20, "KG", 20, 40, true).Save(scn, null, false, false).Success);
+			Assert.Equal(8, StokEkstra.MaliyetFiyatHesapla(scn, null, 5, new DateTime(2024, 3, 31)));
+		}
+	}
+
+	[Fact]
 	public void AverageOfADocumentWeighsSecondUnitQuantitiesWithTaxLessReturns()
 	{
 		DateTime gun = new DateTime(2024, 3, 1);

@@ -907,7 +907,7 @@ namespace pumaStok
             if (uretToplam > 0)
             {
                 //mali müşavir maliyetlerine eklenmek üzere ilk adımda hareketlerden toplam alınıyor
-                double ortgiristutar = OrtalamaFiyatHesapla(scn, trn, StokID, "Giris", uretToplam);
+                double ortgiristutar = OrtalamaFiyatHesapla(scn, trn, StokID, "Giris", uretToplam, Tarih);
                 toplam = toplam + (uretToplam * ortgiristutar);
                 miktar = miktar + uretToplam;
             }
