@@ -34,6 +34,9 @@ public class pumaStokTests
 			StokGurupTanim icecek = new StokGurupTanim(0, 0, "ICECEK") { Isim = "Icecek" };
 			Assert.True(gida.Save(scn, null).Success);
 			Assert.True(icecek.Save(scn, null).Success);
+			StokGurupTanim gidaTekrar = new StokGurupTanim(0, 0, "GIDA") { Isim = "Gida" };
+			Assert.True(gidaTekrar.Save(scn, null).Success);
+			Assert.Equal(gida.ID, gidaTekrar.ID);
 			StokGurupTanim unlu = new StokGurupTanim(0, gida.ID, "UNLU") { Isim = "Unlu", SiraNo = 2 };
 			Assert.True(unlu.Save(scn, null).Success);
 			StokGurupTanimList gruplar = new StokGurupTanimList();
@@ -128,6 +131,9 @@ public class pumaStokTests
 			Assert.True(muaf.Save(scn, null).Success);
 			StokKarti defter = Kart(scn, "DEFTER", StokTipi.Stok);
 			TestDb.Insert(scn, "NesneVergiIstisna", "StokKarti", muaf.ID, 0, 350, "Kitap");
+			StokKarti defterTekrar = new StokKarti(0, "DEFTER") { Isim = "DEFTER adi", Birim = "KG", KDVYuzde = 10 };
+			Assert.True(defterTekrar.Save(scn, null).Success);
+			Assert.Equal(defter.ID, defterTekrar.ID);
 			TestDb.Insert(scn, "NesneVergiIstisna", "StokKarti", defter.ID, 0, 350, "Defter");
 			Assert.True(muaf.Save(scn, null).Success);
 			Assert.True(defter.Save(scn, null).Success);
@@ -178,6 +184,9 @@ public class pumaStokTests
 			foreach (StokDepo.DepoTipi tip in Enum.GetValues(typeof(StokDepo.DepoTipi)))
 				Assert.True(new StokDepo(0, tip.ToString()) { Tip = tip, Isim = tip + " depo", CariID = (long)tip }.Save(scn, null).Success);
 			StokDepo arac = new StokDepo(scn, null, "Arac");
+			StokDepo aracTekrar = new StokDepo(0, "Arac") { Tip = StokDepo.DepoTipi.Arac, Isim = "Arac depo", CariID = (long)StokDepo.DepoTipi.Arac };
+			Assert.True(aracTekrar.Save(scn, null).Success);
+			Assert.Equal(arac.ID, aracTekrar.ID);
 			Assert.Equal(StokDepo.DepoTipi.Arac, arac.Tip);
 			Assert.Equal("Data.NotFound", new StokDepo().Load(scn, null, "Kod='YOK'").Message);
 			arac.Isim = "34 ABC 12";

@@ -190,6 +190,7 @@ namespace pumaStok
 					sda.UpdateCommand = cb.GetUpdateCommand();
 					sda.UpdateCommand.Transaction = trn;
 					drw = dtb.Rows[0];
+					if (m_lngID == 0) {m_lngID = (long)drw["ID"];}
 				}
 
 				drw["ID"] = m_lngID;

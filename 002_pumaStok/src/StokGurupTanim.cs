@@ -186,6 +186,7 @@ namespace pumaStok
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
                 drDataRow     = dat.Rows[0];
+                if (m_lngID==0) m_lngID = (long) drDataRow[ "ID"];
             }
             drDataRow[ "GurupID"]              = m_lngGurupID;
             drDataRow[ "Kod"]                  = m_strKod;

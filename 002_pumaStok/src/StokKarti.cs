@@ -470,6 +470,7 @@ namespace pumaStok
 				daUpdate.UpdateCommand = cbUpdate.GetUpdateCommand ();
 				daUpdate.UpdateCommand.Transaction = trn;
 				drow = dtbl.Rows[0];
+				if (m_lngID == 0) m_lngID = (long) drow["ID"];
 			}
 
 			// The ID column is written from m_lngID on both insert and update; a new card carries
