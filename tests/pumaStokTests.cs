@@ -212,6 +212,13 @@ public class pumaStokTests
 			Assert.Equal("2", detaylar.Load(scn, null, "DepoID=" + merkez.ID, "Tarih desc").Message);
 			Assert.Equal(50, detaylar[merkez.ID, tarih, 0, 1, "KG"].AsgariMiktar);
 			Assert.Equal(800, detaylar[0].Kapasite);
+			DateTime anlik = new DateTime(2024, 4, 1, 9, 30, 15).AddMilliseconds(250);
+			StokDepoDetay anlikDetay = new StokDepoDetay(merkez.ID, anlik, 0, 2, "KG") { Kapasite = 100 };
+			Assert.True(anlikDetay.Save(scn, null).Success);
+			anlikDetay.Kapasite = 120;
+			Assert.Equal("DB.SqlUpdate", anlikDetay.Save(scn, null).Message);
+			Assert.Equal(120, new StokDepoDetay(scn, null, merkez.ID, anlik, 0, 2, "KG").Kapasite);
+			Assert.Equal("1", new StokDepoDetay(merkez.ID, anlik, 0, 2, "KG").Delete(scn, null).Message);
 
 			Assert.Equal(1, merkez.InUse(scn, null));
 			Assert.Equal(0, arac.InUse(scn, null));
@@ -369,6 +376,22 @@ public class pumaStokHareketTests
 
 			StokDepoDetayList detaylar = new StokDepoDetayList { new StokDepoDetay(a, s_Gun2, 0, un, "KG") { Kapasite = 200 }, new StokDepoDetay(a, s_Gun1, 0, un, "KG"), new StokDepoDetay(a, s_Gun2, 0, un, "AD") };
 			Assert.Equal(200, StokEkstra.DepoDetayGetir(detaylar, 0, un, "KG").Kapasite);
+		}
+	}
+
+	[Fact]
+	public void AStatusWhoseDateHasFractionsOfASecondIsSavedAgainLoadedAndDeleted()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			DateTime an = s_Gun1.AddHours(9).AddMilliseconds(250);
+			StokDurum durum = new StokDurum(un, false, a, an) { ToplamGiris = 4 };
+			Assert.True(durum.Save(scn, null).Success);
+			durum.ToplamGiris = 6;
+			Assert.True(durum.Save(scn, null).Success);
+			Assert.Equal(6, new StokDurum(scn, null, un, false, a, an).ToplamGiris);
+			Assert.True(new StokDurum(un, false, a, an).Delete(scn, null).Success);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from StokDurum"));
 		}
 	}
 
@@ -677,6 +700,22 @@ public class StokFiyatTests
 		StokFiyat yok = StokEkstra.FiyatNesneGetir(liste, Satis, 1, 0, 5, 0, new DateTime(2025, 1, 1), false, "TL", "KG");
 		Assert.Equal(0, yok.Fiyat);
 		Assert.DoesNotContain(yok, liste);
+	}
+
+	[Fact]
+	public void APriceWhoseDatesHaveFractionsOfASecondIsSavedAgainLoadedAndDeleted()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			DateTime baslangic = Ocak.AddMilliseconds(250), bitis = Yilsonu.AddMilliseconds(500);
+			StokFiyat fiyat = Fiyat(3, 0, 0, baslangic, bitis, 100);
+			Assert.True(fiyat.Save(scn, null).Success);
+			fiyat.Fiyat = 110;
+			Assert.True(fiyat.Save(scn, null).Success);
+			Assert.Equal(110, new StokFiyat(scn, null, Satis, 3, 0, 0, 5, false, "KG", baslangic, bitis, "TL").Fiyat);
+			Assert.True(Fiyat(3, 0, 0, baslangic, bitis, 0).Delete(scn, null).Success);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from StokFiyat"));
+		}
 	}
 
 	[Fact]
