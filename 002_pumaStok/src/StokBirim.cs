@@ -86,8 +86,9 @@ namespace pumaStok
             m_lngStokID = StokID;
             m_strBirim = Birim.Trim();
             // Single quotes are doubled for the SQL string literal.
-            Load(scn, trn, "StokID=" + m_lngStokID.ToString()
+            ResultInfo res = Load(scn, trn, "StokID=" + m_lngStokID.ToString()
                         + " and Birim='" + m_strBirim.Replace("'", "''") + "'");
+            if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
         }
         //kayıt Data dan yükleniyor
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)

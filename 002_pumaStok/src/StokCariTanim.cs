@@ -84,8 +84,9 @@ namespace pumaStok
             m_lngStokID = StokID;
             m_lngCariID = CariID;
             // Both keys are numeric, so no quoting or escaping is needed.
-            Load(scn, trn, "StokID=" + m_lngStokID.ToString()
+            ResultInfo res = Load(scn, trn, "StokID=" + m_lngStokID.ToString()
                         + " and CariID=" + m_lngCariID.ToString());
+            if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
         }
         //kayıt Data dan yükleniyor
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
@@ -136,6 +137,7 @@ namespace pumaStok
             }
             objDataReader.Close();
             objDataReader.Dispose();
+            objCmdSelect.Dispose();
             //--------------------------
             return new ResultInfo(true, strOutput, null);
         }

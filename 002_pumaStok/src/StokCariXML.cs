@@ -113,6 +113,7 @@ namespace pumaStok
 				}
 				dtr.Close();
 				dtr.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(true, strResult, null);
 			}
 			/// <summary>

@@ -102,7 +102,8 @@ namespace pumaStok
             Init();
             m_lngGurupID = GurupID;
             m_strKod     = Kod.Trim();
-            Load( scn, trn, "GurupID="+m_lngGurupID+" and Kod='"+m_strKod.Replace( "'", "''")+"'");
+            ResultInfo res = Load( scn, trn, "GurupID="+m_lngGurupID+" and Kod='"+m_strKod.Replace( "'", "''")+"'");
+            if (res.Success==false) throw new InvalidOperationException( res.Message, res.Exception);
         }
 
         public ResultInfo Load( SqlConnection scn, SqlTransaction trn, string SqlWhere)

@@ -85,7 +85,8 @@ namespace pumaStok
 			m_intIslemGun = IslemGun;
 			m_intIslemNo = IslemNo;
 			m_lngStokID = StokID;
-			Load(scn, trn, "Islem='" + m_strIslem.ToString().Replace("'", "''") + "' and DepoID=" + m_lngDepoID.ToString() + " and IslemGun=" + m_intIslemGun.ToString() + " and IslemNo=" + m_intIslemNo.ToString() + " and StokID=" + m_lngStokID.ToString());
+			ResultInfo res = Load(scn, trn, "Islem='" + m_strIslem.ToString().Replace("'", "''") + "' and DepoID=" + m_lngDepoID.ToString() + " and IslemGun=" + m_intIslemGun.ToString() + " and IslemNo=" + m_intIslemNo.ToString() + " and StokID=" + m_lngStokID.ToString());
+			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
 		{			
@@ -143,6 +144,7 @@ namespace pumaStok
 			}
 			dr.Close();
 			dr.Dispose();
+			cmd.Dispose();
 
 			return new ResultInfo(true, strRetMsg, null);
 		}

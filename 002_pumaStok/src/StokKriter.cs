@@ -147,7 +147,7 @@ namespace pumaStok
             {
                 rsp = "Data.NotFound";
             }
-            sdr.Close(); sdr.Dispose();
+            sdr.Close(); sdr.Dispose(); scm.Dispose();
 
             return new ResultInfo(true, rsp, null);
         }

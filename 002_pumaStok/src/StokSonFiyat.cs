@@ -249,17 +249,18 @@ namespace pumaStok
             };
             // BayatStok is written as the literal 1 or 0, and the two predicates differ only
             // there.
+            ResultInfo res;
             if (m_blnBayatStok)
             {
-                // The Load result is discarded. When no row matches or the select fails, the
-                // object keeps the given key and the Init defaults, including Tarih set to the
-                // current time.
-                this.Load(scn, trn, "IslemTipi=" + ((int)m_objIslemTipi).ToString() + " and ListeNo=" + m_intListeNo.ToString() + " and VadeGun=" + m_intVadeGun.ToString() + " and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=1 and StokBirim=@StokBirim and ParaBirimi=@ParaBirimi", objParameters);
+                // When no row matches, the object keeps the given key and the Init defaults,
+                // including Tarih set to the current time; a failed select throws.
+                res = this.Load(scn, trn, "IslemTipi=" + ((int)m_objIslemTipi).ToString() + " and ListeNo=" + m_intListeNo.ToString() + " and VadeGun=" + m_intVadeGun.ToString() + " and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=1 and StokBirim=@StokBirim and ParaBirimi=@ParaBirimi", objParameters);
             }
             else
             {
-                this.Load(scn, trn, "IslemTipi=" + ((int)m_objIslemTipi).ToString() + " and ListeNo=" + m_intListeNo.ToString() + " and VadeGun=" + m_intVadeGun.ToString() + " and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=0 and StokBirim=@StokBirim and ParaBirimi=@ParaBirimi", objParameters);
+                res = this.Load(scn, trn, "IslemTipi=" + ((int)m_objIslemTipi).ToString() + " and ListeNo=" + m_intListeNo.ToString() + " and VadeGun=" + m_intVadeGun.ToString() + " and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=0 and StokBirim=@StokBirim and ParaBirimi=@ParaBirimi", objParameters);
             }
+            if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
         }
 
         /// <summary>Loads one StokSonFiyat from database server.</summary>

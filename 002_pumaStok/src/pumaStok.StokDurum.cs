@@ -124,6 +124,7 @@ namespace pumaStok
             }
             dr.Close();
             dr.Dispose();
+            cmd.Dispose();
             return new ResultInfo(true, rst, null);
         }
         #endregion
