@@ -62,4 +62,32 @@ public class priraTiaTests
 			Assert.Equal(0.0, Araclar.ToplamGetir(scn, null, "Yuzde", "MaliyetDagilim", "NesneID=2"));
 		}
 	}
+
+	[Fact]
+	public void EvrakKalemDetayOfACustomerStaysBesideTheGeneralRow()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			DateTime dtmGun = new DateTime(2024, 3, 1);
+			Assert.True(new EvrakKalemDetay("Fatura", dtmGun, "A1", 1) { IskontoYuzde1 = 5 }.Save(scn, null).Success);
+			Assert.Equal("DB.SqlInsert", new EvrakKalemDetay("Fatura", dtmGun, "A1", 1, 3) { IskontoYuzde1 = 10 }.Save(scn, null).Message);
+			Assert.Equal(10.0, new EvrakKalemDetay(scn, null, "Fatura", dtmGun, "A1", 1, 3).IskontoYuzde1);
+			Assert.Equal(5.0, new EvrakKalemDetay(scn, null, "Fatura", dtmGun, "A1", 1, 4).IskontoYuzde1);
+			Assert.Equal("1", new EvrakKalemDetay("Fatura", dtmGun, "A1", 1, 3).Delete(scn, null).Message);
+			Assert.Equal(5.0, new EvrakKalemDetay(scn, null, "Fatura", dtmGun, "A1", 1, 3).IskontoYuzde1);
+		}
+	}
+
+	[Fact]
+	public void EvrakKalemDetayWithATimeOfDayIsFoundAgain()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			DateTime dtmAn = new DateTime(2024, 3, 1, 10, 15, 30, 250);
+			Assert.Equal("DB.SqlInsert", new EvrakKalemDetay("Fatura", dtmAn, "A1", 1) { IskontoYuzde1 = 5 }.Save(scn, null).Message);
+			Assert.Equal("DB.SqlUpdate", new EvrakKalemDetay("Fatura", dtmAn, "A1", 1) { IskontoYuzde1 = 6 }.Save(scn, null).Message);
+			Assert.Equal(6.0, new EvrakKalemDetay(scn, null, "Fatura", dtmAn, "A1", 1).IskontoYuzde1);
+			Assert.Equal("1", new EvrakKalemDetay("Fatura", dtmAn, "A1", 1).Delete(scn, null).Message);
+		}
+	}
 }

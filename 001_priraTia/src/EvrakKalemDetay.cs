@@ -152,13 +152,14 @@ namespace priraTia
 			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
-				strWhere = strWhere + " and (CariID=0 or CariID=" + this.m_lngCariID + ")";
+				strWhere = strWhere + " and (CariID=0 or CariID=" + this.m_lngCariID + ") order by CariID desc";
 			}
 			else
 			{
 				strWhere = strWhere + " and CariID=0";
 			}
-			Load(scn,trn,strWhere);
+			ResultInfo res = Load(scn,trn,strWhere);
+			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}//end of EvrakKalemDetay
 
 		#endregion //Constructors
@@ -240,6 +241,7 @@ namespace priraTia
 		/// </summary>
 		public ResultInfo Save(SqlConnection scn,SqlTransaction trn)
 		{
+			m_dtmEvrakTarih = m_dtmEvrakTarih.AddTicks(-(m_dtmEvrakTarih.Ticks % TimeSpan.TicksPerSecond));
 			//Update
 
 			//Query
@@ -247,7 +249,7 @@ namespace priraTia
 			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
-				strWhere = strWhere + " and (CariID=0 or CariID=" + this.m_lngCariID + ")";
+				strWhere = strWhere + " and CariID=" + this.m_lngCariID;
 			}
 			else
 			{
@@ -366,7 +368,7 @@ namespace priraTia
 			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
-				strWhere = strWhere + " and (CariID=0 or CariID=" + this.m_lngCariID + ")";
+				strWhere = strWhere + " and CariID=" + this.m_lngCariID;
 			}
 			else
 			{
