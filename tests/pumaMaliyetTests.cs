@@ -136,6 +136,9 @@ public class pumaMaliyetTests
 			Assert.True(new Masraf(0, "KIRA").Save(scn, null).Success);
 			Assert.Equal((int)NesneKayit.KayitIslemTipi.Insert, TestDb.Scalar(scn, "select KayitIslem from NesneKayit where NesneTip='Masraf' and NesneID=2"));
 			Assert.True(merkez.Save(scn, null).Success);
+			Masraf kopya = new Masraf(0, "URETIM") { Merkez = true };
+			Assert.True(kopya.Save(scn, null).Success);
+			Assert.Equal(merkez.ID, kopya.ID);
 			Assert.Equal((int)NesneKayit.KayitIslemTipi.Update, TestDb.Scalar(scn, "select KayitIslem from NesneKayit where NesneTip='MasrafMerkezi' and NesneID=1"));
 			Assert.True(merkez.Delete(scn, null).Success);
 			Assert.Equal((int)NesneKayit.KayitIslemTipi.Delete, TestDb.Scalar(scn, "select KayitIslem from NesneKayit where NesneTip='MasrafMerkezi' and NesneID=1"));

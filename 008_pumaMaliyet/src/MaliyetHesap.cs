@@ -926,6 +926,7 @@ namespace pumaMaliyet
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
+                if (m_lngID == 0) m_lngID = (long)dr["ID"];
             }
 
             dr["ID"] = m_lngID;
