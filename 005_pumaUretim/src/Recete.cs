@@ -140,6 +140,7 @@ namespace pumaUretim
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
                 drw = dta.Rows[0];
+                if (m_lngID == 0) m_lngID = (long)drw["ID"];
             }
 
             drw["ID"] = m_lngID;

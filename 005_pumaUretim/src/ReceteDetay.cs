@@ -59,14 +59,16 @@ namespace pumaUretim
             m_lngStokID = StokID;
             m_blnBayatStok = BayatStok;
 
+            ResultInfo res;
             if (BayatStok)
             {
-                Load(scn, trn, "ReceteID=" + m_lngReceteID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=1");
+                res = Load(scn, trn, "ReceteID=" + m_lngReceteID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=1");
             }
             else
             {
-                Load(scn, trn, "ReceteID=" + m_lngReceteID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=0");
+                res = Load(scn, trn, "ReceteID=" + m_lngReceteID.ToString() + " and StokID=" + m_lngStokID.ToString() + " and BayatStok=0");
             }
+            if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
         }
 
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)

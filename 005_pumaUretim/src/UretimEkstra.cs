@@ -8,15 +8,18 @@ namespace pumaUretim
         public static ResultInfo ReceteSeviyeBelirle(SqlConnection scn, SqlTransaction trn, long ReceteID)
         {
             Recete objRecete = new Recete();
-            objRecete.Load(scn, trn, "ID=" + ReceteID.ToString());
+            ResultInfo rsltLoad = objRecete.Load(scn, trn, "ID=" + ReceteID.ToString());
+            if ((rsltLoad.Success == false) || (objRecete.ID == 0)) return rsltLoad;
 
             int intSeviye = 1;
             ReceteDetayList listDetay = new ReceteDetayList();
-            listDetay.Load(scn, trn, "ReceteID=" + ReceteID.ToString(), "");
+            rsltLoad = listDetay.Load(scn, trn, "ReceteID=" + ReceteID.ToString(), "");
+            if (rsltLoad.Success == false) return rsltLoad;
             foreach (ReceteDetay objDetay in listDetay)
             {
                 ReceteList listRecete = new ReceteList();
-                listRecete.Load(scn, trn, "StokID=" + objDetay.StokID.ToString(), "Seviye");
+                rsltLoad = listRecete.Load(scn, trn, "StokID=" + objDetay.StokID.ToString(), "Seviye");
+                if (rsltLoad.Success == false) return rsltLoad;
                 foreach (Recete objRecete1 in listRecete)
                 {
                     if (objRecete1.Seviye >= intSeviye) intSeviye = objRecete1.Seviye + 1;
@@ -31,7 +34,8 @@ namespace pumaUretim
             }
             if (rslt.Success)
             {
-                listDetay.Load(scn, trn, "StokID=" + objRecete.StokID.ToString(), "");
+                rsltLoad = listDetay.Load(scn, trn, "StokID=" + objRecete.StokID.ToString(), "");
+                if (rsltLoad.Success == false) return rsltLoad;
                 foreach (ReceteDetay objDetay in listDetay)
                 {
                     if (rslt.Success && (objDetay.ReceteID != objRecete.ID))
