@@ -125,7 +125,8 @@ namespace pumaArac
 			m_lngCariID = CariID;
 			m_lngStokID = StokID;
 
-			Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''") + "' and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString());
+			ResultInfo res = Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''") + "' and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString());
+			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 
 		//LoadSave Subs
