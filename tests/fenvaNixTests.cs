@@ -42,6 +42,9 @@ public class fenvaNixTests
 			Assert.Equal(CariKart.CariOdemeGun.Aylik, kartlar["C70"].OdemeGun);
 			Assert.Equal(45, kartlar["C70"].VadeGun);
 			Assert.Equal(kasa.ID, kartlar["C70"].ID);
+			CariKart ayni = new CariKart(0, "C80") { Tip = CariTipi.Banka, KisaUnvan = "C80 Ltd" };
+			Assert.True(ayni.Save(scn, null).Success);
+			Assert.Equal(kartlar["C80"].ID, ayni.ID);
 
 			KasaBanka kb1 = new KasaBanka(kasa.ID) { Tip = KasaBanka.KasaBankaTip.Kasa };
 			Assert.True(kb1.Save(scn, null).Success);
@@ -482,6 +485,9 @@ public class fenvaNixIrsaliyeFaturaTests
 			f.Aciklama = "Degisti";
 			Assert.Equal("DB.SqlUpdate", f.Save(scn, null).Message);
 			Assert.Equal("1", l.Load(scn, null, "Aciklama='Degisti'", "").Message);
+			IrsaliyeFatura ayni = Evrak(id, 2, Gun);
+			Assert.Equal("DB.SqlUpdate", ayni.Save(scn, null).Message);
+			Assert.Equal(f.ID, ayni.ID);
 
 			for (int no = 1; no <= 2; no++)
 				Assert.True(new IrsaliyeFaturaBilgi(f.ID, 110, 1, no) { Icerik = "Not" + no }.Save(scn, null).Success);

@@ -273,6 +273,7 @@ namespace fenvaNix
                 adp.UpdateCommand = bld.GetUpdateCommand();
                 adp.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
+                if (m_lngID == 0) m_lngID = (long)dr["ID"];
             }
 		
             dr["Tip"] = m_objTip;

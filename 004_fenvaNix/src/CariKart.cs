@@ -495,7 +495,8 @@ namespace fenvaNix
         }
         /// <summary>
         /// Looks up the row by Kod. It inserts when none exists and otherwise updates the first
-        /// match. Every column is overwritten from the fields, ID included.
+        /// match. Every column is overwritten from the fields, ID included; an ID of 0 takes the
+        /// matched row's ID.
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
@@ -536,6 +537,7 @@ namespace fenvaNix
 				da.UpdateCommand=cb.GetUpdateCommand();
 				da.UpdateCommand.Transaction=trn;
 				dr=dt.Rows[0];
+				if (m_lngID==0) m_lngID=(long)dr["ID"];
 			}
 			dr["ID"]=m_lngID;
 			dr["Kod"]=m_strKod;

@@ -468,6 +468,7 @@ namespace fenvaNix
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
+                if (m_lngID == 0) m_lngID = (long)dr["ID"];
             }
 
             dr["Tip"] = m_objTip;
@@ -547,7 +548,8 @@ namespace fenvaNix
             scmdID.Transaction = trn;
             scmdID.CommandType = CommandType.Text;
             // For a new record, the generated ID is read back on the same connection and
-            // transaction right after the insert. An update keeps the ID it already had.
+            // transaction right after the insert. An update keeps the ID it already had, or took the
+            // stored row's ID when it had none.
             if (m_lngID == 0)
             {
                 scmdID.CommandText = "select @@IDENTITY";
