@@ -146,6 +146,21 @@ public class fenvaNixTests
 	}
 
 	[Fact]
+	public void CariDurumDatedWithAFractionOfASecondIsSavedAgainAsTheSameRow()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = Kart(scn, "C1", CariTipi.Cari).ID;
+			CariDurum cd = new CariDurum(id, new DateTime(2024, 3, 1, 10, 0, 0, 250), "TL") { ToplamBorc = 5 };
+			Assert.True(cd.Save(scn, null).Success);
+			cd.ToplamBorc = 7;
+			Assert.True(cd.Save(scn, null).Success);
+			Assert.Equal(7.0, new CariDurum(scn, null, id, cd.Tarih, "TL").ToplamBorc);
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CariDurum"));
+		}
+	}
+
+	[Fact]
 	public void KasaBankaWithMovementsIsInUse()
 	{
 		using (SqlConnection scn = TestDb.Company())
@@ -704,6 +719,33 @@ public class fenvaNixCekSenetTests
 			Assert.Equal(1000.0, CariEkstra.DurumToplamRiskBorc(scn, null, diger, s_d2));
 			Assert.Equal(4L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
 			Assert.Equal(diger, new CekSenetKarti(scn, null, "P1").SonCariID);
+		}
+	}
+
+	[Fact]
+	public void AMovementDatedWithAFractionOfASecondIsChangedAndDeletedAsOneRow()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long musteri = Cari(scn, "C1", CariTipi.Cari), portfoy = Cari(scn, "PF", CariTipi.Kasa), id = Kart(scn, "P1", CekSenetKarti.CS_Tip.CekAlacak);
+			CekSenetHareket csh = Hareket(scn, id, s_d1.AddMilliseconds(250), CekSenetHareket.CS_IslemTipi.Giris, musteri, portfoy);
+			csh.Aciklama = "Degisti";
+			Assert.Equal("DB.SqlUpdate", csh.Save(scn, null).Message);
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket"));
+
+			// A row stored with the fraction is not hit by Delete, which says so, and its entries come back on rollback.
+			TestDb.Scalar(scn, "update CekSenetHareket set Tarih='2024-03-01 00:00:00.250'");
+			using (SqlTransaction trn = scn.BeginTransaction())
+			{
+				Assert.Equal("DB.SqlDelete", csh.Delete(scn, trn).Message);
+				trn.Rollback();
+			}
+			Assert.Equal(2L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
+			TestDb.Scalar(scn, "update CekSenetHareket set Tarih='2024-03-01 00:00:00'");
+
+			Assert.True(csh.Delete(scn, null).Success);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket"));
+			Assert.Equal(0.0, CariEkstra.DurumToplamRiskAlacak(scn, null, musteri, s_d1));
 		}
 	}
 

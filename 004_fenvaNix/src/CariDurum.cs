@@ -166,6 +166,7 @@ namespace fenvaNix
 
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 		{
+			m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
 			NesneKayit.KayitIslemTipi islem = NesneKayit.KayitIslemTipi.Insert;
 			string strResult = "";
 			bool primaryKey = false;

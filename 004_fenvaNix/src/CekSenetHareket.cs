@@ -310,6 +310,8 @@ namespace fenvaNix
 		
       	public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
       	{
+          	// Tarih is cut to the whole second, which every lookup of this row matches.
+          	m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
           	// A saved last movement is undone first so that its old entries are not counted twice.
           	// Each step writes through trn, and a failure returns without undoing earlier steps.
           	// The caller must roll back the transaction on any failed result.
@@ -505,11 +507,11 @@ namespace fenvaNix
 			
 			if (!ri.Success) return ri;
 
-      		// Deleted by the same composite key that Save uses, not by ID.
+      		// Deleted by the same composite key that Save uses, not by ID; no row deleted is a failure.
       		SqlCommand cmd = new SqlCommand("delete from CekSenetHareket where CekSenetID=" + m_lngCekSenetID.ToString() + " and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and SiraNo=" + m_intSiraNo.ToString(), scn, trn);
       		try 
 			{
-      			cmd.ExecuteNonQuery();
+      			if (cmd.ExecuteNonQuery() == 0) ri = new ResultInfo(false, "DB.SqlDelete");
       		} 
       		catch (SqlException x) 
 			{
