@@ -691,7 +691,7 @@ public class fenvaNixCekSenetTests
 			Assert.False(ilk.Delete(scn, null).Success);
 			ilk.Kur = 2;
 			Assert.True(ilk.Save(scn, null).Success);
-			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket where IslemTipi=110 and Kur=2 and CariID=" + musteri));
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket where IslemTipi=110 and Kur=2 and Tutar=2000 and CariID=" + musteri));
 			Assert.Equal(2000.0, TestDb.Scalar(scn, "select Tutar from CariHareket where KaynakTip='' and CSHareketID=" + ilk.ID));
 
 			Assert.True(new CekSenetHareket(scn, null, id, s_d2, 1).Delete(scn, null).Success);

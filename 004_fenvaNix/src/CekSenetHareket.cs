@@ -362,11 +362,12 @@ namespace fenvaNix
       			dr=dt.Rows[0];
 			}
 			
-			// For a movement that is no longer last, only the rate and description may change; the
-			// other columns stay as stored.
+			// For a movement that is no longer last, only the rate, with the amount it gives, and
+			// description may change; the other columns stay as stored.
 			if (!m_blnSonHareket)
 			{
 				dr["Kur"] = m_dblKur;
+				dr["Tutar"] = m_dblTutar;
 				dr["Aciklama"] = m_strAciklama;
 			}
 			else
