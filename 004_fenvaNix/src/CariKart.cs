@@ -491,6 +491,7 @@ namespace fenvaNix
 				strResult="Data.NotFound";
 			dr.Close();
 			dr.Dispose();
+			cmd.Dispose();
 			return new ResultInfo(true,strResult,null);
         }
         /// <summary>

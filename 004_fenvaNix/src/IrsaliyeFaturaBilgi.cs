@@ -98,6 +98,7 @@ namespace fenvaNix
 			}
 			drw.Close();
 			drw.Dispose();
+			cmd.Dispose();
 			return new ResultInfo(true, i);
 		}
 		

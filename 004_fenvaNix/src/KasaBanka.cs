@@ -97,6 +97,7 @@ namespace fenvaNix
 			}
 			drw.Close();
 			drw.Dispose();
+			cmd.Dispose();
 			return new ResultInfo(true, i);
 		}
 		
