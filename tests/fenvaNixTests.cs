@@ -42,6 +42,9 @@ public class fenvaNixTests
 			Assert.Equal(CariKart.CariOdemeGun.Aylik, kartlar["C70"].OdemeGun);
 			Assert.Equal(45, kartlar["C70"].VadeGun);
 			Assert.Equal(kasa.ID, kartlar["C70"].ID);
+			CariKart ayni = new CariKart(0, "C80") { Tip = CariTipi.Banka, KisaUnvan = "C80 Ltd" };
+			Assert.True(ayni.Save(scn, null).Success);
+			Assert.Equal(kartlar["C80"].ID, ayni.ID);
 
 			KasaBanka kb1 = new KasaBanka(kasa.ID) { Tip = KasaBanka.KasaBankaTip.Kasa };
 			Assert.True(kb1.Save(scn, null).Success);
@@ -139,6 +142,21 @@ public class fenvaNixTests
 			Assert.True(ck.Save(scn, null).Success);
 			Assert.True(nvl.Load(scn, null, "", "").Success);
 			Assert.Equal("StokKarti", Assert.Single(nvl).NesneTip);
+		}
+	}
+
+	[Fact]
+	public void CariDurumDatedWithAFractionOfASecondIsSavedAgainAsTheSameRow()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long id = Kart(scn, "C1", CariTipi.Cari).ID;
+			CariDurum cd = new CariDurum(id, new DateTime(2024, 3, 1, 10, 0, 0, 250), "TL") { ToplamBorc = 5 };
+			Assert.True(cd.Save(scn, null).Success);
+			cd.ToplamBorc = 7;
+			Assert.True(cd.Save(scn, null).Success);
+			Assert.Equal(7.0, new CariDurum(scn, null, id, cd.Tarih, "TL").ToplamBorc);
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CariDurum"));
 		}
 	}
 
@@ -482,6 +500,9 @@ public class fenvaNixIrsaliyeFaturaTests
 			f.Aciklama = "Degisti";
 			Assert.Equal("DB.SqlUpdate", f.Save(scn, null).Message);
 			Assert.Equal("1", l.Load(scn, null, "Aciklama='Degisti'", "").Message);
+			IrsaliyeFatura ayni = Evrak(id, 2, Gun);
+			Assert.Equal("DB.SqlUpdate", ayni.Save(scn, null).Message);
+			Assert.Equal(f.ID, ayni.ID);
 
 			for (int no = 1; no <= 2; no++)
 				Assert.True(new IrsaliyeFaturaBilgi(f.ID, 110, 1, no) { Icerik = "Not" + no }.Save(scn, null).Success);
@@ -670,7 +691,7 @@ public class fenvaNixCekSenetTests
 			Assert.False(ilk.Delete(scn, null).Success);
 			ilk.Kur = 2;
 			Assert.True(ilk.Save(scn, null).Success);
-			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket where IslemTipi=110 and Kur=2 and CariID=" + musteri));
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket where IslemTipi=110 and Kur=2 and Tutar=2000 and CariID=" + musteri));
 			Assert.Equal(2000.0, TestDb.Scalar(scn, "select Tutar from CariHareket where KaynakTip='' and CSHareketID=" + ilk.ID));
 
 			Assert.True(new CekSenetHareket(scn, null, id, s_d2, 1).Delete(scn, null).Success);
@@ -698,6 +719,33 @@ public class fenvaNixCekSenetTests
 			Assert.Equal(1000.0, CariEkstra.DurumToplamRiskBorc(scn, null, diger, s_d2));
 			Assert.Equal(4L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
 			Assert.Equal(diger, new CekSenetKarti(scn, null, "P1").SonCariID);
+		}
+	}
+
+	[Fact]
+	public void AMovementDatedWithAFractionOfASecondIsChangedAndDeletedAsOneRow()
+	{
+		using (SqlConnection scn = TestDb.Company())
+		{
+			long musteri = Cari(scn, "C1", CariTipi.Cari), portfoy = Cari(scn, "PF", CariTipi.Kasa), id = Kart(scn, "P1", CekSenetKarti.CS_Tip.CekAlacak);
+			CekSenetHareket csh = Hareket(scn, id, s_d1.AddMilliseconds(250), CekSenetHareket.CS_IslemTipi.Giris, musteri, portfoy);
+			csh.Aciklama = "Degisti";
+			Assert.Equal("DB.SqlUpdate", csh.Save(scn, null).Message);
+			Assert.Equal(1L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket"));
+
+			// A row stored with the fraction is not hit by Delete, which says so, and its entries come back on rollback.
+			TestDb.Scalar(scn, "update CekSenetHareket set Tarih='2024-03-01 00:00:00.250'");
+			using (SqlTransaction trn = scn.BeginTransaction())
+			{
+				Assert.Equal("DB.SqlDelete", csh.Delete(scn, trn).Message);
+				trn.Rollback();
+			}
+			Assert.Equal(2L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
+			TestDb.Scalar(scn, "update CekSenetHareket set Tarih='2024-03-01 00:00:00'");
+
+			Assert.True(csh.Delete(scn, null).Success);
+			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from CekSenetHareket"));
+			Assert.Equal(0.0, CariEkstra.DurumToplamRiskAlacak(scn, null, musteri, s_d1));
 		}
 	}
 
