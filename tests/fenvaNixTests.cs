@@ -221,12 +221,19 @@ public class fenvaNixTests
 			CariHareket ch = Hareket(a, d, "Borc", 200);
 			ch.IslemTipi = CariHareket.CariIslemTipi.Virman;
 			ch.KarsiCariID = b;
+			ch.KaynakID = 5;
 			Assert.True(ch.Save(scn, null).Success);
+			Assert.Equal(5L, ch.KaynakID);
 			CariHareketList hl = new CariHareketList();
 			Assert.True(hl.Load(scn, null, "KaynakTip='KarsiHareket' and KaynakID=" + ch.ID, "").Success);
 			Assert.Equal("Alacak", Assert.Single(hl).BA);
 			Assert.Equal(200.0, CariEkstra.DurumToplamBorc(scn, null, a, d));
 			Assert.Equal(200.0, CariEkstra.DurumToplamAlacak(scn, null, b, d));
+			ch.DTutar = 150;
+			Assert.True(ch.Save(scn, null).Success);
+			Assert.Equal(5L, TestDb.Scalar(scn, "select KaynakID from CariHareket where ID=" + ch.ID));
+			Assert.Equal(150.0, CariEkstra.DurumToplamBorc(scn, null, a, d));
+			Assert.Equal(150.0, CariEkstra.DurumToplamAlacak(scn, null, b, d));
 			Assert.True(new CariHareket(scn, null, ch.ID).Delete(scn, null).Success);
 			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
 			Assert.Equal(0.0, CariEkstra.DurumToplamAlacak(scn, null, b, d));
@@ -246,6 +253,13 @@ public class fenvaNixTests
 			Assert.True(ch.Save(scn, null).Success);
 			Assert.Equal(0.0, CariEkstra.DurumToplamBorc(scn, null, id, d1));
 			Assert.Equal(70.0, CariEkstra.DurumToplamBorc(scn, null, id, d2));
+			ch.DTutar = 40;
+			Assert.True(ch.Save(scn, null).Success);
+			Assert.Equal(0.0, CariEkstra.DurumToplamBorc(scn, null, id, d1));
+			Assert.Equal(40.0, CariEkstra.DurumToplamBorc(scn, null, id, d2));
+			Assert.True(ch.Delete(scn, null).Success);
+			Assert.True(ch.Delete(scn, null).Success);
+			Assert.Equal(0.0, CariEkstra.DurumToplamBorc(scn, null, id, d2));
 		}
 	}
 

@@ -53,7 +53,8 @@ namespace fenvaNix
 		/// These eight fields are a snapshot of the entry as last loaded: account, counter account,
 		/// their parent accounts, debit or credit amount, currency and date. Save and Delete post
 		/// their negatives to undo the entry's earlier effect on balances before the new state is
-		/// posted, so they must keep the loaded values while the public properties are edited.
+		/// posted, so they must keep the loaded values while the public properties are edited. A
+		/// successful Save refills them from the saved row, and a successful Delete clears the amounts.
 		/// </summary>
 		private double m_dblBorc;
 		private double m_dblAlacak;
@@ -503,6 +504,7 @@ namespace fenvaNix
 			}
 			rdr.Close();
 			rdr.Dispose();
+			Komut.Dispose();
 			
 			// The snapshot is refilled even when no row was found. It then holds whatever the
 			// fields held before.
@@ -884,6 +886,7 @@ namespace fenvaNix
 				if(m_strBA!=irBA&&m_strBA=="Borc")m_strBA="Alacak";
 				if(m_strBA!=irBA&&m_strBA=="Alacak")m_strBA="Borc";
 				m_strKaynakTip=irKT;
+				m_lngKaynakID=irKID;
 
 				if(!krs.Success)
 				{
@@ -972,6 +975,19 @@ namespace fenvaNix
 				}
 			}
 
+			// The snapshot now describes the row as saved, so that a later save or delete without
+			// a reload undoes this posting.
+			if(rs.Success)
+			{
+				m_lngCID=m_lngCariID;
+				m_lngKCID=m_lngKarsiCariID;
+				m_lngUCID=m_lngUstCariID;
+				m_lngKUCID=m_lngKarsiUstCariID;
+				m_dblBorc=(m_strBA=="Borc") ? m_dblDTutar : 0;
+				m_dblAlacak=(m_strBA=="Alacak") ? m_dblDTutar : 0;
+				m_strPBirim=m_strParaBirimi;
+				m_dtmTrh=(m_lngTSEGID!=0||m_lngIrsaliyeID!=0||m_lngFaturaID!=0) ? m_dtmMakbuzTarih : m_dtmTarih;
+			}
 			return rs;
 		}
 
@@ -1021,6 +1037,7 @@ namespace fenvaNix
 			ResultInfo rs=ParaSayimSil(scn,trn);
 			if(!rs.Success)
 			{
+				Komut.Dispose();
 				return rs;
 			}
 
@@ -1064,6 +1081,12 @@ namespace fenvaNix
 					m_strPBirim);
 			}
 
+			// A deleted entry leaves nothing to undo.
+			if(rs.Success)
+			{
+				m_dblBorc=0;
+				m_dblAlacak=0;
+			}
 			return rs;
 		}
 
