@@ -406,11 +406,17 @@ public class fenvaNixEvrakTests
 		{
 			foreach (int satir in new[] { 9, 2, 5 })
 				Assert.True(new EvrakKalem("Siparis", Gun, "AB000001", 1, satir) { KaynakTip = "CariEvrak", KaynakID = 7, Miktar1 = satir }.Save(scn, null).Success);
+			Assert.True(new EvrakKalemDetay("Siparis", Gun, "AB000001", 5, 1) { IskontoYuzde1 = 5 }.Save(scn, null).Success);
+			Assert.True(new EvrakKalemDetay("Siparis", Gun, "AB000001", 9) { IskontoYuzde1 = 9 }.Save(scn, null).Success);
 			Assert.True(CariEkstra.EvrakSatirNoSirala(scn, null, "CariEvrak", 7).Success);
 			EvrakKalemList l = new EvrakKalemList();
 			Assert.True(l.Load(scn, null, "KaynakID=7", "SatirNo").Success);
 			Assert.Equal(new[] { 0, 1, 2 }, l.ConvertAll(k => k.SatirNo));
 			Assert.Equal(new[] { 2.0, 5.0, 9.0 }, l.ConvertAll(k => k.Miktar1));
+			EvrakKalemDetayList dl = new EvrakKalemDetayList();
+			Assert.True(dl.Load(scn, null, "", "SatirNo").Success);
+			Assert.Equal(new[] { 1, 2 }, dl.ConvertAll(k => k.SatirNo));
+			Assert.Equal(new[] { 5.0, 9.0 }, dl.ConvertAll(k => k.IskontoYuzde1));
 		}
 	}
 

@@ -842,6 +842,7 @@ namespace fenvaNix
 		/// <summary>
 		/// Renumbers the document lines from 0 upward in their current SatirNo order. A collision
 		/// with an existing lower number during the renumbering would affect two rows.
+		/// Each line's detail row moves with its line.
 		/// </summary>
 		public static ResultInfo EvrakSatirNoSirala(SqlConnection scn,SqlTransaction trn,string KaynakTip,long KaynakID)
 		{
@@ -861,13 +862,18 @@ namespace fenvaNix
 				catch {cmd1.Dispose(); return new ResultInfo(false,"",null);}
 			}
 
-			EvrakKalemDetayList EDL= new EvrakKalemDetayList();
-			EKL.Load(scn,trn,"KaynakTip='"+(KaynakTip ?? "").Replace("'","''")+"' and KaynakID="+KaynakID.ToString(),"SatirNo");
-			for(int i=0;i<EDL.Count;i++)
+			// EKL still holds each line's old number. A line's detail row has the line's key
+			// (EvrakTip, EvrakTarih, EvrakSeriNo, CariID or 0, SatirNo) and moves with the line.
+			for(int i=0;i<EKL.Count;i++)
 			{
 				sqlstr="update EvrakKalemDetay set SatirNo="+i.ToString()+
-					" where KaynakTip=@KaynakTip and KaynakID="+KaynakID.ToString()+
-					" and SatirNo="+EKL[i].SatirNo.ToString();
+					" where EvrakTip=@EvrakTip and EvrakTarih=@EvrakTarih and EvrakSeriNo=@EvrakSeriNo"+
+					" and (CariID=0 or CariID=@CariID) and SatirNo="+EKL[i].SatirNo.ToString();
+				cmd1.Parameters.Clear();
+				cmd1.Parameters.AddWithValue("@EvrakTip",EKL[i].EvrakTip);
+				cmd1.Parameters.AddWithValue("@EvrakTarih",EKL[i].EvrakTarih);
+				cmd1.Parameters.AddWithValue("@EvrakSeriNo",EKL[i].EvrakSeriNo);
+				cmd1.Parameters.AddWithValue("@CariID",EKL[i].CariID);
 				cmd1.CommandText=sqlstr;
 				try {cmd1.ExecuteNonQuery();}
 				catch {cmd1.Dispose(); return new ResultInfo(false,"",null);}
