@@ -396,6 +396,11 @@ public class fenvaNixEvrakTests
 			CariEkstra.IrsFatBitisBul(f, araToplam, Kalemler(19));
 			Assert.Equal(1, f.SayfaSayi);
 			Assert.Equal(f.SeriNo, f.BitisSeriNo);
+			f.EFatura = 0;
+			CariEkstra.IrsFatBitisBul(f, new EvrakDizayn(), Kalemler(3));
+			Assert.Equal(1, f.SayfaSayi);
+			CariEkstra.IrsFatBitisBul(f, new EvrakDizayn { EvrakTaslak = araToplam.EvrakTaslak.Replace("<KalemAlt>20", "<KalemAlt>11") }, Kalemler(3));
+			Assert.Equal(1, f.SayfaSayi);
 		}
 	}
 

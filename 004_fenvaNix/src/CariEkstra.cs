@@ -683,7 +683,8 @@ namespace fenvaNix
 		/// <summary>
 		/// Sets the ending number by page count. For example, 25 lines with a 10-line layout gives
 		/// 3 pages, so the 5th to 7th characters onward run from start to start plus 2. E-invoices
-		/// stay at one page.
+		/// stay at one page, and so does a layout that cannot be read or that has no line for an
+		/// item beside its subtotal line.
 		/// </summary>
 		public static void IrsFatBitisBul(IrsaliyeFatura Evrak,EvrakDizayn Dizayn,EvrakKalemList Kalemler)
 		{
@@ -720,7 +721,7 @@ namespace fenvaNix
 				sonSatirVar=(rowsSonSatir.Length>0) ? 1 : 0;
 			}
 
-			if(kalemSayi>dizaynSayi)
+			if(kalemSayi>dizaynSayi && dizaynSayi>sonSatirVar)
 			{
 				if(sonSatirVar==1)
 					dizaynSayi--;
