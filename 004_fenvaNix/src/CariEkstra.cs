@@ -410,12 +410,16 @@ namespace fenvaNix
 			// 5 March row starts at 500 before the new amount is added.
 			if(obj==null || obj==DBNull.Value)
 			{
-				// These helpers return -1 on a query error, and that -1 would be stored as the
-				// seeded total.
+				// These helpers return -1 on a query error, and then no row is seeded.
 				double toplamborc=DurumToplamBorc(scn,trn,CariID,Tarih,ParaBirimi);
 				double toplamalacak=DurumToplamAlacak(scn,trn,CariID,Tarih,ParaBirimi);
 				double toplamriskborc=DurumToplamRiskBorc(scn,trn,CariID,Tarih,ParaBirimi);
 				double toplamriskalacak=DurumToplamRiskAlacak(scn,trn,CariID,Tarih,ParaBirimi);
+				if(toplamborc==-1 || toplamalacak==-1 || toplamriskborc==-1 || toplamriskalacak==-1)
+				{
+					cmd.Dispose();
+					return new ResultInfo(false,"DB.Update",null);
+				}
 				// The invariant culture keeps a '.' decimal separator. A culture that writes a
 				// comma would break the number inside the SQL text.
 				s_borc=toplamborc.ToString(CultureInfo.InvariantCulture.NumberFormat);
@@ -958,7 +962,7 @@ namespace fenvaNix
 
 		/// <summary>
 		/// The next cheque portfolio number is the highest in the series plus one. A query error
-		/// counts as an empty series, so the numbering restarts at 000001.
+		/// returns "".
 		/// </summary>
 		public static string PortfoySeriNoBul(SqlConnection scn,SqlTransaction trn,string Seri)
 		{
@@ -974,7 +978,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s1+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null;}
+			catch  {obj=null; cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
@@ -1001,7 +1005,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s2+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null;}
+			catch  {obj=null; cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
