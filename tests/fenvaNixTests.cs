@@ -239,12 +239,19 @@ public class fenvaNixTests
 			CariHareket ch = Hareket(a, d, "Borc", 200);
 			ch.IslemTipi = CariHareket.CariIslemTipi.Virman;
 			ch.KarsiCariID = b;
+			ch.KaynakID = 5;
 			Assert.True(ch.Save(scn, null).Success);
+			Assert.Equal(5L, ch.KaynakID);
 			CariHareketList hl = new CariHareketList();
 			Assert.True(hl.Load(scn, null, "KaynakTip='KarsiHareket' and KaynakID=" + ch.ID, "").Success);
 			Assert.Equal("Alacak", Assert.Single(hl).BA);
 			Assert.Equal(200.0, CariEkstra.DurumToplamBorc(scn, null, a, d));
 			Assert.Equal(200.0, CariEkstra.DurumToplamAlacak(scn, null, b, d));
+			ch.DTutar = 150;
+			Assert.True(ch.Save(scn, null).Success);
+			Assert.Equal(5L, TestDb.Scalar(scn, "select KaynakID from CariHareket where ID=" + ch.ID));
+			Assert.Equal(150.0, CariEkstra.DurumToplamBorc(scn, null, a, d));
+			Assert.Equal(150.0, CariEkstra.DurumToplamAlacak(scn, null, b, d));
 			Assert.True(new CariHareket(scn, null, ch.ID).Delete(scn, null).Success);
 			Assert.Equal(0L, TestDb.Scalar(scn, "select count(*) from CariHareket"));
 			Assert.Equal(0.0, CariEkstra.DurumToplamAlacak(scn, null, b, d));
@@ -264,6 +271,13 @@ public class fenvaNixTests
 			Assert.True(ch.Save(scn, null).Success);
 			Assert.Equal(0.0, CariEkstra.DurumToplamBorc(scn, null, id, d1));
 			Assert.Equal(70.0, CariEkstra.DurumToplamBorc(scn, null, id, d2));
+			ch.DTutar = 40;
+			Assert.True(ch.Save(scn, null).Success);
+			Assert.Equal(0.0, CariEkstra.DurumToplamBorc(scn, null, id, d1));
+			Assert.Equal(40.0, CariEkstra.DurumToplamBorc(scn, null, id, d2));
+			Assert.True(ch.Delete(scn, null).Success);
+			Assert.True(ch.Delete(scn, null).Success);
+			Assert.Equal(0.0, CariEkstra.DurumToplamBorc(scn, null, id, d2));
 		}
 	}
 
@@ -400,6 +414,11 @@ public class fenvaNixEvrakTests
 			CariEkstra.IrsFatBitisBul(f, araToplam, Kalemler(19));
 			Assert.Equal(1, f.SayfaSayi);
 			Assert.Equal(f.SeriNo, f.BitisSeriNo);
+			f.EFatura = 0;
+			CariEkstra.IrsFatBitisBul(f, new EvrakDizayn(), Kalemler(3));
+			Assert.Equal(1, f.SayfaSayi);
+			CariEkstra.IrsFatBitisBul(f, new EvrakDizayn { EvrakTaslak = araToplam.EvrakTaslak.Replace("<KalemAlt>20", "<KalemAlt>11") }, Kalemler(3));
+			Assert.Equal(1, f.SayfaSayi);
 		}
 	}
 
@@ -410,11 +429,17 @@ public class fenvaNixEvrakTests
 		{
 			foreach (int satir in new[] { 9, 2, 5 })
 				Assert.True(new EvrakKalem("Siparis", Gun, "AB000001", 1, satir) { KaynakTip = "CariEvrak", KaynakID = 7, Miktar1 = satir }.Save(scn, null).Success);
+			Assert.True(new EvrakKalemDetay("Siparis", Gun, "AB000001", 5, 1) { IskontoYuzde1 = 5 }.Save(scn, null).Success);
+			Assert.True(new EvrakKalemDetay("Siparis", Gun, "AB000001", 9) { IskontoYuzde1 = 9 }.Save(scn, null).Success);
 			Assert.True(CariEkstra.EvrakSatirNoSirala(scn, null, "CariEvrak", 7).Success);
 			EvrakKalemList l = new EvrakKalemList();
 			Assert.True(l.Load(scn, null, "KaynakID=7", "SatirNo").Success);
 			Assert.Equal(new[] { 0, 1, 2 }, l.ConvertAll(k => k.SatirNo));
 			Assert.Equal(new[] { 2.0, 5.0, 9.0 }, l.ConvertAll(k => k.Miktar1));
+			EvrakKalemDetayList dl = new EvrakKalemDetayList();
+			Assert.True(dl.Load(scn, null, "", "SatirNo").Success);
+			Assert.Equal(new[] { 1, 2 }, dl.ConvertAll(k => k.SatirNo));
+			Assert.Equal(new[] { 5.0, 9.0 }, dl.ConvertAll(k => k.IskontoYuzde1));
 		}
 	}
 

@@ -410,12 +410,16 @@ namespace fenvaNix
 			// 5 March row starts at 500 before the new amount is added.
 			if(obj==null || obj==DBNull.Value)
 			{
-				// These helpers return -1 on a query error, and that -1 would be stored as the
-				// seeded total.
+				// These helpers return -1 on a query error, and then no row is seeded.
 				double toplamborc=DurumToplamBorc(scn,trn,CariID,Tarih,ParaBirimi);
 				double toplamalacak=DurumToplamAlacak(scn,trn,CariID,Tarih,ParaBirimi);
 				double toplamriskborc=DurumToplamRiskBorc(scn,trn,CariID,Tarih,ParaBirimi);
 				double toplamriskalacak=DurumToplamRiskAlacak(scn,trn,CariID,Tarih,ParaBirimi);
+				if(toplamborc==-1 || toplamalacak==-1 || toplamriskborc==-1 || toplamriskalacak==-1)
+				{
+					cmd.Dispose();
+					return new ResultInfo(false,"DB.Update",null);
+				}
 				// The invariant culture keeps a '.' decimal separator. A culture that writes a
 				// comma would break the number inside the SQL text.
 				s_borc=toplamborc.ToString(CultureInfo.InvariantCulture.NumberFormat);
@@ -683,7 +687,8 @@ namespace fenvaNix
 		/// <summary>
 		/// Sets the ending number by page count. For example, 25 lines with a 10-line layout gives
 		/// 3 pages, so the 5th to 7th characters onward run from start to start plus 2. E-invoices
-		/// stay at one page.
+		/// stay at one page, and so does a layout that cannot be read or that has no line for an
+		/// item beside its subtotal line.
 		/// </summary>
 		public static void IrsFatBitisBul(IrsaliyeFatura Evrak,EvrakDizayn Dizayn,EvrakKalemList Kalemler)
 		{
@@ -720,7 +725,7 @@ namespace fenvaNix
 				sonSatirVar=(rowsSonSatir.Length>0) ? 1 : 0;
 			}
 
-			if(kalemSayi>dizaynSayi)
+			if(kalemSayi>dizaynSayi && dizaynSayi>sonSatirVar)
 			{
 				if(sonSatirVar==1)
 					dizaynSayi--;
@@ -842,6 +847,7 @@ namespace fenvaNix
 		/// <summary>
 		/// Renumbers the document lines from 0 upward in their current SatirNo order. A collision
 		/// with an existing lower number during the renumbering would affect two rows.
+		/// Each line's detail row moves with its line.
 		/// </summary>
 		public static ResultInfo EvrakSatirNoSirala(SqlConnection scn,SqlTransaction trn,string KaynakTip,long KaynakID)
 		{
@@ -861,13 +867,18 @@ namespace fenvaNix
 				catch {cmd1.Dispose(); return new ResultInfo(false,"",null);}
 			}
 
-			EvrakKalemDetayList EDL= new EvrakKalemDetayList();
-			EKL.Load(scn,trn,"KaynakTip='"+(KaynakTip ?? "").Replace("'","''")+"' and KaynakID="+KaynakID.ToString(),"SatirNo");
-			for(int i=0;i<EDL.Count;i++)
+			// EKL still holds each line's old number. A line's detail row has the line's key
+			// (EvrakTip, EvrakTarih, EvrakSeriNo, CariID or 0, SatirNo) and moves with the line.
+			for(int i=0;i<EKL.Count;i++)
 			{
 				sqlstr="update EvrakKalemDetay set SatirNo="+i.ToString()+
-					" where KaynakTip=@KaynakTip and KaynakID="+KaynakID.ToString()+
-					" and SatirNo="+EKL[i].SatirNo.ToString();
+					" where EvrakTip=@EvrakTip and EvrakTarih=@EvrakTarih and EvrakSeriNo=@EvrakSeriNo"+
+					" and (CariID=0 or CariID=@CariID) and SatirNo="+EKL[i].SatirNo.ToString();
+				cmd1.Parameters.Clear();
+				cmd1.Parameters.AddWithValue("@EvrakTip",EKL[i].EvrakTip);
+				cmd1.Parameters.AddWithValue("@EvrakTarih",EKL[i].EvrakTarih);
+				cmd1.Parameters.AddWithValue("@EvrakSeriNo",EKL[i].EvrakSeriNo);
+				cmd1.Parameters.AddWithValue("@CariID",EKL[i].CariID);
 				cmd1.CommandText=sqlstr;
 				try {cmd1.ExecuteNonQuery();}
 				catch {cmd1.Dispose(); return new ResultInfo(false,"",null);}
@@ -951,7 +962,7 @@ namespace fenvaNix
 
 		/// <summary>
 		/// The next cheque portfolio number is the highest in the series plus one. A query error
-		/// counts as an empty series, so the numbering restarts at 000001.
+		/// returns "".
 		/// </summary>
 		public static string PortfoySeriNoBul(SqlConnection scn,SqlTransaction trn,string Seri)
 		{
@@ -967,7 +978,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s1+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null;}
+			catch  {obj=null; cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
@@ -994,7 +1005,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s2+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null;}
+			catch  {obj=null; cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
