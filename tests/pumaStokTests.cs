@@ -471,6 +471,35 @@ public class pumaStokHareketTests
 			Assert.Equal(5.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where ID=" + otomatik.ID));
 		}
 	}
+
+	[Fact]
+	public void AMovementSavedAgainOrDeletedTakesItsLastSavedQuantityBackOnItsStoredDate()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			StokHareket alis = Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 10);
+			Assert.True(alis.Save(scn, null).Success);
+			alis.Miktar1 = 4;
+			alis.Miktar2 = 4;
+			Assert.True(alis.Save(scn, null).Success);
+			Assert.Equal(4, Durum(scn, un, a, s_Gun1));
+			Assert.True(alis.Delete(scn, null).Success);
+			Assert.Equal(0, Durum(scn, un, a, s_Gun2));
+
+			StokHareket transfer = Hareket(s_Gun1, IslemTipi.Transfer, un, a, "Cikis", 3);
+			transfer.KarsiDepoID = b;
+			Assert.True(transfer.Save(scn, null).Success && transfer.Save(scn, null).Success);
+			Assert.Equal(new[] { -3.0, 3.0 }, new[] { Durum(scn, un, a, s_Gun1), Durum(scn, un, b, s_Gun1) });
+			Assert.True(transfer.Delete(scn, null).Success);
+			Assert.Equal(new[] { 0.0, 0.0 }, new[] { Durum(scn, un, a, s_Gun2), Durum(scn, un, b, s_Gun2) });
+
+			// a loaded movement whose date was changed is taken back out on the date it was stored on
+			StokHareket ikinci = Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 5);
+			Assert.True(ikinci.Save(scn, null).Success);
+			Assert.True(new StokHareket(scn, null, ikinci.ID) { Tarih = s_Gun2 }.Delete(scn, null).Success);
+			Assert.Equal(new[] { 0.0, 0.0 }, new[] { Durum(scn, un, a, s_Gun1), Durum(scn, un, a, s_Gun2) });
+		}
+	}
 }
 
 public class pumaStokHesapTests

@@ -1608,7 +1608,7 @@ namespace pumaStok
             ReturnCode = new priraTia.ResultInfo(true, "", null);
 
             //Stok Durumu Kaydet
-            StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTrh, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
+            ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTrh, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
             if (ReturnCode.Success)
             {
                 if (m_strGC == "Giris")
@@ -1625,7 +1625,7 @@ namespace pumaStok
                 if (m_lngKarsiDepoID == 0 || !KarsiHareket)
                 {
                     if (ReturnCode.Success && m_strKaynakTip != "KarsiHareket")
-                        StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngKDID, this.m_dtmTrh, this.m_dblCikis * -1, this.m_dblGiris * -1, this.m_blnBayat);
+                        ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngKDID, this.m_dtmTrh, this.m_dblCikis * -1, this.m_dblGiris * -1, this.m_blnBayat);
                 }
             }
 
@@ -1870,6 +1870,13 @@ namespace pumaStok
                     }
                 }
             }
+            //kaydedilen hareket bir sonraki kayıt ve silmede geri alınacak durum olarak saklanıyor
+            if (ReturnCode.Success && m_blnKarsiHareket)
+            {
+                m_dblGiris = 0;
+                m_dblCikis = 0;
+                FillDummy(m_blnBayatStok, m_lngStokID, m_lngDepoID, m_lngKarsiDepoID, m_strGC, m_dblMiktar2, m_dtmTarih);
+            }
             return (ReturnCode);
         }
 
@@ -1956,9 +1963,9 @@ namespace pumaStok
             ReturnCode = new priraTia.ResultInfo(true, "", null);
 
             //Stok Durumu Bas
-            ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTarih, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
+            ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTrh, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
             if (ReturnCode.Success && m_lngKDID > 0 && KHID > 0)
-                ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngKDID, this.m_dtmTarih, this.m_dblCikis * -1, this.m_dblGiris * -1, this.m_blnBayat);
+                ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngKDID, this.m_dtmTrh, this.m_dblCikis * -1, this.m_dblGiris * -1, this.m_blnBayat);
 
             //Cari Hareket Bas
             if (ReturnCode.Success)
@@ -1982,13 +1989,13 @@ namespace pumaStok
                 string TKaynakTip;
                 if (m_blnBayat) { TKaynakTip = "GHK_HBC_Satis"; } else { TKaynakTip = "GHK_HTC_Satis"; }
                 priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH.620", this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
-                if (m_dtmTarih.Date <= NI.Tarih.Date)
+                if (m_dtmTrh.Date <= NI.Tarih.Date)
                 {
                     StokHareket SH = new StokHareket();
                     string Wh;
                     Wh = "DepoID=" + m_lngDepoID.ToString();
                     Wh += " and StokID=" + m_lngStokID.ToString();
-                    Wh += " and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd") + "'";
+                    Wh += " and Tarih='" + m_dtmTrh.ToString("yyyy-MM-dd") + "'";
                     Wh += " and KaynakTip='" + TKaynakTip + "'";
                     SH.Load(scn, trn, Wh);
                     if (SH.ID > 0)
