@@ -429,6 +429,7 @@ public class pumaStokHareketTests
 			TestDb.Insert(scn, "Parametre", "Havuz", "KilitKIOSK", "Kiosk", "Metin", "Evet", DBNull.Value, DBNull.Value);
 			Assert.Equal("SistemKilit", Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 1).Save(scn, null).Message);
 			Assert.Equal("SistemKilit", new StokHareket(scn, null, eski.ID).Delete(scn, null).Message);
+			Assert.Equal("SistemKilit", new StokHareket(scn, null, eski.ID) { Tarih = s_Gun2 }.Save(scn, null).Message);
 
 			kiosk = new StokHareket(scn, null, kiosk.ID) { Miktar1 = 2, Miktar2 = 2 };
 			Assert.Equal("Havuz Kilidi KIOSK", kiosk.Save(scn, null).Message);

@@ -1418,7 +1418,7 @@ namespace pumaStok
                     return (new priraTia.ResultInfo(false, "Miktar,Birim,GC Kontrol", null));
             }
 
-            if (priraTia.Araclar.SistemKilitKontrol(scn, trn, m_dtmTarih))
+            if (priraTia.Araclar.SistemKilitKontrol(scn, trn, m_dtmTarih) || (m_lngID > 0 && priraTia.Araclar.SistemKilitKontrol(scn, trn, m_dtmTrh)))
             {
                 return (new priraTia.ResultInfo(false, "SistemKilit", null));
             }
