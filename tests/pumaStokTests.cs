@@ -470,6 +470,14 @@ public class pumaStokHareketTests
 			Assert.Equal(-3, Durum(scn, un, a, s_Gun2));
 			Assert.True(new StokHareket(scn, null, giris.ID).Delete(scn, null).Success);
 			Assert.Equal(5.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where ID=" + otomatik.ID));
+
+			// a box of 2 KG goes out: the automatic sale gives up 2 KG, not 1
+			StokHareket koli = Hareket(s_Gun2, IslemTipi.Satis, un, a, "Cikis", 2);
+			koli.Miktar1 = 1;
+			koli.Birim1 = "KOLI";
+			Assert.True(koli.Save(scn, null).Success);
+			Assert.Equal(3.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where ID=" + otomatik.ID));
+			Assert.Equal(-3, Durum(scn, un, a, s_Gun2));
 		}
 	}
 

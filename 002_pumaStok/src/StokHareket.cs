@@ -1823,14 +1823,14 @@ namespace pumaStok
                         if (m_strGC == "Cikis")
                         {
                             kaydet = true;
-                            SH.Miktar1 = SH.Miktar1 - m_dblMiktar1;
-                            SH.Miktar2 = SH.Miktar2 - m_dblMiktar1;
+                            SH.Miktar1 = SH.Miktar1 - m_dblMiktar2;
+                            SH.Miktar2 = SH.Miktar2 - m_dblMiktar2;
                         }
                         if (m_strGC == "Giris")
                         {
                             kaydet = true;
-                            SH.Miktar1 = SH.Miktar1 + m_dblMiktar1;
-                            SH.Miktar2 = SH.Miktar2 + m_dblMiktar1;
+                            SH.Miktar1 = SH.Miktar1 + m_dblMiktar2;
+                            SH.Miktar2 = SH.Miktar2 + m_dblMiktar2;
                         }
                         if (kaydet)
                         {
