@@ -892,7 +892,7 @@ namespace pumaStok
             //önce araştırma son tarihine kadar mali müşavirden alınmış olabilecek maliyet değerleri
             string ekebit = "(MaliyetYil<" + Tarih.Year.ToString() + " or (MaliyetYil=" + Tarih.Year.ToString() + " and MaliyetAy<=" + Tarih.Month.ToString() + ")) and UrunID=" + StokID.ToString();
             MaliyetSonucList MSlist = new MaliyetSonucList();
-            MSlist.Load(scn, null, ekebit, "MaliyetYil,MaliyetAy");
+            MSlist.Load(scn, trn, ekebit, "MaliyetYil,MaliyetAy");
             foreach (MaliyetSonuc ms in MSlist)
             {
                 if (ms.Uretilen > 0)
@@ -902,7 +902,7 @@ namespace pumaStok
                 }
             }
 
-            double uretToplam = Araclar.ToplamGetir(scn, null, "Miktar2", "StokHareket", "IslemTipi=610 and GC='Giris' and BayatStok=0 and Tarih<='" + Tarih.ToString("yyyy-MM-dd") + "' and StokID=" + StokID.ToString());
+            double uretToplam = Araclar.ToplamGetir(scn, trn, "Miktar2", "StokHareket", "IslemTipi=610 and GC='Giris' and BayatStok=0 and Tarih<='" + Tarih.ToString("yyyy-MM-dd") + "' and StokID=" + StokID.ToString());
             //kapanış tarihine kadar olan ortalama giriş fiyatı
             if (uretToplam > 0)
             {
