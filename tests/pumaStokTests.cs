@@ -627,6 +627,11 @@ public class pumaStokHesapTests
 		StokHareket sh = new StokHareket { Miktar1 = 10, Miktar2 = 2, HesapBirim2 = true, KDVYuzde = 10 };
 		StokEkstra.SevkiyatFiyatUygula(sh, 50, 40);
 		Assert.Equal(new[] { 50.0, 20.0, 80.0, 88.0 }, new[] { sh.DFiyat, sh.DIskontoTutar, sh.MatrahTutar, sh.Tutar });
+		EvrakKalem kutu = Kalem(1, 10, 10, 0);
+		kutu.Miktar2 = 2;
+		kutu.HesapBirim2 = true;
+		StokEkstra.SevkiyatFiyatUygula(kutu, 50, 40);
+		Assert.Equal(new[] { 50.0, 20.0, 80.0, 88.0 }, new[] { kutu.DFiyat, kutu.DIskontoTutar, kutu.MatrahTutar, kutu.Tutar });
 
 		// VAT in the price: the difference comes off the base without its VAT
 		EvrakKalem ek = Kalem(1, 3, 20, 0);
