@@ -461,6 +461,7 @@ public class pumaStokHareketTests
 			TestDb.Insert(scn, "Parametre", "Havuz", "KilitKIOSK", "Kiosk", "Metin", "Evet", DBNull.Value, DBNull.Value);
 			Assert.Equal("SistemKilit", Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 1).Save(scn, null).Message);
 			Assert.Equal("SistemKilit", new StokHareket(scn, null, eski.ID).Delete(scn, null).Message);
+			Assert.Equal("SistemKilit", new StokHareket(scn, null, eski.ID) { Tarih = s_Gun2 }.Save(scn, null).Message);
 
 			kiosk = new StokHareket(scn, null, kiosk.ID) { Miktar1 = 2, Miktar2 = 2 };
 			Assert.Equal("Havuz Kilidi KIOSK", kiosk.Save(scn, null).Message);
@@ -501,6 +502,43 @@ public class pumaStokHareketTests
 			Assert.Equal(-3, Durum(scn, un, a, s_Gun2));
 			Assert.True(new StokHareket(scn, null, giris.ID).Delete(scn, null).Success);
 			Assert.Equal(5.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where ID=" + otomatik.ID));
+
+			// a box of 2 KG goes out: the automatic sale gives up 2 KG, not 1
+			StokHareket koli = Hareket(s_Gun2, IslemTipi.Satis, un, a, "Cikis", 2);
+			koli.Miktar1 = 1;
+			koli.Birim1 = "KOLI";
+			Assert.True(koli.Save(scn, null).Success);
+			Assert.Equal(3.0, TestDb.Scalar(scn, "select Miktar2 from StokHareket where ID=" + otomatik.ID));
+			Assert.Equal(-3, Durum(scn, un, a, s_Gun2));
+		}
+	}
+
+	[Fact]
+	public void AMovementSavedAgainOrDeletedTakesItsLastSavedQuantityBackOnItsStoredDate()
+	{
+		using (SqlConnection scn = Firma(out long un, out long a, out long b))
+		{
+			StokHareket alis = Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 10);
+			Assert.True(alis.Save(scn, null).Success);
+			alis.Miktar1 = 4;
+			alis.Miktar2 = 4;
+			Assert.True(alis.Save(scn, null).Success);
+			Assert.Equal(4, Durum(scn, un, a, s_Gun1));
+			Assert.True(alis.Delete(scn, null).Success);
+			Assert.Equal(0, Durum(scn, un, a, s_Gun2));
+
+			StokHareket transfer = Hareket(s_Gun1, IslemTipi.Transfer, un, a, "Cikis", 3);
+			transfer.KarsiDepoID = b;
+			Assert.True(transfer.Save(scn, null).Success && transfer.Save(scn, null).Success);
+			Assert.Equal(new[] { -3.0, 3.0 }, new[] { Durum(scn, un, a, s_Gun1), Durum(scn, un, b, s_Gun1) });
+			Assert.True(transfer.Delete(scn, null).Success);
+			Assert.Equal(new[] { 0.0, 0.0 }, new[] { Durum(scn, un, a, s_Gun2), Durum(scn, un, b, s_Gun2) });
+
+			// a loaded movement whose date was changed is taken back out on the date it was stored on
+			StokHareket ikinci = Hareket(s_Gun1, IslemTipi.Alis, un, a, "Giris", 5);
+			Assert.True(ikinci.Save(scn, null).Success);
+			Assert.True(new StokHareket(scn, null, ikinci.ID) { Tarih = s_Gun2 }.Delete(scn, null).Success);
+			Assert.Equal(new[] { 0.0, 0.0 }, new[] { Durum(scn, un, a, s_Gun1), Durum(scn, un, a, s_Gun2) });
 		}
 	}
 }
@@ -621,6 +659,11 @@ public class pumaStokHesapTests
 		StokHareket sh = new StokHareket { Miktar1 = 10, Miktar2 = 2, HesapBirim2 = true, KDVYuzde = 10 };
 		StokEkstra.SevkiyatFiyatUygula(sh, 50, 40);
 		Assert.Equal(new[] { 50.0, 20.0, 80.0, 88.0 }, new[] { sh.DFiyat, sh.DIskontoTutar, sh.MatrahTutar, sh.Tutar });
+		EvrakKalem kutu = Kalem(1, 10, 10, 0);
+		kutu.Miktar2 = 2;
+		kutu.HesapBirim2 = true;
+		StokEkstra.SevkiyatFiyatUygula(kutu, 50, 40);
+		Assert.Equal(new[] { 50.0, 20.0, 80.0, 88.0 }, new[] { kutu.DFiyat, kutu.DIskontoTutar, kutu.MatrahTutar, kutu.Tutar });
 
 		// VAT in the price: the difference comes off the base without its VAT
 		EvrakKalem ek = Kalem(1, 3, 20, 0);
