@@ -60,14 +60,17 @@ public class DatabaseTests
 	}
 
 	[Fact]
-	public void CreateAdminKeepsAnExistingPassword()
+	public void CreateAdminGivesTheSettingsPasswordAndKeepsAnExistingOne()
 	{
 		string strConStr = TestDb.NewServer();
 		Database.CreateDBServer(strConStr, "Merkez");
-		Database.CreateAdmin(strConStr, "Merkez");
+		pumaMerkez.Properties.Settings.Default["AdminSifre"] = "ilk";
+		try { Database.CreateAdmin(strConStr, "Merkez"); }
+		finally { pumaMerkez.Properties.Settings.Default["AdminSifre"] = "puma"; }
 		using (SqlConnection scn = TestDb.Open(strConStr, "Merkez"))
 		{
 			MerkezKullanici admin = new MerkezKullanici(scn, null, "admin");
+			Assert.Equal("ilk", admin.Sifre);
 			admin.Sifre = "yeni";
 			Assert.True(admin.Save(scn, null).Success);
 		}

@@ -512,10 +512,10 @@ namespace pumaMerkez
 			// The user object is loaded by name inside the transaction. An ID of zero or less
 			// means no existing "admin" row was found.
 			Kullanici = new MerkezKullanici(Con, Tran, "admin");
-			// The default password is set only for a new record. Rerunning this against an
-			// existing database keeps the admin's current password.
+			// The default password, the setting AdminSifre, is set only for a new record. Rerunning
+			// this against an existing database keeps the admin's current password.
 			if (Kullanici.ID <= 0)
-				Kullanici.Sifre = "puma";
+				Kullanici.Sifre = Properties.Settings.Default.AdminSifre;
 			// Save runs inside the same transaction, so a failed save leaves no partial user
 			// behind.
 			Ret = Kullanici.Save(Con, Tran);

@@ -21,5 +21,14 @@ namespace pumaMerkez.Properties {
                 return ((string)(this["TCMBKurAdres"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("puma")]
+        public string AdminSifre {
+            get {
+                return ((string)(this["AdminSifre"]));
+            }
+        }
     }
 }
