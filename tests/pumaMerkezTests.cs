@@ -321,6 +321,7 @@ public class MerkezArsivTests
 				MerkezArsiv yeni = new MerkezArsiv { DosyaAdi = strDosya, Firma = "F" };
 				yeni.LoadFromFile(Path.Combine(strFolder, "a.bin"));
 				Assert.True(yeni.Save(scn, null).Success);
+				Assert.Equal("DB.SqlUpdate", yeni.Save(scn, null).Message);
 			}
 			Assert.False(new MerkezArsiv { DosyaAdi = "bos" }.Save(scn, null).Success);
 			MerkezArsivList lst = new MerkezArsivList();
@@ -335,6 +336,13 @@ public class MerkezArsivTests
 			Assert.Equal("DB.SqlUpdate", arsiv.Save(scn, null).Message);
 			Assert.Equal("1", arsiv.Delete(scn, null).Message);
 			Assert.Equal("1", lst.Load(scn, null, "", "").Message);
+			MerkezArsiv icerikYok = lst.Find(a => a.DosyaAdi == "b.bin");
+			icerikYok.Aciklama = "yeni";
+			Assert.True(icerikYok.Save(scn, null).Success);
+			icerikYok.LoadData(scn, null);
+			Assert.Equal(bytIcerik, icerikYok.Icerik);
+			TestDb.Scalar(scn, "drop table KMR00000");
+			Assert.Throws<InvalidOperationException>(() => new MerkezArsiv(scn, null, icerikYok.ID));
 		}
 	}
 }

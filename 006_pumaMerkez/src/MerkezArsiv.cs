@@ -122,13 +122,14 @@ namespace pumaMerkez
         }
         /// <summary>
         /// If no row has this ID, the object keeps the ID and the defaults, and the "Data.NotFound"
-        /// status is lost.
+        /// status is lost. A database error throws InvalidOperationException.
         /// </summary>
         public MerkezArsiv(SqlConnection scn, SqlTransaction trn, long ID)
         {
             Init();
             m_lngID = ID;
-            Load(scn, trn, "KMR00209=" + m_lngID.ToString());
+            ResultInfo res = Load(scn, trn, "KMR00209=" + m_lngID.ToString());
+            if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
         }
         
         // Veri erişim işlemleri
@@ -219,8 +220,8 @@ namespace pumaMerkez
         }
         /// <summary>
         /// Upsert by ID. It updates the first row with this ID, or inserts a new one when none
-        /// exists. The ID column is never written, and nothing is read back after an insert, so
-        /// this object's ID stays as it was.
+        /// exists. The ID column is never written; after an insert this object takes the new
+        /// row's ID.
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
@@ -272,7 +273,9 @@ namespace pumaMerkez
             ro["KMR04684"] = m_strDosyaTipi;
             ro["KMR03667"] = m_strAciklama;
             ro["KMR02952"] = m_strAnahtar;
-            ro["KMR02197"] = m_byaIcerik;
+            // Null content (a record loaded without LoadData) keeps the stored content.
+            if (m_byaIcerik != null)
+                ro["KMR02197"] = m_byaIcerik;
             ro["KMR01543"] = m_strFirma;
             ro["KMR06160"] = m_lngKullaniciID;
             ro["KMR03767"] = m_strKayitTip;
@@ -291,6 +294,13 @@ namespace pumaMerkez
                 cb.Dispose();
                 da.Dispose();
                 return new ResultInfo(false, dStatus, sqlx);
+            }
+            // A new row's ID is read back, so a later Save or Delete finds the row.
+            if (bUpdate == false)
+            {
+                SqlCommand cmdID = new SqlCommand("select @@IDENTITY", scn, trn);
+                m_lngID = Convert.ToInt64(cmdID.ExecuteScalar());
+                cmdID.Dispose();
             }
             dt.Dispose();
             cb.Dispose();
