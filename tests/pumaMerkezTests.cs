@@ -277,6 +277,11 @@ public class DovizIslemTests
 			Assert.Equal("2", lst.Load(scn, null, "", "KGK01674").Message);
 			Assert.Equal("1", lst["EUR", s_KurZamani, "TCMB"].Delete(scn, null).Message);
 			Assert.Equal("1", lst.Load(scn, null, "", "").Message);
+			MerkezGunlukKur gbp = new MerkezGunlukKur("GBP", s_KurZamani.AddMilliseconds(250), "TCMB") { Kur = 40 };
+			Assert.True(gbp.Save(scn, null).Success);
+			Assert.Equal("DB.SqlUpdate", gbp.Save(scn, null).Message);
+			Assert.Equal(40.0, new MerkezGunlukKur(scn, null, "GBP", s_KurZamani, "TCMB").Kur);
+			Assert.Equal("1", gbp.Delete(scn, null).Message);
 		}
 	}
 

@@ -7,7 +7,7 @@ namespace pumaMerkez
     /// <summary>
     /// One row of KGK00000: a rate keyed by currency KGK01674, date-time KGK01560 and source
     /// KGK02199. The key properties are read-only, so an object always saves to the key it was
-    /// built with and only Kur changes.
+    /// built with, its date cut to whole seconds, and only Kur changes.
     /// </summary>
     public class MerkezGunlukKur
     {
@@ -121,6 +121,8 @@ namespace pumaMerkez
             SqlDataAdapter    da;
             SqlCommandBuilder  cb;
 
+            // The date is cut to whole seconds, as every lookup of this key matches it.
+            m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
             da = new SqlDataAdapter("select * from KGK00000 where KGK01674='" + m_strDoviz.Replace("'", "''") + "' and KGK01560='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") 
                 + "' and KGK02199='" + m_strKaynak.Replace("'", "''") + "'", scn);
             cb = new SqlCommandBuilder(da);
