@@ -218,6 +218,9 @@ public class MerkezKayitTests
 			ServisFirmaBaglantiList lstSfb = new ServisFirmaBaglantiList();
 			Assert.Equal("2", lstSfb.Load(scn, null, "", "").Message);
 			Assert.Equal("F", lstSfb[2, "B"].Firma);
+			ServisFirmaBaglanti sfbAyniKod = new ServisFirmaBaglanti(0, 2, "A") { Firma = "G" };
+			Assert.Equal("DB.SqlUpdate", sfbAyniKod.Save(scn, null).Message);
+			Assert.Equal(lstSfb[2, "A"].ID, sfbAyniKod.ID);
 			Assert.Equal("1", sfb.Delete(scn, null).Message);
 
 			ServisFirmaVeri sfv = new ServisFirmaVeri(scn, null, 9, "B", 1);

@@ -204,6 +204,7 @@ namespace pumaMerkez
                 objAdapter.UpdateCommand.Transaction = trn;
 
                 objRow = objTable.Rows[0];
+                if (m_lngID == 0) m_lngID = (Int64)objRow["SFB00209"];
             }
 
             // The ID column is not assigned, so the database has to supply it on insert.
