@@ -89,11 +89,13 @@ namespace pumaMerkez
                     if (sLine.Length >= 7 && sLine.Substring(3).StartsWith("/TRY"))
                     {
                         sLine = sLine.Replace("/TRY", "");
-                        // Collapsing runs of spaces makes Split give fixed positions. The line
-                        // must have at least five fields, or the indexing below throws.
+                        // Collapsing runs of spaces makes Split give fixed positions. A line
+                        // with fewer than five fields is skipped, as the indexing below needs five.
                         while (sLine.IndexOf("  ") >= 0)
                             sLine = sLine.Replace("  ", " ");
                         aLine = sLine.Split(' ');
+                        if (aLine.Length < 5)
+                            continue;
 
                         DataRow row = dtGK.NewRow();
                         row["Kaynak"] = "TCMB";
