@@ -63,7 +63,8 @@ namespace pumaMerkez {
 			Init();
 			m_strModul = Modul;
 			m_strKod = Kod;
-			Load(scn, trn, "TMP01607='" + m_strModul.ToString().Replace("'", "''") + "' and TMP00597='" + m_strKod.ToString().Replace("'", "''") + "'");
+			ResultInfo res = Load(scn, trn, "TMP01607='" + m_strModul.ToString().Replace("'", "''") + "' and TMP00597='" + m_strKod.ToString().Replace("'", "''") + "'");
+			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, String SqlWhere) {
 			String strMessage = null;
@@ -108,6 +109,7 @@ namespace pumaMerkez {
 			}
 			dr.Close();
 			dr.Dispose();
+			cmdSelect.Dispose();
 			return new ResultInfo(true, strMessage, null);
 		}
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn) {

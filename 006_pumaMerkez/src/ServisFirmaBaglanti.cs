@@ -151,6 +151,7 @@ namespace pumaMerkez
             }
             objReader.Close();
             objReader.Dispose();
+            objCommand.Dispose();
 
             return new ResultInfo(true, strResult, null);
         }

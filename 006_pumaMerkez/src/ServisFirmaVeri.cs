@@ -130,6 +130,7 @@ namespace pumaMerkez
             }
             objReader.Close();
             objReader.Dispose();
+            objCommand.Dispose();
 
             return new ResultInfo(true, strResult, null);
         }

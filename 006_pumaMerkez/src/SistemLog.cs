@@ -174,7 +174,8 @@ namespace pumaMerkez
 			Init();
 			
 			m_lngID = ID;
-			Load(scn, trn, "KSL00209=" + m_lngID.ToString());
+			ResultInfo res = Load(scn, trn, "KSL00209=" + m_lngID.ToString());
+			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 	
 
@@ -442,6 +443,14 @@ namespace pumaMerkez
 			dt.Dispose();
 			cb.Dispose();
 			da.Dispose();
+			
+			// A new record takes its row's ID, so a later Save or Delete finds the row
+			if ( blnEditMode==false )
+			{
+				SqlCommand cmdID=new SqlCommand("select @@IDENTITY", scn, trn);
+				m_lngID=Convert.ToInt64(cmdID.ExecuteScalar());
+				cmdID.Dispose();
+			}
 			
 			// Return Success
 			return new ResultInfo(true, ResultCode);
