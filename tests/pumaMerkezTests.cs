@@ -60,14 +60,17 @@ public class DatabaseTests
 	}
 
 	[Fact]
-	public void CreateAdminKeepsAnExistingPassword()
+	public void CreateAdminGivesTheSettingsPasswordAndKeepsAnExistingOne()
 	{
 		string strConStr = TestDb.NewServer();
 		Database.CreateDBServer(strConStr, "Merkez");
-		Database.CreateAdmin(strConStr, "Merkez");
+		pumaMerkez.Properties.Settings.Default["AdminSifre"] = "ilk";
+		try { Database.CreateAdmin(strConStr, "Merkez"); }
+		finally { pumaMerkez.Properties.Settings.Default["AdminSifre"] = "puma"; }
 		using (SqlConnection scn = TestDb.Open(strConStr, "Merkez"))
 		{
 			MerkezKullanici admin = new MerkezKullanici(scn, null, "admin");
+			Assert.Equal("ilk", admin.Sifre);
 			admin.Sifre = "yeni";
 			Assert.True(admin.Save(scn, null).Success);
 		}
@@ -215,6 +218,9 @@ public class MerkezKayitTests
 			ServisFirmaBaglantiList lstSfb = new ServisFirmaBaglantiList();
 			Assert.Equal("2", lstSfb.Load(scn, null, "", "").Message);
 			Assert.Equal("F", lstSfb[2, "B"].Firma);
+			ServisFirmaBaglanti sfbAyniKod = new ServisFirmaBaglanti(0, 2, "A") { Firma = "G" };
+			Assert.Equal("DB.SqlUpdate", sfbAyniKod.Save(scn, null).Message);
+			Assert.Equal(lstSfb[2, "A"].ID, sfbAyniKod.ID);
 			Assert.Equal("1", sfb.Delete(scn, null).Message);
 
 			ServisFirmaVeri sfv = new ServisFirmaVeri(scn, null, 9, "B", 1);
@@ -274,6 +280,11 @@ public class DovizIslemTests
 			Assert.Equal("2", lst.Load(scn, null, "", "KGK01674").Message);
 			Assert.Equal("1", lst["EUR", s_KurZamani, "TCMB"].Delete(scn, null).Message);
 			Assert.Equal("1", lst.Load(scn, null, "", "").Message);
+			MerkezGunlukKur gbp = new MerkezGunlukKur("GBP", s_KurZamani.AddMilliseconds(250), "TCMB") { Kur = 40 };
+			Assert.True(gbp.Save(scn, null).Success);
+			Assert.Equal("DB.SqlUpdate", gbp.Save(scn, null).Message);
+			Assert.Equal(40.0, new MerkezGunlukKur(scn, null, "GBP", s_KurZamani, "TCMB").Kur);
+			Assert.Equal("1", gbp.Delete(scn, null).Message);
 		}
 	}
 
@@ -318,6 +329,7 @@ public class MerkezArsivTests
 				MerkezArsiv yeni = new MerkezArsiv { DosyaAdi = strDosya, Firma = "F" };
 				yeni.LoadFromFile(Path.Combine(strFolder, "a.bin"));
 				Assert.True(yeni.Save(scn, null).Success);
+				Assert.Equal("DB.SqlUpdate", yeni.Save(scn, null).Message);
 			}
 			Assert.False(new MerkezArsiv { DosyaAdi = "bos" }.Save(scn, null).Success);
 			MerkezArsivList lst = new MerkezArsivList();
@@ -332,6 +344,13 @@ public class MerkezArsivTests
 			Assert.Equal("DB.SqlUpdate", arsiv.Save(scn, null).Message);
 			Assert.Equal("1", arsiv.Delete(scn, null).Message);
 			Assert.Equal("1", lst.Load(scn, null, "", "").Message);
+			MerkezArsiv icerikYok = lst.Find(a => a.DosyaAdi == "b.bin");
+			icerikYok.Aciklama = "yeni";
+			Assert.True(icerikYok.Save(scn, null).Success);
+			icerikYok.LoadData(scn, null);
+			Assert.Equal(bytIcerik, icerikYok.Icerik);
+			TestDb.Scalar(scn, "drop table KMR00000");
+			Assert.Throws<InvalidOperationException>(() => new MerkezArsiv(scn, null, icerikYok.ID));
 		}
 	}
 }
