@@ -27,6 +27,15 @@ namespace priraTia
 		}//end of PrmStk_MiktarOndalikGetir()
 
 		/// <summary>
+		/// The date cut to whole seconds. Keys are looked up by their date written to the second, so
+		/// Save stores a date key this way.
+		/// </summary>
+		public static DateTime TamSaniye(DateTime Tarih)
+		{
+			return Tarih.AddTicks(-(Tarih.Ticks % TimeSpan.TicksPerSecond));
+		}//end of TamSaniye()
+
+		/// <summary>
 		/// True when the date falls on or before the system lock date, the parameter Sistem/KilitTarihi;
 		/// nothing is locked while it is not set.
 		/// </summary>

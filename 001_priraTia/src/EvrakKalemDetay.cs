@@ -241,7 +241,7 @@ namespace priraTia
 		/// </summary>
 		public ResultInfo Save(SqlConnection scn,SqlTransaction trn)
 		{
-			m_dtmEvrakTarih = m_dtmEvrakTarih.AddTicks(-(m_dtmEvrakTarih.Ticks % TimeSpan.TicksPerSecond));
+			m_dtmEvrakTarih = Araclar.TamSaniye(m_dtmEvrakTarih);
 			//Update
 
 			//Query

@@ -166,7 +166,7 @@ namespace pumaStok
 			{
 				string errInfo = "";
 				bool isUpdate = false;
-				m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
+				m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
 				SqlDataAdapter sda = new SqlDataAdapter("select * from StokDepoDetay where DepoID=" + m_lngDepoID.ToString()+ " and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss")+ "' and StokGurupID=" + m_lngStokGurupID.ToString()+ " and StokID=" + m_lngStokID.ToString()+ " and StokBirim=@StokBirim", scn);
 				sda.SelectCommand.Parameters.AddWithValue("@StokBirim", m_strStokBirim);
 				SqlCommandBuilder cb = new SqlCommandBuilder(sda);

@@ -283,8 +283,8 @@ namespace pumaStok
             string        strResult;
             bool          blnUpdate                   = false;
             DateTime      dtKayitZamani;
-            m_dtmBaslangic = m_dtmBaslangic.AddTicks( -(m_dtmBaslangic.Ticks % TimeSpan.TicksPerSecond));
-            m_dtmBitis     = m_dtmBitis.AddTicks( -(m_dtmBitis.Ticks % TimeSpan.TicksPerSecond));
+            m_dtmBaslangic = Araclar.TamSaniye(m_dtmBaslangic);
+            m_dtmBitis     = Araclar.TamSaniye(m_dtmBitis);
             string        strSql                      = "select * from StokFiyat where IslemTipi="+((int) m_objIslemTipi)+" and ListeNo="+m_intListeNo+" and VadeGun="+m_intVadeGun+" and CariID="+m_lngCariID+" and StokID="+m_lngStokID+" and StokBirim=@StokBirim and Baslangic='"+m_dtmBaslangic.ToString( "yyyy-MM-dd HH:mm:ss")+"' and Bitis='"+m_dtmBitis.ToString( "yyyy-MM-dd HH:mm:ss")+"' and ParaBirimi=@ParaBirimi";
             SqlDataAdapter sda;
             SqlCommandBuilder scb;

@@ -137,7 +137,7 @@ namespace pumaStok
             string rst = "";
             bool dtfound = false;
             string sqls = "";
-            m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
+            m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
             if (m_blnBayatStok)
             {
                 sqls = "select * from StokDurum where StokID=" + m_lngStokID.ToString() + " and BayatStok=1 and DepoID=" + m_lngDepoID.ToString() + " and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") + "'";

@@ -166,7 +166,7 @@ namespace fenvaNix
 
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 		{
-			m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
+			m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
 			NesneKayit.KayitIslemTipi islem = NesneKayit.KayitIslemTipi.Insert;
 			string strResult = "";
 			bool primaryKey = false;

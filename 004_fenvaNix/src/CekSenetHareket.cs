@@ -311,7 +311,7 @@ namespace fenvaNix
       	public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
       	{
           	// Tarih is cut to the whole second, which every lookup of this row matches.
-          	m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
+          	m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
           	// A saved last movement is undone first so that its old entries are not counted twice.
           	// Each step writes through trn, and a failure returns without undoing earlier steps.
           	// The caller must roll back the transaction on any failed result.

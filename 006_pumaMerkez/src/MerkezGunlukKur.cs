@@ -122,7 +122,7 @@ namespace pumaMerkez
             SqlCommandBuilder  cb;
 
             // The date is cut to whole seconds, as every lookup of this key matches it.
-            m_dtmTarih = m_dtmTarih.AddTicks(-(m_dtmTarih.Ticks % TimeSpan.TicksPerSecond));
+            m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
             da = new SqlDataAdapter("select * from KGK00000 where KGK01674='" + m_strDoviz.Replace("'", "''") + "' and KGK01560='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") 
                 + "' and KGK02199='" + m_strKaynak.Replace("'", "''") + "'", scn);
             cb = new SqlCommandBuilder(da);
