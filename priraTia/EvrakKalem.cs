@@ -290,7 +290,7 @@ namespace priraTia
 		public ResultInfo Save(SqlConnection scn,SqlTransaction trn)
 		{
 			String strResult="";
-			bool blnAdd=false;
+			bool blnUpdate=false;
 
 			SqlDataAdapter da=new SqlDataAdapter("select * from EvrakKalem where " + "EvrakTip=@EvrakTip and EvrakTarih=@EvrakTarih and EvrakSeriNo=@EvrakSeriNo and CariID=@CariID and SatirNo=@SatirNo",scn);
 			da.SelectCommand.Parameters.AddRange(new SqlParameter[] {new SqlParameter("@EvrakTip",m_strEvrakTip),new SqlParameter("@EvrakTarih",m_dtmEvrakTarih),new SqlParameter("@EvrakSeriNo",m_strEvrakSeriNo),new SqlParameter("@CariID",m_lngCariID),new SqlParameter("@SatirNo",m_intSatirNo)});
@@ -322,7 +322,7 @@ namespace priraTia
 			else
 			{
 				strResult="DB.SqlUpdate";
-				blnAdd=true;
+				blnUpdate=true;
 
 				da.UpdateCommand=cmdb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
@@ -398,7 +398,7 @@ namespace priraTia
 			dr["StokKriter9"]=m_strStokKriter9;
 			dr["StokKriter10"]=m_strStokKriter10;
 
-			if(!blnAdd) dt.Rows.Add(dr);
+			if(!blnUpdate) dt.Rows.Add(dr);
 
 			try
 			{

@@ -257,7 +257,7 @@ namespace priraTia
 			}
 
 			String strResult="";
-			bool blnAdd=false;
+			bool blnUpdate=false;
 
 			SqlDataAdapter da=new SqlDataAdapter("select * from EvrakKalemDetay where " + strWhere,scn);
 			SqlCommandBuilder cmdb=new SqlCommandBuilder(da);
@@ -288,7 +288,7 @@ namespace priraTia
 			else
 			{
 				strResult="DB.SqlUpdate";
-				blnAdd=true;
+				blnUpdate=true;
 
 				da.UpdateCommand=cmdb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
@@ -326,7 +326,7 @@ namespace priraTia
 			dr["KampanyaID4"]=m_lngKampanyaID4;
 			dr["KampanyaID5"]=m_lngKampanyaID5;
 
-			if(!blnAdd) dt.Rows.Add(dr);
+			if(!blnUpdate) dt.Rows.Add(dr);
 
 			try
 			{

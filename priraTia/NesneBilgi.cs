@@ -148,7 +148,7 @@ namespace priraTia
 		public ResultInfo Save(SqlConnection scn,SqlTransaction trn)
 		{
 			String strResult="";
-			bool blnAdd=false;
+			bool blnUpdate=false;
 
 			SqlDataAdapter da=new SqlDataAdapter("select * from NesneBilgi where " + "Modul=@Modul and NesneTip=@NesneTip and NesneID=@NesneID and BilgiNo=@BilgiNo",scn);
 			da.SelectCommand.Parameters.AddRange(new SqlParameter[] {new SqlParameter("@Modul",m_strModul),new SqlParameter("@NesneTip",m_strNesneTip),new SqlParameter("@NesneID",m_lngNesneID),new SqlParameter("@BilgiNo",m_intBilgiNo)});
@@ -180,7 +180,7 @@ namespace priraTia
 			else
 			{
 				strResult="DB.SqlUpdate";
-				blnAdd=true;
+				blnUpdate=true;
 
 				da.UpdateCommand=cmdb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
@@ -198,7 +198,7 @@ namespace priraTia
 			dr["SayisalDeger"]=m_dblSayisalDeger;
 			dr["TarihSaatDeger"]=m_dtmTarihSaatDeger;
 
-			if(!blnAdd) dt.Rows.Add(dr);
+			if(!blnUpdate) dt.Rows.Add(dr);
 
 			try
 			{

@@ -164,7 +164,7 @@ namespace priraTia
 		public ResultInfo Save(SqlConnection scn,SqlTransaction trn)
 		{
 			String strResult="";
-			bool blnAdd=false;
+			bool blnUpdate=false;
 
 			SqlDataAdapter da=new SqlDataAdapter("select * from NesneIslem where " + "IslemKod=@IslemKod and StokID=@StokID and DepoID=@DepoID and CariID=@CariID and KaynakTip=@KaynakTip and Marka=@Marka and Kod1=@Kod1 and Kod2=@Kod2 and Kod3=@Kod3 and Kod4=@Kod4",scn);
 			da.SelectCommand.Parameters.AddRange(new SqlParameter[] {new SqlParameter("@IslemKod",m_strIslemKod),new SqlParameter("@StokID",m_lngStokID),new SqlParameter("@DepoID",m_lngDepoID),new SqlParameter("@CariID",m_lngCariID),new SqlParameter("@KaynakTip",m_strKaynakTip),new SqlParameter("@Marka",m_strMarka),new SqlParameter("@Kod1",m_strKod1),new SqlParameter("@Kod2",m_strKod2),new SqlParameter("@Kod3",m_strKod3),new SqlParameter("@Kod4",m_strKod4)});
@@ -196,7 +196,7 @@ namespace priraTia
 			else
 			{
 				strResult="DB.SqlUpdate";
-				blnAdd=true;
+				blnUpdate=true;
 
 				da.UpdateCommand=cmdb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
@@ -215,7 +215,7 @@ namespace priraTia
 			dr["Kod4"]=m_strKod4;
 			dr["Tarih"]=m_dtmTarih;
 
-			if(!blnAdd) dt.Rows.Add(dr);
+			if(!blnUpdate) dt.Rows.Add(dr);
 
 			try
 			{

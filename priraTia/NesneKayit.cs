@@ -73,7 +73,7 @@ namespace priraTia
 		public ResultInfo Save(SqlConnection scn,SqlTransaction trn)
 		{
 			String strResult="";
-			bool blnAdd=false;
+			bool blnUpdate=false;
 
 			SqlDataAdapter da=new SqlDataAdapter("select * from NesneKayit where " + "KayitTip=@KayitTip and NesneTip=@NesneTip and NesneID=@NesneID",scn);
 			da.SelectCommand.Parameters.AddRange(new SqlParameter[] {new SqlParameter("@KayitTip",m_strKayitTip),new SqlParameter("@NesneTip",m_strNesneTip),new SqlParameter("@NesneID",m_lngNesneID)});
@@ -105,7 +105,7 @@ namespace priraTia
 			else
 			{
 				strResult="DB.SqlUpdate";
-				blnAdd=true;
+				blnUpdate=true;
 
 				da.UpdateCommand=cmdb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
@@ -118,7 +118,7 @@ namespace priraTia
 			dr["KayitZamani"]=m_dtmKayitZamani;
 			dr["KayitIslem"]=(int)m_objKayitIslem;
 
-			if(!blnAdd) dt.Rows.Add(dr);
+			if(!blnUpdate) dt.Rows.Add(dr);
 
 			try
 			{
