@@ -93,9 +93,9 @@ namespace priraTia
 			{
 				strResult="Data.Found";
 
-				if(sqlr["DizaynKodu"] != System.DBNull.Value) m_strDizaynKodu=(string)sqlr["DizaynKodu"].ToString();
-				if(sqlr["EvrakTip"] != System.DBNull.Value) m_strEvrakTip=(string)sqlr["EvrakTip"].ToString();
-				if(sqlr["EvrakTaslak"] != System.DBNull.Value) m_strEvrakTaslak=(string)sqlr["EvrakTaslak"].ToString();
+				if(sqlr["DizaynKodu"] != System.DBNull.Value) m_strDizaynKodu=sqlr["DizaynKodu"].ToString();
+				if(sqlr["EvrakTip"] != System.DBNull.Value) m_strEvrakTip=sqlr["EvrakTip"].ToString();
+				if(sqlr["EvrakTaslak"] != System.DBNull.Value) m_strEvrakTaslak=sqlr["EvrakTaslak"].ToString();
 			}
 			else
 			{

@@ -195,9 +195,9 @@ namespace priraTia
 			{
 				strResult="Data.Found";
 
-				if(sqlr["EvrakTip"] != System.DBNull.Value) m_strEvrakTip=(string)sqlr["EvrakTip"].ToString();
+				if(sqlr["EvrakTip"] != System.DBNull.Value) m_strEvrakTip=sqlr["EvrakTip"].ToString();
 				if(sqlr["EvrakTarih"] != System.DBNull.Value) m_dtmEvrakTarih=(DateTime)sqlr["EvrakTarih"];
-				if(sqlr["EvrakSeriNo"] != System.DBNull.Value) m_strEvrakSeriNo=(string)sqlr["EvrakSeriNo"].ToString();
+				if(sqlr["EvrakSeriNo"] != System.DBNull.Value) m_strEvrakSeriNo=sqlr["EvrakSeriNo"].ToString();
 				if(sqlr["SatirNo"] != System.DBNull.Value) m_intSatirNo=(int)sqlr["SatirNo"];
 				if(sqlr["CariID"] != System.DBNull.Value) m_lngCariID=(long)sqlr["CariID"];
 				if(sqlr["IskontoID1"] != System.DBNull.Value) m_lngIskontoID1=(long)sqlr["IskontoID1"];

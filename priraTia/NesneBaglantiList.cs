@@ -54,8 +54,8 @@ namespace priraTia
 			{
 				oNesneBaglanti=new NesneBaglanti((string)dr["Modul"],(string)dr["KaynakTip"],(long)dr["KaynakID"],(string)dr["HedefTip"],(long)dr["HedefID"]);
 
-				if(dr["VeriTipi"] != System.DBNull.Value) oNesneBaglanti.VeriTipi=(string)dr["VeriTipi"].ToString();
-				if(dr["MetinDeger"] != System.DBNull.Value) oNesneBaglanti.MetinDeger=(string)dr["MetinDeger"].ToString();
+				if(dr["VeriTipi"] != System.DBNull.Value) oNesneBaglanti.VeriTipi=dr["VeriTipi"].ToString();
+				if(dr["MetinDeger"] != System.DBNull.Value) oNesneBaglanti.MetinDeger=dr["MetinDeger"].ToString();
 				if(dr["SayisalDeger"] != System.DBNull.Value) oNesneBaglanti.SayisalDeger=(double)dr["SayisalDeger"];
 				if(dr["TarihSaatDeger"] != System.DBNull.Value) oNesneBaglanti.TarihSaatDeger=(DateTime)dr["TarihSaatDeger"];
 				this.Add(oNesneBaglanti);

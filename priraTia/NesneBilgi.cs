@@ -120,14 +120,14 @@ namespace priraTia
 			{
 				strResult="Data.Found";
 
-				if(sqlr["Modul"] != System.DBNull.Value) m_strModul=(string)sqlr["Modul"].ToString();
-				if(sqlr["NesneTip"] != System.DBNull.Value) m_strNesneTip=(string)sqlr["NesneTip"].ToString();
+				if(sqlr["Modul"] != System.DBNull.Value) m_strModul=sqlr["Modul"].ToString();
+				if(sqlr["NesneTip"] != System.DBNull.Value) m_strNesneTip=sqlr["NesneTip"].ToString();
 				if(sqlr["NesneID"] != System.DBNull.Value) m_lngNesneID=(long)sqlr["NesneID"];
 				if(sqlr["BilgiNo"] != System.DBNull.Value) m_intBilgiNo=(int)sqlr["BilgiNo"];
-				if(sqlr["Baslik"] != System.DBNull.Value) m_strBaslik=(string)sqlr["Baslik"].ToString();
+				if(sqlr["Baslik"] != System.DBNull.Value) m_strBaslik=sqlr["Baslik"].ToString();
 				if(sqlr["VeriTipi"] != System.DBNull.Value) m_intVeriTipi=(int)sqlr["VeriTipi"];
-				if(sqlr["VeriFormat"] != System.DBNull.Value) m_strVeriFormat=(string)sqlr["VeriFormat"].ToString();
-				if(sqlr["MetinDeger"] != System.DBNull.Value) m_strMetinDeger=(string)sqlr["MetinDeger"].ToString();
+				if(sqlr["VeriFormat"] != System.DBNull.Value) m_strVeriFormat=sqlr["VeriFormat"].ToString();
+				if(sqlr["MetinDeger"] != System.DBNull.Value) m_strMetinDeger=sqlr["MetinDeger"].ToString();
 				if(sqlr["SayisalDeger"] != System.DBNull.Value) m_dblSayisalDeger=(double)sqlr["SayisalDeger"];
 				if(sqlr["TarihSaatDeger"] != System.DBNull.Value) m_dtmTarihSaatDeger=(DateTime)sqlr["TarihSaatDeger"];
 			}

@@ -54,10 +54,10 @@ namespace priraTia
 			{
 				oNesneBilgi=new NesneBilgi((string)dr["Modul"],(string)dr["NesneTip"],(long)dr["NesneID"],(int)dr["BilgiNo"]);
 
-				if(dr["Baslik"] != System.DBNull.Value) oNesneBilgi.Baslik=(string)dr["Baslik"].ToString();
+				if(dr["Baslik"] != System.DBNull.Value) oNesneBilgi.Baslik=dr["Baslik"].ToString();
 				if(dr["VeriTipi"] != System.DBNull.Value) oNesneBilgi.VeriTipi=(int)dr["VeriTipi"];
-				if(dr["VeriFormat"] != System.DBNull.Value) oNesneBilgi.VeriFormat=(string)dr["VeriFormat"].ToString();
-				if(dr["MetinDeger"] != System.DBNull.Value) oNesneBilgi.MetinDeger=(string)dr["MetinDeger"].ToString();
+				if(dr["VeriFormat"] != System.DBNull.Value) oNesneBilgi.VeriFormat=dr["VeriFormat"].ToString();
+				if(dr["MetinDeger"] != System.DBNull.Value) oNesneBilgi.MetinDeger=dr["MetinDeger"].ToString();
 				if(dr["SayisalDeger"] != System.DBNull.Value) oNesneBilgi.SayisalDeger=(double)dr["SayisalDeger"];
 				if(dr["TarihSaatDeger"] != System.DBNull.Value) oNesneBilgi.TarihSaatDeger=(DateTime)dr["TarihSaatDeger"];
 				this.Add(oNesneBilgi);

@@ -135,16 +135,16 @@ namespace priraTia
 			{
 				strResult="Data.Found";
 
-				if(sqlr["IslemKod"] != System.DBNull.Value) m_strIslemKod=(string)sqlr["IslemKod"].ToString();
+				if(sqlr["IslemKod"] != System.DBNull.Value) m_strIslemKod=sqlr["IslemKod"].ToString();
 				if(sqlr["StokID"] != System.DBNull.Value) m_lngStokID=(long)sqlr["StokID"];
 				if(sqlr["DepoID"] != System.DBNull.Value) m_lngDepoID=(long)sqlr["DepoID"];
 				if(sqlr["CariID"] != System.DBNull.Value) m_lngCariID=(long)sqlr["CariID"];
-				if(sqlr["KaynakTip"] != System.DBNull.Value) m_strKaynakTip=(string)sqlr["KaynakTip"].ToString();
-				if(sqlr["Marka"] != System.DBNull.Value) m_strMarka=(string)sqlr["Marka"].ToString();
-				if(sqlr["Kod1"] != System.DBNull.Value) m_strKod1=(string)sqlr["Kod1"].ToString();
-				if(sqlr["Kod2"] != System.DBNull.Value) m_strKod2=(string)sqlr["Kod2"].ToString();
-				if(sqlr["Kod3"] != System.DBNull.Value) m_strKod3=(string)sqlr["Kod3"].ToString();
-				if(sqlr["Kod4"] != System.DBNull.Value) m_strKod4=(string)sqlr["Kod4"].ToString();
+				if(sqlr["KaynakTip"] != System.DBNull.Value) m_strKaynakTip=sqlr["KaynakTip"].ToString();
+				if(sqlr["Marka"] != System.DBNull.Value) m_strMarka=sqlr["Marka"].ToString();
+				if(sqlr["Kod1"] != System.DBNull.Value) m_strKod1=sqlr["Kod1"].ToString();
+				if(sqlr["Kod2"] != System.DBNull.Value) m_strKod2=sqlr["Kod2"].ToString();
+				if(sqlr["Kod3"] != System.DBNull.Value) m_strKod3=sqlr["Kod3"].ToString();
+				if(sqlr["Kod4"] != System.DBNull.Value) m_strKod4=sqlr["Kod4"].ToString();
 				if(sqlr["Tarih"] != System.DBNull.Value) m_dtmTarih=(DateTime)sqlr["Tarih"];
 			}
 			else

@@ -107,11 +107,11 @@ namespace priraTia
 			{
 				strResult="Data.Found";
 
-				if(sqlr["Modul"] != System.DBNull.Value) m_strModul=(string)sqlr["Modul"].ToString();
-				if(sqlr["Kod"] != System.DBNull.Value) m_strKod=(string)sqlr["Kod"].ToString();
-				if(sqlr["Baslik"] != System.DBNull.Value) m_strBaslik=(string)sqlr["Baslik"].ToString();
-				if(sqlr["VeriTipi"] != System.DBNull.Value) m_strVeriTipi=(string)sqlr["VeriTipi"].ToString();
-				if(sqlr["MetinDeger"] != System.DBNull.Value) m_strMetinDeger=(string)sqlr["MetinDeger"].ToString();
+				if(sqlr["Modul"] != System.DBNull.Value) m_strModul=sqlr["Modul"].ToString();
+				if(sqlr["Kod"] != System.DBNull.Value) m_strKod=sqlr["Kod"].ToString();
+				if(sqlr["Baslik"] != System.DBNull.Value) m_strBaslik=sqlr["Baslik"].ToString();
+				if(sqlr["VeriTipi"] != System.DBNull.Value) m_strVeriTipi=sqlr["VeriTipi"].ToString();
+				if(sqlr["MetinDeger"] != System.DBNull.Value) m_strMetinDeger=sqlr["MetinDeger"].ToString();
 				if(sqlr["SayisalDeger"] != System.DBNull.Value) m_dblSayisalDeger=(double)sqlr["SayisalDeger"];
 				if(sqlr["TarihSaatDeger"] != System.DBNull.Value) m_dtmTarihSaatDeger=(DateTime)sqlr["TarihSaatDeger"];
 			}
