@@ -149,7 +149,7 @@ namespace priraTia
 
 			//Query
 			String strWhere;
-			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
+			strWhere = "EvrakTip='" + this.m_strEvrakTip.Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
 				strWhere = strWhere + " and (CariID=0 or CariID=" + this.m_lngCariID + ") order by CariID desc";
@@ -246,7 +246,7 @@ namespace priraTia
 
 			//Query
 			String strWhere;
-			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
+			strWhere = "EvrakTip='" + this.m_strEvrakTip.Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
 				strWhere = strWhere + " and CariID=" + this.m_lngCariID;
@@ -365,7 +365,7 @@ namespace priraTia
 		{
 			//Query
 			String strWhere;
-			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
+			strWhere = "EvrakTip='" + this.m_strEvrakTip.Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
 				strWhere = strWhere + " and CariID=" + this.m_lngCariID;
