@@ -226,10 +226,10 @@ namespace priraTia
 		private void TutarHesapla()
 		{
 			double dblMiktar = m_blnHesapBirim2 ? m_dblMiktar2 : m_dblMiktar1;
-			double dblTem = m_dblDFiyat * dblMiktar;
-			if (m_blnKDVDahil) dblTem = dblTem / (1 + (m_dblKDVYuzde / 100));
-			if (m_dblIskontoYuzde > 0) m_dblDIskontoTutar = dblTem * m_dblIskontoYuzde / 100;
-			else if (dblTem != 0) m_dblIskontoYuzde = m_dblDIskontoTutar / dblTem * 100;
+			double dblBrutTutar = m_dblDFiyat * dblMiktar;
+			if (m_blnKDVDahil) dblBrutTutar = dblBrutTutar / (1 + (m_dblKDVYuzde / 100));
+			if (m_dblIskontoYuzde > 0) m_dblDIskontoTutar = dblBrutTutar * m_dblIskontoYuzde / 100;
+			else if (dblBrutTutar != 0) m_dblIskontoYuzde = m_dblDIskontoTutar / dblBrutTutar * 100;
 			m_dblIskontoTutar = Araclar.SayiYuvarla(m_dblDIskontoTutar * m_dblKur, 2);
 			m_dblDIskontoTutar = Araclar.SayiYuvarla(m_dblDIskontoTutar, 2);
 
