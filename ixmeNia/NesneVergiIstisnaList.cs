@@ -17,13 +17,13 @@ namespace ixmeNia
         {
             Init();
 
-            String s = @"select * from NesneVergiIstisna";
-            if (SqlWhere != "") s += " where " + SqlWhere;
-            if (SqlOrder != "") s += " order by " + SqlOrder;
-            s += ";";
+            String strSql = @"select * from NesneVergiIstisna";
+            if (SqlWhere != "") strSql += " where " + SqlWhere;
+            if (SqlOrder != "") strSql += " order by " + SqlOrder;
+            strSql += ";";
 
             DataTable oTable = new DataTable();
-            SqlDataAdapter oDataAdapter = new SqlDataAdapter(s, scn);
+            SqlDataAdapter oDataAdapter = new SqlDataAdapter(strSql, scn);
             oDataAdapter.SelectCommand.Transaction = trn;
             try
             {
@@ -37,8 +37,8 @@ namespace ixmeNia
             }
             oDataAdapter.Dispose();
 
-            String AnyMessage;
-            AnyMessage = oTable.Rows.Count.ToString();
+            String strResult;
+            strResult = oTable.Rows.Count.ToString();
 
             foreach (DataRow r in oTable.Rows)
             {
@@ -50,7 +50,7 @@ namespace ixmeNia
 
             oTable.Dispose();
 
-            return new priraTia.ResultInfo(true, AnyMessage, null);
+            return new priraTia.ResultInfo(true, strResult, null);
         }
         
         public Int32 IndexOf(String NesneTip, Int64 NesneID, Int32 KalemNo)
