@@ -214,7 +214,7 @@ namespace pumaPersonel
             //Kayit tipini belirleme işlemi yapıftır... 
             NesneKayit.KayitIslemTipi kayittipi = NesneKayit.KayitIslemTipi.Insert;
             //
-            string SagaltilanErrMsg = "";
+            string sResult = "";
             bool IsUpdate = false;
             //structure must be gotten from database for sql striings...
             SqlDataAdapter da = new SqlDataAdapter("select * from PersonelKarti where CariID=" + m_lngCariID.ToString(), scn);
@@ -237,7 +237,7 @@ namespace pumaPersonel
             //dt contains the table...
             if (dt.Rows.Count <= 0)
             {
-                SagaltilanErrMsg = "DB.SqlInsert";
+                sResult = "DB.SqlInsert";
                 da.InsertCommand = cb.GetInsertCommand();
                 //
                 //Transaction getirildi.
@@ -249,7 +249,7 @@ namespace pumaPersonel
             {
                 //Kayit tipi belirlendi...
                 kayittipi= NesneKayit.KayitIslemTipi.Update;
-                SagaltilanErrMsg = "DB.SqlUpdate";
+                sResult = "DB.SqlUpdate";
                 IsUpdate = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
                 //
@@ -277,7 +277,7 @@ namespace pumaPersonel
                 dt.Dispose();
                 cb.Dispose();
                 da.Dispose();
-                return new ResultInfo(false, SagaltilanErrMsg, err);
+                return new ResultInfo(false, sResult, err);
             }
             //
             dt.Dispose();
@@ -288,9 +288,8 @@ namespace pumaPersonel
             NesneKayit objkayit = new NesneKayit("Cari", "Personel", m_lngCariID);
             objkayit.KayitIslem = kayittipi;
             objkayit.KayitZamani = DateTime.Now;
-            ResultInfo rinfo = objkayit.Save(scn,trn);
             //Nesne kayıt metodu...
-            return rinfo;
+            return objkayit.Save(scn,trn);
         }
 
         #region " InUse ve Delete Metodları"
@@ -360,8 +359,7 @@ namespace pumaPersonel
             NesneKayit objkayit = new NesneKayit("Cari", "Personel", m_lngCariID);
             objkayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
             objkayit.KayitZamani = DateTime.Now;
-            ResultInfo rinfo = objkayit.Save(scn,trn);
-            return rinfo;
+            return objkayit.Save(scn,trn);
         }
         #endregion
     }
