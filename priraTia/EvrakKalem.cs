@@ -226,10 +226,10 @@ namespace priraTia
 		private void TutarHesapla()
 		{
 			double dblMiktar = m_blnHesapBirim2 ? m_dblMiktar2 : m_dblMiktar1;
-			double dblTem = m_dblDFiyat * dblMiktar;
-			if (m_blnKDVDahil) dblTem = dblTem / (1 + (m_dblKDVYuzde / 100));
-			if (m_dblIskontoYuzde > 0) m_dblDIskontoTutar = dblTem * m_dblIskontoYuzde / 100;
-			else if (dblTem != 0) m_dblIskontoYuzde = m_dblDIskontoTutar / dblTem * 100;
+			double dblBrutTutar = m_dblDFiyat * dblMiktar;
+			if (m_blnKDVDahil) dblBrutTutar = dblBrutTutar / (1 + (m_dblKDVYuzde / 100));
+			if (m_dblIskontoYuzde > 0) m_dblDIskontoTutar = dblBrutTutar * m_dblIskontoYuzde / 100;
+			else if (dblBrutTutar != 0) m_dblIskontoYuzde = m_dblDIskontoTutar / dblBrutTutar * 100;
 			m_dblIskontoTutar = Araclar.SayiYuvarla(m_dblDIskontoTutar * m_dblKur, 2);
 			m_dblDIskontoTutar = Araclar.SayiYuvarla(m_dblDIskontoTutar, 2);
 
@@ -290,7 +290,7 @@ namespace priraTia
 		public ResultInfo Save(SqlConnection scn,SqlTransaction trn)
 		{
 			String strResult="";
-			bool blnAdd=false;
+			bool blnUpdate=false;
 
 			SqlDataAdapter da=new SqlDataAdapter("select * from EvrakKalem where " + "EvrakTip=@EvrakTip and EvrakTarih=@EvrakTarih and EvrakSeriNo=@EvrakSeriNo and CariID=@CariID and SatirNo=@SatirNo",scn);
 			da.SelectCommand.Parameters.AddRange(new SqlParameter[] {new SqlParameter("@EvrakTip",m_strEvrakTip),new SqlParameter("@EvrakTarih",m_dtmEvrakTarih),new SqlParameter("@EvrakSeriNo",m_strEvrakSeriNo),new SqlParameter("@CariID",m_lngCariID),new SqlParameter("@SatirNo",m_intSatirNo)});
@@ -322,7 +322,7 @@ namespace priraTia
 			else
 			{
 				strResult="DB.SqlUpdate";
-				blnAdd=true;
+				blnUpdate=true;
 
 				da.UpdateCommand=cmdb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
@@ -398,7 +398,7 @@ namespace priraTia
 			dr["StokKriter9"]=m_strStokKriter9;
 			dr["StokKriter10"]=m_strStokKriter10;
 
-			if(!blnAdd) dt.Rows.Add(dr);
+			if(!blnUpdate) dt.Rows.Add(dr);
 
 			try
 			{

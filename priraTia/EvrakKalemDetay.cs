@@ -149,7 +149,7 @@ namespace priraTia
 
 			//Query
 			String strWhere;
-			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
+			strWhere = "EvrakTip='" + this.m_strEvrakTip.Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
 				strWhere = strWhere + " and (CariID=0 or CariID=" + this.m_lngCariID + ") order by CariID desc";
@@ -195,9 +195,9 @@ namespace priraTia
 			{
 				strResult="Data.Found";
 
-				if(sqlr["EvrakTip"] != System.DBNull.Value) m_strEvrakTip=(string)sqlr["EvrakTip"].ToString();
+				if(sqlr["EvrakTip"] != System.DBNull.Value) m_strEvrakTip=sqlr["EvrakTip"].ToString();
 				if(sqlr["EvrakTarih"] != System.DBNull.Value) m_dtmEvrakTarih=(DateTime)sqlr["EvrakTarih"];
-				if(sqlr["EvrakSeriNo"] != System.DBNull.Value) m_strEvrakSeriNo=(string)sqlr["EvrakSeriNo"].ToString();
+				if(sqlr["EvrakSeriNo"] != System.DBNull.Value) m_strEvrakSeriNo=sqlr["EvrakSeriNo"].ToString();
 				if(sqlr["SatirNo"] != System.DBNull.Value) m_intSatirNo=(int)sqlr["SatirNo"];
 				if(sqlr["CariID"] != System.DBNull.Value) m_lngCariID=(long)sqlr["CariID"];
 				if(sqlr["IskontoID1"] != System.DBNull.Value) m_lngIskontoID1=(long)sqlr["IskontoID1"];
@@ -246,7 +246,7 @@ namespace priraTia
 
 			//Query
 			String strWhere;
-			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
+			strWhere = "EvrakTip='" + this.m_strEvrakTip.Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
 				strWhere = strWhere + " and CariID=" + this.m_lngCariID;
@@ -257,7 +257,7 @@ namespace priraTia
 			}
 
 			String strResult="";
-			bool blnAdd=false;
+			bool blnUpdate=false;
 
 			SqlDataAdapter da=new SqlDataAdapter("select * from EvrakKalemDetay where " + strWhere,scn);
 			SqlCommandBuilder cmdb=new SqlCommandBuilder(da);
@@ -288,7 +288,7 @@ namespace priraTia
 			else
 			{
 				strResult="DB.SqlUpdate";
-				blnAdd=true;
+				blnUpdate=true;
 
 				da.UpdateCommand=cmdb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
@@ -326,7 +326,7 @@ namespace priraTia
 			dr["KampanyaID4"]=m_lngKampanyaID4;
 			dr["KampanyaID5"]=m_lngKampanyaID5;
 
-			if(!blnAdd) dt.Rows.Add(dr);
+			if(!blnUpdate) dt.Rows.Add(dr);
 
 			try
 			{
@@ -365,7 +365,7 @@ namespace priraTia
 		{
 			//Query
 			String strWhere;
-			strWhere = "EvrakTip='" + this.m_strEvrakTip.ToString().Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.ToString().Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
+			strWhere = "EvrakTip='" + this.m_strEvrakTip.Replace("'","''") + "' and EvrakTarih='" + this.m_dtmEvrakTarih.ToString("yyyy-MM-dd HH:mm:ss") + "' and EvrakSeriNo='" + this.m_strEvrakSeriNo.Replace("'","''") + "' and SatirNo=" + this.m_intSatirNo.ToString();
 			if (this.m_lngCariID>0)
 			{
 				strWhere = strWhere + " and CariID=" + this.m_lngCariID;
