@@ -79,7 +79,7 @@ namespace fenvaNix
 		private string m_strOdemeBilgi;
 		private long m_lngCekSenetID;
 		private long m_lngCSHareketID;
-		private int m_lngCSIslemTipi;
+		private int m_intCSIslemTipi;
 		private DateTime m_dtmVadeTarihi;
 		private DateTime m_dtmMakbuzTarih;
 		private string m_strMakbuzSNo;
@@ -192,8 +192,8 @@ namespace fenvaNix
 		}
 		public int CSIslemTipi
 		{
-			get{return m_lngCSIslemTipi;}
-			set{m_lngCSIslemTipi=value;}
+			get{return m_intCSIslemTipi;}
+			set{m_intCSIslemTipi=value;}
 		}
 		public DateTime VadeTarihi
 		{
@@ -353,7 +353,7 @@ namespace fenvaNix
 			m_strOdemeBilgi="";
 			m_lngCekSenetID=0;
 			m_lngCSHareketID=0;
-            m_lngCSIslemTipi = 0;
+            m_intCSIslemTipi = 0;
 			m_dtmVadeTarihi=DateTime.Now;
 			m_dtmMakbuzTarih=DateTime.Now;
 			m_strMakbuzSNo="";
@@ -472,7 +472,7 @@ namespace fenvaNix
 				if(rdr["OdemeBilgi"] != System.DBNull.Value) m_strOdemeBilgi=rdr["OdemeBilgi"].ToString();
 				if(rdr["CekSenetID"] != System.DBNull.Value) m_lngCekSenetID=(long)rdr["CekSenetID"];
 				if(rdr["CSHareketID"] != System.DBNull.Value) m_lngCSHareketID=(long)rdr["CSHareketID"];
-                if (rdr["CSIslemTipi"] != System.DBNull.Value) m_lngCSIslemTipi = (int)rdr["CSIslemTipi"];
+                if (rdr["CSIslemTipi"] != System.DBNull.Value) m_intCSIslemTipi = (int)rdr["CSIslemTipi"];
 				if(rdr["VadeTarihi"] != System.DBNull.Value) m_dtmVadeTarihi=(DateTime)rdr["VadeTarihi"];
 				if(rdr["MakbuzTarih"] != System.DBNull.Value) m_dtmMakbuzTarih=(DateTime)rdr["MakbuzTarih"];
 				if(rdr["MakbuzSNo"] != System.DBNull.Value) m_strMakbuzSNo=rdr["MakbuzSNo"].ToString();
@@ -634,7 +634,7 @@ namespace fenvaNix
 			dr["OdemeBilgi"]=m_strOdemeBilgi;
 			dr["CekSenetID"]=m_lngCekSenetID;
 			dr["CSHareketID"]=m_lngCSHareketID;
-			dr["CSIslemTipi"]=m_lngCSIslemTipi;
+			dr["CSIslemTipi"]=m_intCSIslemTipi;
 			dr["VadeTarihi"]=m_dtmVadeTarihi;
 			dr["MakbuzTarih"]=m_dtmMakbuzTarih;
 			dr["MakbuzSNo"]=m_strMakbuzSNo;
