@@ -680,31 +680,31 @@ namespace fenvaNix
 			adp.Dispose();
 
 			object idNum;
-			SqlCommand cmbSqlCom=new SqlCommand();
-			cmbSqlCom.Connection=scn;
-			cmbSqlCom.Transaction=trn;
-			cmbSqlCom.CommandType=CommandType.Text;
+			SqlCommand cmd=new SqlCommand();
+			cmd.Connection=scn;
+			cmd.Transaction=trn;
+			cmd.CommandType=CommandType.Text;
 
 			// The identity is read only after an insert. If it cannot be read, the save fails with
 			// "0 ID" even though the row is already written in the transaction.
 			if(m_lngID==0)
 			{
-				cmbSqlCom.CommandText="select @@IDENTITY";
+				cmd.CommandText="select @@IDENTITY";
 
 				try
 				{
-					idNum=cmbSqlCom.ExecuteScalar();
+					idNum=cmd.ExecuteScalar();
 				}
 				catch(SqlException ex)
 				{
-					cmbSqlCom.Dispose();
+					cmd.Dispose();
 					return new ResultInfo(false, "0 ID",ex);
 				}
 				if(idNum!=null&&idNum!=System.DBNull.Value) m_lngID=Convert.ToInt64(idNum);
 			}
 			if(m_lngID==0)
 			{
-				cmbSqlCom.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false, "0 ID",null);
 			}
 
@@ -801,23 +801,23 @@ namespace fenvaNix
 
 			if(!rs.Success)
 			{
-				cmbSqlCom.Dispose();
+				cmd.Dispose();
 				return rs;
 			}
 
 			// Every save deletes the mirror rows of this entry, and the block below writes a new
 			// one when a counter account is set. Run twice, a save therefore leaves exactly one
 			// mirror row, not two.
-			cmbSqlCom.CommandText="delete from CariHareket "+
+			cmd.CommandText="delete from CariHareket "+
 				"where KaynakTip='KarsiHareket' and KaynakID="+m_lngID.ToString()+";";
 			
 			try
 			{
-				cmbSqlCom.ExecuteNonQuery();
+				cmd.ExecuteNonQuery();
 			}
 			catch(SqlException ex)
 			{
-				cmbSqlCom.Dispose();
+				cmd.Dispose();
                 return new ResultInfo(false, "KarsiHareket", ex);
 			}
 
@@ -890,12 +890,12 @@ namespace fenvaNix
 
 				if(!krs.Success)
 				{
-					cmbSqlCom.Dispose();
+					cmd.Dispose();
 					return krs;
 				}
 			}
 
-			cmbSqlCom.Dispose();
+			cmd.Dispose();
 
 			NesneIslem ni=null;
 			// This key is built from the numeric transaction type, for example Tahsilat gives
