@@ -900,7 +900,7 @@ namespace fenvaNix
 			NesneIslem ni=null;
 			// This key is built from the numeric transaction type, for example Tahsilat gives
 			// "CH.210".
-			string cki="CH."+((int)m_objIslemTipi).ToString();
+			string strIslemKod="CH."+((int)m_objIslemTipi).ToString();
 			
 			if(rs.Success&&
 				m_strKaynakTip!="KarsiHareket"&&
@@ -909,7 +909,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngCariID,
 						m_strKaynakTip,"",
 						m_strKod1,
@@ -928,7 +928,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngKarsiCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngKarsiCariID,
 						m_strKaynakTip,"",
 						m_strKod1,
@@ -944,7 +944,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngUstCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngUstCariID, 
 						m_strKaynakTip,"",
 						m_strKod1,
@@ -960,7 +960,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngKarsiUstCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngKarsiUstCariID, 
 						m_strKaynakTip,"",
 						m_strKod1,
