@@ -709,9 +709,8 @@ namespace fenvaNix
 			}
 
 			// This undoes the previous posting. For a new entry the snapshot amounts are zero.
-			ResultInfo rs=new ResultInfo(true,"",null);
 			//Hareket durum kaydı
-			rs=CariEkstra.DurumKaydet(scn,trn,
+			ResultInfo rs=CariEkstra.DurumKaydet(scn,trn,
 				m_lngCID,
 				m_dtmTrh,
 				m_dblBorc * -1,
@@ -993,9 +992,7 @@ namespace fenvaNix
 
 		public long InUse(SqlConnection scn,SqlTransaction trn)
 		{
-			long ReturnValue=0;
-
-			return ReturnValue;
+			return 0;
 		}
 
 		/// <summary>
@@ -1054,8 +1051,6 @@ namespace fenvaNix
                 return new ResultInfo(false, "KarsiHareket", ex);
 			}
 			Komut.Dispose();
-
-			rs=new ResultInfo(true,"",null);
 
 			//Hareket durum kaydı
 			rs=CariEkstra.DurumKaydet(scn,trn,
