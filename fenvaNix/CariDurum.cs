@@ -169,7 +169,7 @@ namespace fenvaNix
 			m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
 			NesneKayit.KayitIslemTipi islem = NesneKayit.KayitIslemTipi.Insert;
 			string strResult = "";
-			bool primaryKey = false;
+			bool blnUpdate = false;
 			string strSql = "select * from CariDurum where CariID=" + m_lngCariID.ToString() + " and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") + "'" +  " and ParaBirimi=@ParaBirimi";
 
 			SqlDataAdapter da = new SqlDataAdapter(strSql, scn);
@@ -202,7 +202,7 @@ namespace fenvaNix
 			{
 				islem = NesneKayit.KayitIslemTipi.Update;
 				strResult = "DB.SqlUpdate";
-				primaryKey = true;
+				blnUpdate = true;
 				da.UpdateCommand = cb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
 				dr = dt.Rows[0];
@@ -215,7 +215,7 @@ namespace fenvaNix
 			dr["ToplamRiskBorc"] = m_dblToplamRiskBorc;
 			dr["ToplamRiskAlacak"] = m_dblToplamRiskAlacak;
 			
-			if (!primaryKey)
+			if (!blnUpdate)
 			{
 				dt.Rows.Add(dr);
 			}
