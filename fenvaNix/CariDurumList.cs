@@ -77,21 +77,21 @@ namespace fenvaNix
 		{
 			foreach(CariDurum cd in this)
 			{
-				bool flag = true;
+				bool bFound = true;
 				if (cd.CariID != CariID)
 				{
-					flag = false;
+					bFound = false;
 				}
 				if (cd.Tarih != Tarih)
 				{
-					flag = false;
+					bFound = false;
 				}
 				if (cd.ParaBirimi != ParaBirimi)
 				{
-					flag = false;
+					bFound = false;
 				}
 				
-				if (flag)
+				if (bFound)
 				{
 					return base.IndexOf(cd);
 				}
