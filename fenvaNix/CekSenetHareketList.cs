@@ -16,13 +16,13 @@ namespace fenvaNix
         {
             Init();
 
-            string SqlCommand = "select * from CekSenetHareket";
-            if (SqlWhere != "") SqlCommand += " where " + SqlWhere;
-            if (SqlOrder != "") SqlCommand += " order by " + SqlOrder;
-            SqlCommand += ";";
+            string strSql = "select * from CekSenetHareket";
+            if (SqlWhere != "") strSql += " where " + SqlWhere;
+            if (SqlOrder != "") strSql += " order by " + SqlOrder;
+            strSql += ";";
 
             DataTable dtb = new DataTable();
-            SqlDataAdapter dat = new SqlDataAdapter(SqlCommand, scn);
+            SqlDataAdapter dat = new SqlDataAdapter(strSql, scn);
             dat.SelectCommand.Transaction = trn;
             try
             {

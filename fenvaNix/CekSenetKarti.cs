@@ -188,11 +188,11 @@ namespace fenvaNix
         {
             string strResult = "";
 
-            string SqlCommand = "select * from CekSenetKarti";
-            if (SqlWhere != "") SqlCommand += " where " + SqlWhere;
-            SqlCommand += ";";
+            string strSql = "select * from CekSenetKarti";
+            if (SqlWhere != "") strSql += " where " + SqlWhere;
+            strSql += ";";
 
-            SqlCommand exec = new SqlCommand(SqlCommand, scn, trn);
+            SqlCommand exec = new SqlCommand(strSql, scn, trn);
             SqlDataReader dtr;
             try
             {
@@ -320,8 +320,8 @@ namespace fenvaNix
 
             try
             {
-                string strLOG = "if exists (select top 1 * from CekSenetHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
-                cmd.CommandText = strLOG;
+                string strSql = "if exists (select top 1 * from CekSenetHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
+                cmd.CommandText = strSql;
                 lngResult += Convert.ToInt64(cmd.ExecuteScalar());
                 if (lngResult > 0)
                 {
@@ -329,8 +329,8 @@ namespace fenvaNix
                     return lngResult;
                 }
 
-                strLOG = "if exists (select top 1 * from CariHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
-                cmd.CommandText = strLOG;
+                strSql = "if exists (select top 1 * from CariHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
+                cmd.CommandText = strSql;
                 lngResult += Convert.ToInt64(cmd.ExecuteScalar());
             }
             catch
@@ -413,13 +413,13 @@ namespace fenvaNix
         {
             Init();
 
-            string SqlCommand = "select * from CekSenetKarti";
-            if (SqlWhere != "") SqlCommand += " where " + SqlWhere;
-            if (SqlOrder != "") SqlCommand += " order by " + SqlOrder;
-            SqlCommand += ";";
+            string strSql = "select * from CekSenetKarti";
+            if (SqlWhere != "") strSql += " where " + SqlWhere;
+            if (SqlOrder != "") strSql += " order by " + SqlOrder;
+            strSql += ";";
 
             DataTable dtb = new DataTable();
-            SqlDataAdapter dat = new SqlDataAdapter(SqlCommand, scn);
+            SqlDataAdapter dat = new SqlDataAdapter(strSql, scn);
             dat.SelectCommand.Transaction = trn;
             try
             {
