@@ -368,7 +368,6 @@ namespace fenvaNix
             m_objIlkCari = null;
 
             long lngCariID = 0;
-            CariKart objCari = new CariKart();
             {
                 SqlCommand objCmd = new SqlCommand("select IslemTipi,CariID,KarsiCariID "
                                                  + "from CekSenetHareket "
