@@ -379,8 +379,8 @@ namespace fenvaNix
                     SqlDataReader objDR = objCmd.ExecuteReader();
                     if (objDR.Read())
                     {
-                        if ((int)objDR["IslemTipi"] == 110) lngCariID = (long)objDR["CariID"];
-                        if ((int)objDR["IslemTipi"] == 210) lngCariID = (long)objDR["KarsiCariID"];
+                        if ((CekSenetHareket.CS_IslemTipi)objDR["IslemTipi"] == CekSenetHareket.CS_IslemTipi.Giris) lngCariID = (long)objDR["CariID"];
+                        if ((CekSenetHareket.CS_IslemTipi)objDR["IslemTipi"] == CekSenetHareket.CS_IslemTipi.CiroCari) lngCariID = (long)objDR["KarsiCariID"];
                     }
                     objDR.Close();
                     objDR.Dispose();
