@@ -41,20 +41,20 @@ namespace fenvaNix
 
             foreach (DataRow dr in dtb.Rows)
             {
-                CekSenetHareket cek_senet = new CekSenetHareket((long)dr["ID"], (long)dr["CekSenetID"], (DateTime)dr["Tarih"], (int)dr["SiraNo"]);
-                if (dr["IslemTipi"] != DBNull.Value) cek_senet.IslemTipi = (CekSenetHareket.CS_IslemTipi)dr["IslemTipi"];
-                if (dr["DTutar"] != DBNull.Value) cek_senet.DTutar = (double)dr["DTutar"];
-                if (dr["Kur"] != DBNull.Value) cek_senet.Kur = (double)dr["Kur"];
-                if (dr["Aciklama"] != DBNull.Value) cek_senet.Aciklama = (string)dr["Aciklama"];
-                if (dr["CariID"] != DBNull.Value) cek_senet.CariID = (long)dr["CariID"];
-                if (dr["KarsiCariID"] != DBNull.Value) cek_senet.KarsiCariID = (long)dr["KarsiCariID"];
-                if (dr["BordroTarih"] != DBNull.Value) cek_senet.BordroTarih = (DateTime)dr["BordroTarih"];
-                if (dr["BordroSNo"] != DBNull.Value) cek_senet.BordroSNo = (string)dr["BordroSNo"];
-                if (dr["KaynakTip"] != DBNull.Value) cek_senet.KaynakTip = (string)dr["KaynakTip"];
-                if (dr["KaynakID"] != DBNull.Value) cek_senet.KaynakID = (long)dr["KaynakID"];
-                cek_senet.LoadDetails(scn, trn);
+                CekSenetHareket cek_senet_hareket = new CekSenetHareket((long)dr["ID"], (long)dr["CekSenetID"], (DateTime)dr["Tarih"], (int)dr["SiraNo"]);
+                if (dr["IslemTipi"] != DBNull.Value) cek_senet_hareket.IslemTipi = (CekSenetHareket.CS_IslemTipi)dr["IslemTipi"];
+                if (dr["DTutar"] != DBNull.Value) cek_senet_hareket.DTutar = (double)dr["DTutar"];
+                if (dr["Kur"] != DBNull.Value) cek_senet_hareket.Kur = (double)dr["Kur"];
+                if (dr["Aciklama"] != DBNull.Value) cek_senet_hareket.Aciklama = (string)dr["Aciklama"];
+                if (dr["CariID"] != DBNull.Value) cek_senet_hareket.CariID = (long)dr["CariID"];
+                if (dr["KarsiCariID"] != DBNull.Value) cek_senet_hareket.KarsiCariID = (long)dr["KarsiCariID"];
+                if (dr["BordroTarih"] != DBNull.Value) cek_senet_hareket.BordroTarih = (DateTime)dr["BordroTarih"];
+                if (dr["BordroSNo"] != DBNull.Value) cek_senet_hareket.BordroSNo = (string)dr["BordroSNo"];
+                if (dr["KaynakTip"] != DBNull.Value) cek_senet_hareket.KaynakTip = (string)dr["KaynakTip"];
+                if (dr["KaynakID"] != DBNull.Value) cek_senet_hareket.KaynakID = (long)dr["KaynakID"];
+                cek_senet_hareket.LoadDetails(scn, trn);
 
-                Add(cek_senet);
+                Add(cek_senet_hareket);
             }
             dtb.Dispose();
 
@@ -63,13 +63,13 @@ namespace fenvaNix
         
         public int IndexOf(long CekSenetID, DateTime Tarih, int SiraNo)
         {
-            foreach (CekSenetHareket cek_senet in this)
+            foreach (CekSenetHareket cek_senet_hareket in this)
             {
                 bool bFound = true;
-                if (cek_senet.CekSenetID != CekSenetID) bFound = false;
-                if (cek_senet.Tarih != Tarih) bFound = false;
-                if (cek_senet.SiraNo != SiraNo) bFound = false;
-                if (bFound) return base.IndexOf(cek_senet);
+                if (cek_senet_hareket.CekSenetID != CekSenetID) bFound = false;
+                if (cek_senet_hareket.Tarih != Tarih) bFound = false;
+                if (cek_senet_hareket.SiraNo != SiraNo) bFound = false;
+                if (bFound) return base.IndexOf(cek_senet_hareket);
             }
             return -1;
         }
