@@ -802,7 +802,6 @@ namespace fenvaNix
             			objCariTemp.IslemTipi = CariHareket.CariIslemTipi.CekSenet;
             			objCariTemp.CariID = objCekSenet.SonCariID;
             			objCariTemp.BA = "Alacak";
-            			objCariTemp.CekSenetID = objCekSenet.ID;
             			objCariTemp.CSIslemTipi = 0;
             			objCariTemp.ParaBirimi = objCekSenet.ParaBirimi;
             			objCariTemp.DTutar = m_dblDTutar;
