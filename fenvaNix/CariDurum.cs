@@ -98,7 +98,7 @@ namespace fenvaNix
 
 			Load(scn,trn, "CariID=" + m_lngCariID.ToString() + 
 					" and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") + "'" + 
-					" and ParaBirimi='" + m_strParaBirimi.ToString().Replace("'", "''") + "'");
+					" and ParaBirimi='" + m_strParaBirimi.Replace("'", "''") + "'");
 		}
 		#endregion
 

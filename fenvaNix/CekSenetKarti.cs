@@ -181,7 +181,7 @@ namespace fenvaNix
             Init();
 
             m_strPortfoySNo = PortfoySNo;
-            Load(scn, trn, "PortfoySNo='" + m_strPortfoySNo.ToString().Replace("'", "''") + "'");
+            Load(scn, trn, "PortfoySNo='" + m_strPortfoySNo.Replace("'", "''") + "'");
         }
 
         public priraTia.ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
