@@ -79,7 +79,7 @@ namespace fenvaNix
 		private string m_strOdemeBilgi;
 		private long m_lngCekSenetID;
 		private long m_lngCSHareketID;
-		private int m_lngCSIslemTipi;
+		private int m_intCSIslemTipi;
 		private DateTime m_dtmVadeTarihi;
 		private DateTime m_dtmMakbuzTarih;
 		private string m_strMakbuzSNo;
@@ -192,8 +192,8 @@ namespace fenvaNix
 		}
 		public int CSIslemTipi
 		{
-			get{return m_lngCSIslemTipi;}
-			set{m_lngCSIslemTipi=value;}
+			get{return m_intCSIslemTipi;}
+			set{m_intCSIslemTipi=value;}
 		}
 		public DateTime VadeTarihi
 		{
@@ -353,7 +353,7 @@ namespace fenvaNix
 			m_strOdemeBilgi="";
 			m_lngCekSenetID=0;
 			m_lngCSHareketID=0;
-            m_lngCSIslemTipi = 0;
+            m_intCSIslemTipi = 0;
 			m_dtmVadeTarihi=DateTime.Now;
 			m_dtmMakbuzTarih=DateTime.Now;
 			m_strMakbuzSNo="";
@@ -472,7 +472,7 @@ namespace fenvaNix
 				if(rdr["OdemeBilgi"] != System.DBNull.Value) m_strOdemeBilgi=rdr["OdemeBilgi"].ToString();
 				if(rdr["CekSenetID"] != System.DBNull.Value) m_lngCekSenetID=(long)rdr["CekSenetID"];
 				if(rdr["CSHareketID"] != System.DBNull.Value) m_lngCSHareketID=(long)rdr["CSHareketID"];
-                if (rdr["CSIslemTipi"] != System.DBNull.Value) m_lngCSIslemTipi = (int)rdr["CSIslemTipi"];
+                if (rdr["CSIslemTipi"] != System.DBNull.Value) m_intCSIslemTipi = (int)rdr["CSIslemTipi"];
 				if(rdr["VadeTarihi"] != System.DBNull.Value) m_dtmVadeTarihi=(DateTime)rdr["VadeTarihi"];
 				if(rdr["MakbuzTarih"] != System.DBNull.Value) m_dtmMakbuzTarih=(DateTime)rdr["MakbuzTarih"];
 				if(rdr["MakbuzSNo"] != System.DBNull.Value) m_strMakbuzSNo=rdr["MakbuzSNo"].ToString();
@@ -634,7 +634,7 @@ namespace fenvaNix
 			dr["OdemeBilgi"]=m_strOdemeBilgi;
 			dr["CekSenetID"]=m_lngCekSenetID;
 			dr["CSHareketID"]=m_lngCSHareketID;
-			dr["CSIslemTipi"]=m_lngCSIslemTipi;
+			dr["CSIslemTipi"]=m_intCSIslemTipi;
 			dr["VadeTarihi"]=m_dtmVadeTarihi;
 			dr["MakbuzTarih"]=m_dtmMakbuzTarih;
 			dr["MakbuzSNo"]=m_strMakbuzSNo;
@@ -680,38 +680,37 @@ namespace fenvaNix
 			adp.Dispose();
 
 			object idNum;
-			SqlCommand cmbSqlCom=new SqlCommand();
-			cmbSqlCom.Connection=scn;
-			cmbSqlCom.Transaction=trn;
-			cmbSqlCom.CommandType=CommandType.Text;
+			SqlCommand cmd=new SqlCommand();
+			cmd.Connection=scn;
+			cmd.Transaction=trn;
+			cmd.CommandType=CommandType.Text;
 
 			// The identity is read only after an insert. If it cannot be read, the save fails with
 			// "0 ID" even though the row is already written in the transaction.
 			if(m_lngID==0)
 			{
-				cmbSqlCom.CommandText="select @@IDENTITY";
+				cmd.CommandText="select @@IDENTITY";
 
 				try
 				{
-					idNum=cmbSqlCom.ExecuteScalar();
+					idNum=cmd.ExecuteScalar();
 				}
 				catch(SqlException ex)
 				{
-					cmbSqlCom.Dispose();
+					cmd.Dispose();
 					return new ResultInfo(false, "0 ID",ex);
 				}
 				if(idNum!=null&&idNum!=System.DBNull.Value) m_lngID=Convert.ToInt64(idNum);
 			}
 			if(m_lngID==0)
 			{
-				cmbSqlCom.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false, "0 ID",null);
 			}
 
 			// This undoes the previous posting. For a new entry the snapshot amounts are zero.
-			ResultInfo rs=new ResultInfo(true,"",null);
 			//Hareket durum kaydı
-			rs=CariEkstra.DurumKaydet(scn,trn,
+			ResultInfo rs=CariEkstra.DurumKaydet(scn,trn,
 				m_lngCID,
 				m_dtmTrh,
 				m_dblBorc * -1,
@@ -801,23 +800,23 @@ namespace fenvaNix
 
 			if(!rs.Success)
 			{
-				cmbSqlCom.Dispose();
+				cmd.Dispose();
 				return rs;
 			}
 
 			// Every save deletes the mirror rows of this entry, and the block below writes a new
 			// one when a counter account is set. Run twice, a save therefore leaves exactly one
 			// mirror row, not two.
-			cmbSqlCom.CommandText="delete from CariHareket "+
+			cmd.CommandText="delete from CariHareket "+
 				"where KaynakTip='KarsiHareket' and KaynakID="+m_lngID.ToString()+";";
 			
 			try
 			{
-				cmbSqlCom.ExecuteNonQuery();
+				cmd.ExecuteNonQuery();
 			}
 			catch(SqlException ex)
 			{
-				cmbSqlCom.Dispose();
+				cmd.Dispose();
                 return new ResultInfo(false, "KarsiHareket", ex);
 			}
 
@@ -890,17 +889,17 @@ namespace fenvaNix
 
 				if(!krs.Success)
 				{
-					cmbSqlCom.Dispose();
+					cmd.Dispose();
 					return krs;
 				}
 			}
 
-			cmbSqlCom.Dispose();
+			cmd.Dispose();
 
 			NesneIslem ni=null;
 			// This key is built from the numeric transaction type, for example Tahsilat gives
 			// "CH.210".
-			string cki="CH."+((int)m_objIslemTipi).ToString();
+			string strIslemKod="CH."+((int)m_objIslemTipi).ToString();
 			
 			if(rs.Success&&
 				m_strKaynakTip!="KarsiHareket"&&
@@ -909,7 +908,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngCariID,
 						m_strKaynakTip,"",
 						m_strKod1,
@@ -928,7 +927,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngKarsiCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngKarsiCariID,
 						m_strKaynakTip,"",
 						m_strKod1,
@@ -944,7 +943,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngUstCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngUstCariID, 
 						m_strKaynakTip,"",
 						m_strKod1,
@@ -960,7 +959,7 @@ namespace fenvaNix
 				if(rs.Success&&m_lngKarsiUstCariID>0)
 				{
 					ni=new NesneIslem(scn,trn,
-						cki,0,0,
+						strIslemKod,0,0,
 						m_lngKarsiUstCariID, 
 						m_strKaynakTip,"",
 						m_strKod1,
@@ -993,9 +992,7 @@ namespace fenvaNix
 
 		public long InUse(SqlConnection scn,SqlTransaction trn)
 		{
-			long ReturnValue=0;
-
-			return ReturnValue;
+			return 0;
 		}
 
 		/// <summary>
@@ -1054,8 +1051,6 @@ namespace fenvaNix
                 return new ResultInfo(false, "KarsiHareket", ex);
 			}
 			Komut.Dispose();
-
-			rs=new ResultInfo(true,"",null);
 
 			//Hareket durum kaydı
 			rs=CariEkstra.DurumKaydet(scn,trn,

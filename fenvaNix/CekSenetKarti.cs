@@ -181,18 +181,18 @@ namespace fenvaNix
             Init();
 
             m_strPortfoySNo = PortfoySNo;
-            Load(scn, trn, "PortfoySNo='" + m_strPortfoySNo.ToString().Replace("'", "''") + "'");
+            Load(scn, trn, "PortfoySNo='" + m_strPortfoySNo.Replace("'", "''") + "'");
         }
 
         public priraTia.ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
         {
             string strResult = "";
 
-            string SqlCommand = "select * from CekSenetKarti";
-            if (SqlWhere != "") SqlCommand += " where " + SqlWhere;
-            SqlCommand += ";";
+            string strSql = "select * from CekSenetKarti";
+            if (SqlWhere != "") strSql += " where " + SqlWhere;
+            strSql += ";";
 
-            SqlCommand exec = new SqlCommand(SqlCommand, scn, trn);
+            SqlCommand exec = new SqlCommand(strSql, scn, trn);
             SqlDataReader dtr;
             try
             {
@@ -320,8 +320,8 @@ namespace fenvaNix
 
             try
             {
-                string strLOG = "if exists (select top 1 * from CekSenetHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
-                cmd.CommandText = strLOG;
+                string strSql = "if exists (select top 1 * from CekSenetHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
+                cmd.CommandText = strSql;
                 lngResult += Convert.ToInt64(cmd.ExecuteScalar());
                 if (lngResult > 0)
                 {
@@ -329,8 +329,8 @@ namespace fenvaNix
                     return lngResult;
                 }
 
-                strLOG = "if exists (select top 1 * from CariHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
-                cmd.CommandText = strLOG;
+                strSql = "if exists (select top 1 * from CariHareket where CekSenetID=" + m_lngID.ToString() + ") select 1 else select 0;";
+                cmd.CommandText = strSql;
                 lngResult += Convert.ToInt64(cmd.ExecuteScalar());
             }
             catch
@@ -368,7 +368,6 @@ namespace fenvaNix
             m_objIlkCari = null;
 
             long lngCariID = 0;
-            CariKart objCari = new CariKart();
             {
                 SqlCommand objCmd = new SqlCommand("select IslemTipi,CariID,KarsiCariID "
                                                  + "from CekSenetHareket "
@@ -380,8 +379,8 @@ namespace fenvaNix
                     SqlDataReader objDR = objCmd.ExecuteReader();
                     if (objDR.Read())
                     {
-                        if ((int)objDR["IslemTipi"] == 110) lngCariID = (long)objDR["CariID"];
-                        if ((int)objDR["IslemTipi"] == 210) lngCariID = (long)objDR["KarsiCariID"];
+                        if ((CekSenetHareket.CS_IslemTipi)objDR["IslemTipi"] == CekSenetHareket.CS_IslemTipi.Giris) lngCariID = (long)objDR["CariID"];
+                        if ((CekSenetHareket.CS_IslemTipi)objDR["IslemTipi"] == CekSenetHareket.CS_IslemTipi.CiroCari) lngCariID = (long)objDR["KarsiCariID"];
                     }
                     objDR.Close();
                     objDR.Dispose();
@@ -413,13 +412,13 @@ namespace fenvaNix
         {
             Init();
 
-            string SqlCommand = "select * from CekSenetKarti";
-            if (SqlWhere != "") SqlCommand += " where " + SqlWhere;
-            if (SqlOrder != "") SqlCommand += " order by " + SqlOrder;
-            SqlCommand += ";";
+            string strSql = "select * from CekSenetKarti";
+            if (SqlWhere != "") strSql += " where " + SqlWhere;
+            if (SqlOrder != "") strSql += " order by " + SqlOrder;
+            strSql += ";";
 
             DataTable dtb = new DataTable();
-            SqlDataAdapter dat = new SqlDataAdapter(SqlCommand, scn);
+            SqlDataAdapter dat = new SqlDataAdapter(strSql, scn);
             dat.SelectCommand.Transaction = trn;
             try
             {
