@@ -67,7 +67,7 @@ namespace fenvaNix
 		}
 		
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere) {
-			var i = "";
+			string strResult = "";
 			string qry = "select * from KasaBanka";
 			if (SqlWhere != "") qry += " where "+SqlWhere;
 			qry += ";";
@@ -80,7 +80,7 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			if (drw.Read()) {
-				i = "Data.Found";
+				strResult = "Data.Found";
 				if (drw["CariID"] != DBNull.Value) m_lngCariID = (long)drw["CariID"];
 				// KasaBankaTip is int-based, so this unboxing cast needs an SQL int column. A
 				// smallint or tinyint column would throw.
@@ -93,12 +93,12 @@ namespace fenvaNix
 				if (drw["MHK"] != DBNull.Value) m_strMHK = drw["MHK"].ToString();
 				if (drw["IBAN"] != DBNull.Value) m_strIBAN = drw["IBAN"].ToString();
 			} else {
-				i = "Data.NotFound";
+				strResult = "Data.NotFound";
 			}
 			drw.Close();
 			drw.Dispose();
 			cmd.Dispose();
-			return new ResultInfo(true, i);
+			return new ResultInfo(true, strResult);
 		}
 		
 		/// <summary>
@@ -108,9 +108,9 @@ namespace fenvaNix
 		/// "DB.SqlUpdate" message appears only in a failure result.
 		/// </summary>
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn) {
-			NesneKayit.KayitIslemTipi n = 0;
-			var i = "";
-			bool boo = false;
+			NesneKayit.KayitIslemTipi objIslemTipi = NesneKayit.KayitIslemTipi.Insert;
+			string strResult = "";
+			bool blnUpdate = false;
 			SqlDataAdapter adpt = new SqlDataAdapter("select * from KasaBanka where CariID="+m_lngCariID.ToString(), scn);
 			SqlCommandBuilder cb = new SqlCommandBuilder(adpt);
 			adpt.SelectCommand.Transaction = trn;
@@ -125,14 +125,14 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			if (tbl.Rows.Count <= 0) {
-				i = "DB.SqlInsert";
+				strResult = "DB.SqlInsert";
 				adpt.InsertCommand = cb.GetInsertCommand();
 				adpt.InsertCommand.Transaction = trn;
 				rw = tbl.NewRow();
 			} else {
-				n = NesneKayit.KayitIslemTipi.Update;
-				i = "DB.SqlUpdate";
-				boo = true;
+				objIslemTipi = NesneKayit.KayitIslemTipi.Update;
+				strResult = "DB.SqlUpdate";
+				blnUpdate = true;
 				adpt.UpdateCommand = cb.GetUpdateCommand();
 				adpt.UpdateCommand.Transaction = trn;
 				rw = tbl.Rows[0];
@@ -146,7 +146,7 @@ namespace fenvaNix
 			rw["RefCariID"] = m_lngRefCariID;
 			rw["MHK"] = m_strMHK;
 			rw["IBAN"] = m_strIBAN;
-			if (!boo) tbl.Rows.Add(rw);
+			if (!blnUpdate) tbl.Rows.Add(rw);
 			try {
 				adpt.Update(tbl);
 				tbl.AcceptChanges();
@@ -154,13 +154,13 @@ namespace fenvaNix
 				tbl.Dispose();
 				cb.Dispose();
 				adpt.Dispose();
-				return new ResultInfo(false, i, e);
+				return new ResultInfo(false, strResult, e);
 			}
 			tbl.Dispose();
 			cb.Dispose();
 			adpt.Dispose();
 			return new NesneKayit("Cari", m_objTip.ToString(), m_lngCariID) {
-				KayitIslem = n,
+				KayitIslem = objIslemTipi,
 				KayitZamani = System.DateTime.Now
 			}.Save(scn, trn);
 		}
