@@ -501,7 +501,7 @@ namespace fenvaNix
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-        	NesneKayit.KayitIslemTipi blnIslemTipi=NesneKayit.KayitIslemTipi.Insert;
+        	NesneKayit.KayitIslemTipi objIslemTipi=NesneKayit.KayitIslemTipi.Insert;
         	string strResult="";
         	bool blnUpdate=false;
 			SqlDataAdapter da=new SqlDataAdapter("select * from CariKart where Kod=@Kod",scn);
@@ -532,7 +532,7 @@ namespace fenvaNix
 			}
 			else
 			{
-				blnIslemTipi=NesneKayit.KayitIslemTipi.Update;
+				objIslemTipi=NesneKayit.KayitIslemTipi.Update;
 				strResult="DB.SqlUpdate";
 				blnUpdate=true;
 				da.UpdateCommand=cb.GetUpdateCommand();
@@ -635,7 +635,7 @@ namespace fenvaNix
 			// The audit entry is written last, so it only exists when the row, the ID and the
 			// exemption cleanup all succeeded. It records Insert or Update depending on whether
 			// Kod already had a row.
-			return new NesneKayit("Cari",m_objTip.ToString(),m_lngID){KayitIslem=blnIslemTipi,KayitZamani=DateTime.Now}.Save(scn,trn);
+			return new NesneKayit("Cari",m_objTip.ToString(),m_lngID){KayitIslem=objIslemTipi,KayitZamani=DateTime.Now}.Save(scn,trn);
         }
         /// <summary>
         /// Returns 1 at the first table that refers to this card's ID, 0 when none does, and -1
