@@ -72,7 +72,7 @@ namespace fenvaNix
 		/// otherwise it reports "Data.Found" or "Data.NotFound".
 		/// </summary>
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere) {
-			var i = "";
+			string strResult = "";
 			string qry = "select * from IrsaliyeFaturaBilgi";
 			if (SqlWhere != "") qry += " where "+SqlWhere;
 			qry += ";";
@@ -85,7 +85,7 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			if (drw.Read()) {
-				i = "Data.Found";
+				strResult = "Data.Found";
 				if (drw["IrsaliyeFaturaID"] != DBNull.Value) m_lngIrsaliyeFaturaID = (long)drw["IrsaliyeFaturaID"];
 				if (drw["BilgiTip"] != DBNull.Value) m_intBilgiTip = (int)drw["BilgiTip"];
 				if (drw["BilgiKod"] != DBNull.Value) m_intBilgiKod = (int)drw["BilgiKod"];
@@ -94,12 +94,12 @@ namespace fenvaNix
 				if (drw["NesneID"] != DBNull.Value) m_lngNesneID = (long)drw["NesneID"];
 				if (drw["Icerik"] != DBNull.Value) m_strIcerik = drw["Icerik"].ToString();
 			} else {
-				i = "Data.NotFound";
+				strResult = "Data.NotFound";
 			}
 			drw.Close();
 			drw.Dispose();
 			cmd.Dispose();
-			return new ResultInfo(true, i);
+			return new ResultInfo(true, strResult);
 		}
 		
 		/// <summary>
@@ -108,8 +108,8 @@ namespace fenvaNix
 		/// include a primary key or unique column.
 		/// </summary>
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn) {
-			var i = "";
-			bool boo = false;
+			string strResult = "";
+			bool blnUpdate = false;
 			SqlDataAdapter adpt = new SqlDataAdapter("select * from IrsaliyeFaturaBilgi where IrsaliyeFaturaID="+m_lngIrsaliyeFaturaID.ToString()+" and "+"BilgiTip="+m_intBilgiTip.ToString()+" and "+"BilgiKod="+m_intBilgiKod.ToString()+" and "+"BilgiNo="+m_intBilgiNo.ToString(), scn);
 			SqlCommandBuilder cb = new SqlCommandBuilder(adpt);
 			// The builder's commands do not take the transaction by themselves. Each command used
@@ -127,13 +127,13 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			if (tbl.Rows.Count <= 0) {
-				i = "DB.SqlInsert";
+				strResult = "DB.SqlInsert";
 				adpt.InsertCommand = cb.GetInsertCommand();
 				adpt.InsertCommand.Transaction = trn;
 				rw = tbl.NewRow();
 			} else {
-				i = "DB.SqlUpdate";
-				boo = true;
+				strResult = "DB.SqlUpdate";
+				blnUpdate = true;
 				adpt.UpdateCommand = cb.GetUpdateCommand();
 				adpt.UpdateCommand.Transaction = trn;
 				rw = tbl.Rows[0];
@@ -147,7 +147,7 @@ namespace fenvaNix
 			rw["Icerik"] = m_strIcerik;
 			// A new row must be added to the table so that Update sees it as Added. An existing
 			// row is already tracked and counts as Modified after the assignments.
-			if (!boo) tbl.Rows.Add(rw);
+			if (!blnUpdate) tbl.Rows.Add(rw);
 			try {
 				adpt.Update(tbl);
 				tbl.AcceptChanges();
@@ -155,33 +155,32 @@ namespace fenvaNix
 				tbl.Dispose();
 				cb.Dispose();
 				adpt.Dispose();
-				return new ResultInfo(false, i, e);
+				return new ResultInfo(false, strResult, e);
 			}
 			tbl.Dispose();
 			cb.Dispose();
 			adpt.Dispose();
-			return new ResultInfo(true, i);
+			return new ResultInfo(true, strResult);
 		}
 		
 		public long InUse(SqlConnection scn, SqlTransaction trn) {
-			long i=0;
-			return i;
+			return 0;
 		}
 		
 		/// <summary>
 		/// On success the message is the number of deleted rows as text, "0" when no row matched.
 		/// </summary>
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn) {
-			var i=0;
+			int intCount=0;
 			SqlCommand cmd = new SqlCommand("delete from IrsaliyeFaturaBilgi where IrsaliyeFaturaID="+m_lngIrsaliyeFaturaID.ToString()+" and "+"BilgiTip="+m_intBilgiTip.ToString()+" and "+"BilgiKod="+m_intBilgiKod.ToString()+" and "+"BilgiNo="+m_intBilgiNo.ToString(), scn, trn);
 			try {
-				i = cmd.ExecuteNonQuery();
+				intCount = cmd.ExecuteNonQuery();
 			} catch (SqlException e) {
 				cmd.Dispose();
 				return new ResultInfo(false, "DB.SqlDelete", e);
 			}
 			cmd.Dispose();
-			return new ResultInfo(true, i.ToString());
+			return new ResultInfo(true, intCount.ToString());
 		}
 	}
 	
@@ -203,7 +202,7 @@ namespace fenvaNix
 			DataTable tbl = new DataTable();
 			SqlDataAdapter adpt = new SqlDataAdapter(qry, scn);
 			adpt.SelectCommand.Transaction = trn;
-			string i;
+			string strResult;
 			try {
 				adpt.Fill(tbl);
 			} catch (SqlException e) {
@@ -212,7 +211,7 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			adpt.Dispose();
-			i = tbl.Rows.Count.ToString();
+			strResult = tbl.Rows.Count.ToString();
 			IrsaliyeFaturaBilgi obj;
 			foreach (DataRow rw in tbl.Rows) {
 				// The four key columns are cast without a NULL check. They must be non-NULL
@@ -224,21 +223,21 @@ namespace fenvaNix
 				this.Add(obj);
 			}
 			tbl.Dispose();
-			return new ResultInfo(true, i);
+			return new ResultInfo(true, strResult);
 		}
 		/// <summary>
 		/// Scans the list in order and returns the position of the first entry whose four key
 		/// values all match, or -1.
 		/// </summary>
 		public int IndexOf(long IrsaliyeFaturaID, int BilgiTip, int BilgiKod, int BilgiNo) {
-			bool boo;
+			bool blnEq;
 			foreach (IrsaliyeFaturaBilgi obj in this) {
-				boo = true;
-				if (obj.IrsaliyeFaturaID != IrsaliyeFaturaID) boo = false;
-				if (obj.BilgiTip != BilgiTip) boo = false;
-				if (obj.BilgiKod != BilgiKod) boo = false;
-				if (obj.BilgiNo != BilgiNo) boo = false;
-				if (boo) return base.IndexOf(obj);
+				blnEq = true;
+				if (obj.IrsaliyeFaturaID != IrsaliyeFaturaID) blnEq = false;
+				if (obj.BilgiTip != BilgiTip) blnEq = false;
+				if (obj.BilgiKod != BilgiKod) blnEq = false;
+				if (obj.BilgiNo != BilgiNo) blnEq = false;
+				if (blnEq) return base.IndexOf(obj);
 			}
 			return -1;
 		}
