@@ -28,7 +28,7 @@ namespace fenvaNix
 			DataTable tbl = new DataTable();
 			SqlDataAdapter adpt = new SqlDataAdapter(qry, scn);
 			adpt.SelectCommand.Transaction = trn;
-			string i;
+			string strResult;
 			try {
 				adpt.Fill(tbl);
 			} catch (SqlException e) {
@@ -37,7 +37,7 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			adpt.Dispose();
-			i = tbl.Rows.Count.ToString();
+			strResult = tbl.Rows.Count.ToString();
 			IrsaliyeFatura obj;
 			foreach (DataRow rw in tbl.Rows) {
 				// ID, Tip, SeriNo and CariID are cast without a NULL check. The stored type of Tip
@@ -94,7 +94,7 @@ namespace fenvaNix
 				this.Add(obj);
 			}
 			tbl.Dispose();
-			return new ResultInfo(true, i);
+			return new ResultInfo(true, strResult);
 		}
 		/// <summary>
 		/// A CariID of zero or less acts as a wildcard. For example, IndexOf(t, "A1") returns the
@@ -102,13 +102,13 @@ namespace fenvaNix
 		/// requires CariID 5. SeriNo is compared ordinally and case-sensitively.
 		/// </summary>
 		public int IndexOf(IrsaliyeFatura.EvrakTipi Tip, string SeriNo, long CariID=0) {
-			bool boo;
+			bool blnEq;
 			foreach (IrsaliyeFatura obj in this) {
-				boo = true;
-				if (obj.Tip != Tip) boo = false;
-				if (obj.SeriNo != SeriNo) boo = false;
-				if (CariID > 0 && obj.CariID != CariID) boo = false;
-				if (boo) return base.IndexOf(obj);
+				blnEq = true;
+				if (obj.Tip != Tip) blnEq = false;
+				if (obj.SeriNo != SeriNo) blnEq = false;
+				if (CariID > 0 && obj.CariID != CariID) blnEq = false;
+				if (blnEq) return base.IndexOf(obj);
 			}
 			return -1;
 		}
