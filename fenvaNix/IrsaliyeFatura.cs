@@ -250,7 +250,7 @@ namespace fenvaNix
         /// </summary>
         public priraTia.ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
         {
-            string s = "";
+            string strResult = "";
             string sql = "select * from IrsaliyeFatura";
             if (SqlWhere != "") sql += " where " + SqlWhere;
             sql += ";";
@@ -267,7 +267,7 @@ namespace fenvaNix
             }
             if (dr.Read())
             {
-                s = "Data.Found";
+                strResult = "Data.Found";
                 // These unboxing casts need the exact column types (bigint as long, int, float as
                 // double, bit as bool), and any other type throws InvalidCastException. NULL
                 // columns keep the values set by Init or by an earlier load.
@@ -321,11 +321,11 @@ namespace fenvaNix
             }
             else
             {
-                s = "Data.NotFound";
+                strResult = "Data.NotFound";
             }
             dr.Close();
             dr.Dispose();
-            return new priraTia.ResultInfo(true, s);
+            return new priraTia.ResultInfo(true, strResult);
         }
 
         /// <summary>
@@ -407,8 +407,8 @@ namespace fenvaNix
             if (m_intSayfaSayi <= 0) m_intSayfaSayi = 1;
 
             // 5. DATABASE EKLEME/DEGISTIRME
-            string strErr = "";
-            bool flgMod = false;
+            string strResult = "";
+            bool blnUpdate = false;
 
             // Insert or update is decided by Tip, SeriNo and CariID, not by ID, so changing CariID
             // on a loaded record makes Save insert a second row. SqlCommandBuilder builds the
@@ -456,15 +456,15 @@ namespace fenvaNix
                     }
                 }
 
-                strErr = "DB.SqlInsert";
+                strResult = "DB.SqlInsert";
                 sda.InsertCommand = scb.GetInsertCommand();
                 sda.InsertCommand.Transaction = trn;
                 dr = dt.NewRow();
             }
             else
             {
-                strErr = "DB.SqlUpdate";
-                flgMod = true;
+                strResult = "DB.SqlUpdate";
+                blnUpdate = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
@@ -523,7 +523,7 @@ namespace fenvaNix
 
             // A new row must be added to the table for Update to insert it. An existing row was
             // changed in place and is already in the table.
-            if (!flgMod) dt.Rows.Add(dr);
+            if (!blnUpdate) dt.Rows.Add(dr);
 
             try
             {
@@ -535,7 +535,7 @@ namespace fenvaNix
                 dt.Dispose();
                 scb.Dispose();
                 sda.Dispose();
-                return new priraTia.ResultInfo(false, strErr, ex);
+                return new priraTia.ResultInfo(false, strResult, ex);
             }
             dt.Dispose();
             scb.Dispose();
@@ -574,7 +574,7 @@ namespace fenvaNix
             scmdID.Dispose();
 
             // The message tells the caller whether an insert or an update ran.
-            return new priraTia.ResultInfo(true, strErr);
+            return new priraTia.ResultInfo(true, strResult);
         }
 
         /// <summary>
