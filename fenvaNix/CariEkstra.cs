@@ -580,7 +580,7 @@ namespace fenvaNix
 		public static string MakbuzSeriNoBul(SqlConnection scn,SqlTransaction trn,
 			CariHareket.CariIslemTipi IslemTipi,string Seri,long Baslangic)
 		{
-			string s2=Seri.ToString().ToUpperInvariant();
+			string s2=Seri.ToUpperInvariant();
 			while(s2.Length<2) s2+=" ";
 			if(s2.Length>2) s2=s2.Substring(0,2);
 
@@ -639,7 +639,7 @@ namespace fenvaNix
 		public static string IrsFatSeriNoBul(SqlConnection scn,SqlTransaction trn,
 			IrsaliyeFatura.EvrakTipi EvrakTip,string Seri,int Yil,long Baslangic)
 		{
-			string s1=Seri.ToString().ToUpperInvariant();
+			string s1=Seri.ToUpperInvariant();
 			while(s1.Length<3) s1+=" ";
 			if(s1.Length>3) s1=s1.Substring(0,3);
 			s1+=Yil.ToString("0000");
@@ -748,7 +748,7 @@ namespace fenvaNix
 		public static string EvrakSeriNoBul(SqlConnection scn,SqlTransaction trn,
 			CariEvrak.EvrakTipi EvrakTip,string Seri,long Baslangic)
 		{
-			string s1=Seri.ToString().ToUpperInvariant();
+			string s1=Seri.ToUpperInvariant();
 			while(s1.Length<2) s1+=" ";
 			if(s1.Length>2) s1=s1.Substring(0,2);
 
@@ -966,7 +966,7 @@ namespace fenvaNix
 		/// </summary>
 		public static string PortfoySeriNoBul(SqlConnection scn,SqlTransaction trn,string Seri)
 		{
-			string s1=Seri.ToString().ToUpperInvariant();
+			string s1=Seri.ToUpperInvariant();
 			while(s1.Length<2) s1+=" ";
 			if(s1.Length>2) s1=s1.Substring(0,2);
 
@@ -993,7 +993,7 @@ namespace fenvaNix
 		/// </summary>
 		public static string BordroSeriNoBul(SqlConnection scn,SqlTransaction trn,string Seri)
 		{
-			string s2=Seri.ToString().ToUpperInvariant();
+			string s2=Seri.ToUpperInvariant();
 			while(s2.Length<2) s2+=" ";
 			if(s2.Length>2) s2=s2.Substring(0,2);
 

@@ -153,7 +153,7 @@ namespace fenvaNix
             m_strBitisSeriNo = SeriNo;
             m_intSayfaSayi = 1;
 
-            Load(scn, trn, "Tip=" + Convert.ToInt32(m_objTip).ToString() + " and SeriNo='" + m_strSeriNo.ToString().Replace("'", "''") + "'");
+            Load(scn, trn, "Tip=" + Convert.ToInt32(m_objTip).ToString() + " and SeriNo='" + m_strSeriNo.Replace("'", "''") + "'");
         }
 
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)

@@ -236,7 +236,7 @@ namespace fenvaNix
             // Single quotes in the serial are doubled because Load puts the filter into the SQL
             // text unchanged.
             String SqlWhere = "Tip=" + ((int)m_objTip).ToString()
-                            + " and SeriNo='" + m_strSeriNo.ToString().Replace("'", "''") + "'";
+                            + " and SeriNo='" + m_strSeriNo.Replace("'", "''") + "'";
             if (CariID > 0) SqlWhere += " and CariID=" + m_lngCariID.ToString();
             this.Load(scn, trn, SqlWhere);
         }
