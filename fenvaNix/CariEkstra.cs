@@ -67,14 +67,14 @@ namespace fenvaNix
 			long CariIDTemp=CariID;
 			while(NB.Count>0)
 			{
-				if(NB.ToArray()[0].HedefID==0)
+				if(NB[0].HedefID==0)
 				{
 					NB.Clear();
 					UstCari.Load(scn,trn,"ID="+CariIDTemp.ToString());
 				}
 				else
 				{
-					CariIDTemp=NB.ToArray()[0].HedefID;
+					CariIDTemp=NB[0].HedefID;
 					NB.Load(scn,trn,
 						"Modul='Cari' and KaynakTip='CariKart'"+
 						" and HedefTip like 'UstCari[_]%'"+
@@ -105,14 +105,14 @@ namespace fenvaNix
 			long CariIDTemp=CariID;
 			while(NB.Count>0)
 			{
-				if(NB.ToArray()[0].HedefID==0)
+				if(NB[0].HedefID==0)
 				{
 					NB.Clear();
 					UstCari.Load(scn,trn,"ID="+CariIDTemp.ToString());
 				}
 				else
 				{
-					CariIDTemp=NB.ToArray()[0].HedefID;
+					CariIDTemp=NB[0].HedefID;
 					NB.Load(scn,trn,
 						"Modul='Cari' and KaynakTip='CariKart'"+
 						" and HedefTip like 'UstCariFatura[_]%'"+
@@ -895,7 +895,6 @@ namespace fenvaNix
 		public static List<string> Kod_Getir(SqlConnection scn, SqlTransaction trn, KodSahalari Saha, long CariID)
 		{
 			List<string> Bilgiler = new List<string>();
-			Bilgiler.Clear();
 
 			string sqlstr = "select distinct " + Saha.ToString() + " from CariHareket";
 			if (CariID > 0)
@@ -929,7 +928,6 @@ namespace fenvaNix
 		public static List<string> KartKod_Getir(SqlConnection scn, SqlTransaction trn, KartKodSahalari Saha, long CariID)
 		{
 			List<string> Bilgiler = new List<string>();
-			Bilgiler.Clear();
 
 			string sqlstr = "select distinct " + Saha.ToString() + " from CariKart";
 			if (CariID > 0)
