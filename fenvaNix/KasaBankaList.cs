@@ -60,9 +60,9 @@ namespace fenvaNix {
 
         public int IndexOf(long CariID) {
             foreach (KasaBanka o in this) {
-                bool t = true;
-                if (o.CariID != CariID) t = false;
-                if (t) return IndexOf(o);
+                bool blnEq = true;
+                if (o.CariID != CariID) blnEq = false;
+                if (blnEq) return IndexOf(o);
             }
             return -1;
         }
@@ -73,7 +73,7 @@ namespace fenvaNix {
                     return null;
                 }
                 else {
-                    return (KasaBanka)base[i];
+                    return base[i];
                 }
             }
         }

@@ -55,10 +55,10 @@ namespace fenvaNix {
 
         public int IndexOf(int Kod, int Secenek) {
             foreach (Tevkifat o in this) {
-                bool t = true;
-                if (o.Kod != Kod) t = false;
-                if (o.Secenek != Secenek) t = false;
-                if (t) return IndexOf(o);
+                bool blnEq = true;
+                if (o.Kod != Kod) blnEq = false;
+                if (o.Secenek != Secenek) blnEq = false;
+                if (blnEq) return IndexOf(o);
             }
             return -1;
         }
@@ -69,7 +69,7 @@ namespace fenvaNix {
                     return null;
                 }
                 else {
-                    return (Tevkifat)this[i];
+                    return this[i];
                 }
             }
         }
