@@ -17,15 +17,15 @@ namespace fenvaNix
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere, string SqlOrder)
 		{
 			Init();
-			string SqlCommand="select * from CariKart";
+			string strSql="select * from CariKart";
 			//Bir Where ifadesi varsa ekliyoruz
-			if(SqlWhere!="") SqlCommand=SqlCommand+" where "+SqlWhere;
+			if(SqlWhere!="") strSql=strSql+" where "+SqlWhere;
 			//Bir Order ifadesi varsa ekliyoruz
-			if(SqlOrder!="") SqlCommand=SqlCommand+" order by "+SqlOrder;
-			SqlCommand			=SqlCommand+";";
+			if(SqlOrder!="") strSql=strSql+" order by "+SqlOrder;
+			strSql			=strSql+";";
 			//Tabloyu okuyoruz
 			DataTable dt		=new DataTable();
-			SqlDataAdapter da	=new SqlDataAdapter(SqlCommand,scn);
+			SqlDataAdapter da	=new SqlDataAdapter(strSql,scn);
 			da.SelectCommand.Transaction=trn;
 			try
 			{
