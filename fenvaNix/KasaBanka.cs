@@ -171,53 +171,53 @@ namespace fenvaNix
 		/// never goes above 1.
 		/// </summary>
 		public long InUse(SqlConnection scn, SqlTransaction trn) {
-			long i = 0;
-			SqlCommand c = new SqlCommand();
-			c.CommandType = CommandType.Text;
-			c.Connection = scn;
-			c.Transaction = trn;
+			long lngTotal = 0;
+			SqlCommand cmd = new SqlCommand();
+			cmd.CommandType = CommandType.Text;
+			cmd.Connection = scn;
+			cmd.Transaction = trn;
 			try {
 				// A CariDurum row whose four totals are all zero does not count as use.
-				c.CommandText = "if exists (select top 1 * from CariDurum where (ToplamBorc!=0 or ToplamAlacak!=0 or ToplamRiskBorc!=0 or ToplamRiskAlacak!=0) and CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from CariDurum where (ToplamBorc!=0 or ToplamAlacak!=0 or ToplamRiskBorc!=0 or ToplamRiskAlacak!=0) and CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
 				// The account counts as used whether it is the main side or the counterparty of a
 				// movement.
-				c.CommandText = "if exists (select top 1 * from CariHareket where (CariID="+m_lngCariID.ToString()+" or KarsiCariID="+m_lngCariID.ToString()+")) select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from CariHareket where (CariID="+m_lngCariID.ToString()+" or KarsiCariID="+m_lngCariID.ToString()+")) select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from HavuzIslem where CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from HavuzIslem where CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from HavuzCari where KarsiCariID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from HavuzCari where KarsiCariID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from POSTanim where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from POSTanim where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from POSBanka where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
+				cmd.CommandText = "if exists (select top 1 * from POSBanka where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
 			} catch {
-				c.Dispose();
+				cmd.Dispose();
 				return -1;
 			}
-			c.Dispose();
-			return i;
+			cmd.Dispose();
+			return lngTotal;
 		}
 		
 		/// <summary>
