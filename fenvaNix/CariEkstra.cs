@@ -492,8 +492,6 @@ namespace fenvaNix
 			long l = 0;
 			if (sno.Length > 3)
 				long.TryParse(sno.Substring(3), out l);
-			else
-				l = 0;
 			if (l < 0 || l > 999999999)
 				l = 0;
 
@@ -656,7 +654,7 @@ namespace fenvaNix
 					scn,trn);
 				cmd.Parameters.AddWithValue("@Seri",s1+"%");
 				try {obj=cmd.ExecuteScalar();}
-				catch  {obj=null; cmd.Dispose(); return "";}
+				catch  {cmd.Dispose(); return "";}
 				cmd.Dispose();
 
 				if(obj!=null && obj!=DBNull.Value) l1=Convert.ToInt64(obj.ToString().Substring(7));
@@ -733,7 +731,7 @@ namespace fenvaNix
 				if((kalemSayi % dizaynSayi)==0)
 					Evrak.SayfaSayi=kalemSayi / dizaynSayi;
 				else
-					Evrak.SayfaSayi=(int)Math.Floor((double)(kalemSayi / dizaynSayi))+1;
+					Evrak.SayfaSayi=kalemSayi / dizaynSayi+1;
 			}
 
 			if(Evrak.SayfaSayi>1)
@@ -764,7 +762,7 @@ namespace fenvaNix
 					scn,trn);
 				cmd.Parameters.AddWithValue("@Seri",s1+"%");
 				try {obj=cmd.ExecuteScalar();}
-				catch  {obj=null; cmd.Dispose(); return "";}
+				catch  {cmd.Dispose(); return "";}
 				cmd.Dispose();
 
 				if(obj!=null && obj!=DBNull.Value) l1=Convert.ToInt64(obj.ToString().Substring(2));
@@ -832,7 +830,7 @@ namespace fenvaNix
 				if((kalemSayi % dizaynSayi)==0)
 					Evrak.SayfaSayi=kalemSayi / dizaynSayi;
 				else
-					Evrak.SayfaSayi=(int)Math.Floor((double)(kalemSayi / dizaynSayi))+1;
+					Evrak.SayfaSayi=kalemSayi / dizaynSayi+1;
 			}
 
 			if(Evrak.SayfaSayi>1)
@@ -976,7 +974,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s1+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null; cmd.Dispose(); return "";}
+			catch  {cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
@@ -1003,7 +1001,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s2+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null; cmd.Dispose(); return "";}
+			catch  {cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
