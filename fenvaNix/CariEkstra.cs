@@ -684,7 +684,7 @@ namespace fenvaNix
 		}
 		/// <summary>
 		/// Sets the ending number by page count. For example, 25 lines with a 10-line layout gives
-		/// 3 pages, so the 5th to 7th characters onward run from start to start plus 2. E-invoices
+		/// 3 pages, so the number after the 7th character ends at the start plus 2. E-invoices
 		/// stay at one page, and so does a layout that cannot be read or that has no line for an
 		/// item beside its subtotal line.
 		/// </summary>

@@ -104,7 +104,7 @@ namespace fenvaNix
 		/// <summary>
 		/// Inserts or updates by CariID, then writes a NesneKayit record on the same connection and
 		/// transaction. That record's result is what this method returns. The operation is Update
-		/// only when a row already existed; for an insert it stays 0. The "DB.SqlInsert" or
+		/// only when a row already existed; for an insert it stays Insert. The "DB.SqlInsert" or
 		/// "DB.SqlUpdate" message appears only in a failure result.
 		/// </summary>
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn) {
