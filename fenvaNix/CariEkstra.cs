@@ -33,7 +33,7 @@ namespace fenvaNix
 		}
 
 		#region *** Guzergah ***
-		public static CariKartList GuzzergahCariListe(SqlConnection scn,SqlTransaction trn,long GuzergahID,string Kosul)
+		public static CariKartList GuzergahCariListe(SqlConnection scn,SqlTransaction trn,long GuzergahID,string Kosul)
 		{
 			CariKartList L=new CariKartList();
 			string kosul="ID in (select CariID from AracGuzergahDetay where GuzergahID="+GuzergahID.ToString()+")";
@@ -67,14 +67,14 @@ namespace fenvaNix
 			long CariIDTemp=CariID;
 			while(NB.Count>0)
 			{
-				if(NB.ToArray()[0].HedefID==0)
+				if(NB[0].HedefID==0)
 				{
 					NB.Clear();
 					UstCari.Load(scn,trn,"ID="+CariIDTemp.ToString());
 				}
 				else
 				{
-					CariIDTemp=NB.ToArray()[0].HedefID;
+					CariIDTemp=NB[0].HedefID;
 					NB.Load(scn,trn,
 						"Modul='Cari' and KaynakTip='CariKart'"+
 						" and HedefTip like 'UstCari[_]%'"+
@@ -105,14 +105,14 @@ namespace fenvaNix
 			long CariIDTemp=CariID;
 			while(NB.Count>0)
 			{
-				if(NB.ToArray()[0].HedefID==0)
+				if(NB[0].HedefID==0)
 				{
 					NB.Clear();
 					UstCari.Load(scn,trn,"ID="+CariIDTemp.ToString());
 				}
 				else
 				{
-					CariIDTemp=NB.ToArray()[0].HedefID;
+					CariIDTemp=NB[0].HedefID;
 					NB.Load(scn,trn,
 						"Modul='Cari' and KaynakTip='CariKart'"+
 						" and HedefTip like 'UstCariFatura[_]%'"+
@@ -492,8 +492,6 @@ namespace fenvaNix
 			long l = 0;
 			if (sno.Length > 3)
 				long.TryParse(sno.Substring(3), out l);
-			else
-				l = 0;
 			if (l < 0 || l > 999999999)
 				l = 0;
 
@@ -580,7 +578,7 @@ namespace fenvaNix
 		public static string MakbuzSeriNoBul(SqlConnection scn,SqlTransaction trn,
 			CariHareket.CariIslemTipi IslemTipi,string Seri,long Baslangic)
 		{
-			string s2=Seri.ToString().ToUpperInvariant();
+			string s2=Seri.ToUpperInvariant();
 			while(s2.Length<2) s2+=" ";
 			if(s2.Length>2) s2=s2.Substring(0,2);
 
@@ -639,7 +637,7 @@ namespace fenvaNix
 		public static string IrsFatSeriNoBul(SqlConnection scn,SqlTransaction trn,
 			IrsaliyeFatura.EvrakTipi EvrakTip,string Seri,int Yil,long Baslangic)
 		{
-			string s1=Seri.ToString().ToUpperInvariant();
+			string s1=Seri.ToUpperInvariant();
 			while(s1.Length<3) s1+=" ";
 			if(s1.Length>3) s1=s1.Substring(0,3);
 			s1+=Yil.ToString("0000");
@@ -656,7 +654,7 @@ namespace fenvaNix
 					scn,trn);
 				cmd.Parameters.AddWithValue("@Seri",s1+"%");
 				try {obj=cmd.ExecuteScalar();}
-				catch  {obj=null; cmd.Dispose(); return "";}
+				catch  {cmd.Dispose(); return "";}
 				cmd.Dispose();
 
 				if(obj!=null && obj!=DBNull.Value) l1=Convert.ToInt64(obj.ToString().Substring(7));
@@ -686,7 +684,7 @@ namespace fenvaNix
 		}
 		/// <summary>
 		/// Sets the ending number by page count. For example, 25 lines with a 10-line layout gives
-		/// 3 pages, so the 5th to 7th characters onward run from start to start plus 2. E-invoices
+		/// 3 pages, so the number after the 7th character ends at the start plus 2. E-invoices
 		/// stay at one page, and so does a layout that cannot be read or that has no line for an
 		/// item beside its subtotal line.
 		/// </summary>
@@ -733,7 +731,7 @@ namespace fenvaNix
 				if((kalemSayi % dizaynSayi)==0)
 					Evrak.SayfaSayi=kalemSayi / dizaynSayi;
 				else
-					Evrak.SayfaSayi=(int)Math.Floor((double)(kalemSayi / dizaynSayi))+1;
+					Evrak.SayfaSayi=kalemSayi / dizaynSayi+1;
 			}
 
 			if(Evrak.SayfaSayi>1)
@@ -748,7 +746,7 @@ namespace fenvaNix
 		public static string EvrakSeriNoBul(SqlConnection scn,SqlTransaction trn,
 			CariEvrak.EvrakTipi EvrakTip,string Seri,long Baslangic)
 		{
-			string s1=Seri.ToString().ToUpperInvariant();
+			string s1=Seri.ToUpperInvariant();
 			while(s1.Length<2) s1+=" ";
 			if(s1.Length>2) s1=s1.Substring(0,2);
 
@@ -764,7 +762,7 @@ namespace fenvaNix
 					scn,trn);
 				cmd.Parameters.AddWithValue("@Seri",s1+"%");
 				try {obj=cmd.ExecuteScalar();}
-				catch  {obj=null; cmd.Dispose(); return "";}
+				catch  {cmd.Dispose(); return "";}
 				cmd.Dispose();
 
 				if(obj!=null && obj!=DBNull.Value) l1=Convert.ToInt64(obj.ToString().Substring(2));
@@ -832,7 +830,7 @@ namespace fenvaNix
 				if((kalemSayi % dizaynSayi)==0)
 					Evrak.SayfaSayi=kalemSayi / dizaynSayi;
 				else
-					Evrak.SayfaSayi=(int)Math.Floor((double)(kalemSayi / dizaynSayi))+1;
+					Evrak.SayfaSayi=kalemSayi / dizaynSayi+1;
 			}
 
 			if(Evrak.SayfaSayi>1)
@@ -895,7 +893,6 @@ namespace fenvaNix
 		public static List<string> Kod_Getir(SqlConnection scn, SqlTransaction trn, KodSahalari Saha, long CariID)
 		{
 			List<string> Bilgiler = new List<string>();
-			Bilgiler.Clear();
 
 			string sqlstr = "select distinct " + Saha.ToString() + " from CariHareket";
 			if (CariID > 0)
@@ -929,7 +926,6 @@ namespace fenvaNix
 		public static List<string> KartKod_Getir(SqlConnection scn, SqlTransaction trn, KartKodSahalari Saha, long CariID)
 		{
 			List<string> Bilgiler = new List<string>();
-			Bilgiler.Clear();
 
 			string sqlstr = "select distinct " + Saha.ToString() + " from CariKart";
 			if (CariID > 0)
@@ -966,7 +962,7 @@ namespace fenvaNix
 		/// </summary>
 		public static string PortfoySeriNoBul(SqlConnection scn,SqlTransaction trn,string Seri)
 		{
-			string s1=Seri.ToString().ToUpperInvariant();
+			string s1=Seri.ToUpperInvariant();
 			while(s1.Length<2) s1+=" ";
 			if(s1.Length>2) s1=s1.Substring(0,2);
 
@@ -978,7 +974,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s1+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null; cmd.Dispose(); return "";}
+			catch  {cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
@@ -993,7 +989,7 @@ namespace fenvaNix
 		/// </summary>
 		public static string BordroSeriNoBul(SqlConnection scn,SqlTransaction trn,string Seri)
 		{
-			string s2=Seri.ToString().ToUpperInvariant();
+			string s2=Seri.ToUpperInvariant();
 			while(s2.Length<2) s2+=" ";
 			if(s2.Length>2) s2=s2.Substring(0,2);
 
@@ -1005,7 +1001,7 @@ namespace fenvaNix
 				scn,trn);
 			cmd.Parameters.AddWithValue("@Seri",s2+"%");
 			try {obj=cmd.ExecuteScalar();}
-			catch  {obj=null; cmd.Dispose(); return "";}
+			catch  {cmd.Dispose(); return "";}
 			cmd.Dispose();
 
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));

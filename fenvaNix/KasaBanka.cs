@@ -67,7 +67,7 @@ namespace fenvaNix
 		}
 		
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere) {
-			var i = "";
+			string strResult = "";
 			string qry = "select * from KasaBanka";
 			if (SqlWhere != "") qry += " where "+SqlWhere;
 			qry += ";";
@@ -80,7 +80,7 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			if (drw.Read()) {
-				i = "Data.Found";
+				strResult = "Data.Found";
 				if (drw["CariID"] != DBNull.Value) m_lngCariID = (long)drw["CariID"];
 				// KasaBankaTip is int-based, so this unboxing cast needs an SQL int column. A
 				// smallint or tinyint column would throw.
@@ -93,24 +93,24 @@ namespace fenvaNix
 				if (drw["MHK"] != DBNull.Value) m_strMHK = drw["MHK"].ToString();
 				if (drw["IBAN"] != DBNull.Value) m_strIBAN = drw["IBAN"].ToString();
 			} else {
-				i = "Data.NotFound";
+				strResult = "Data.NotFound";
 			}
 			drw.Close();
 			drw.Dispose();
 			cmd.Dispose();
-			return new ResultInfo(true, i);
+			return new ResultInfo(true, strResult);
 		}
 		
 		/// <summary>
 		/// Inserts or updates by CariID, then writes a NesneKayit record on the same connection and
 		/// transaction. That record's result is what this method returns. The operation is Update
-		/// only when a row already existed; for an insert it stays 0. The "DB.SqlInsert" or
+		/// only when a row already existed; for an insert it stays Insert. The "DB.SqlInsert" or
 		/// "DB.SqlUpdate" message appears only in a failure result.
 		/// </summary>
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn) {
-			NesneKayit.KayitIslemTipi n = 0;
-			var i = "";
-			bool boo = false;
+			NesneKayit.KayitIslemTipi objIslemTipi = NesneKayit.KayitIslemTipi.Insert;
+			string strResult = "";
+			bool blnUpdate = false;
 			SqlDataAdapter adpt = new SqlDataAdapter("select * from KasaBanka where CariID="+m_lngCariID.ToString(), scn);
 			SqlCommandBuilder cb = new SqlCommandBuilder(adpt);
 			adpt.SelectCommand.Transaction = trn;
@@ -125,14 +125,14 @@ namespace fenvaNix
 				return new ResultInfo(false, "DB.SqlSelect", e);
 			}
 			if (tbl.Rows.Count <= 0) {
-				i = "DB.SqlInsert";
+				strResult = "DB.SqlInsert";
 				adpt.InsertCommand = cb.GetInsertCommand();
 				adpt.InsertCommand.Transaction = trn;
 				rw = tbl.NewRow();
 			} else {
-				n = NesneKayit.KayitIslemTipi.Update;
-				i = "DB.SqlUpdate";
-				boo = true;
+				objIslemTipi = NesneKayit.KayitIslemTipi.Update;
+				strResult = "DB.SqlUpdate";
+				blnUpdate = true;
 				adpt.UpdateCommand = cb.GetUpdateCommand();
 				adpt.UpdateCommand.Transaction = trn;
 				rw = tbl.Rows[0];
@@ -146,7 +146,7 @@ namespace fenvaNix
 			rw["RefCariID"] = m_lngRefCariID;
 			rw["MHK"] = m_strMHK;
 			rw["IBAN"] = m_strIBAN;
-			if (!boo) tbl.Rows.Add(rw);
+			if (!blnUpdate) tbl.Rows.Add(rw);
 			try {
 				adpt.Update(tbl);
 				tbl.AcceptChanges();
@@ -154,13 +154,13 @@ namespace fenvaNix
 				tbl.Dispose();
 				cb.Dispose();
 				adpt.Dispose();
-				return new ResultInfo(false, i, e);
+				return new ResultInfo(false, strResult, e);
 			}
 			tbl.Dispose();
 			cb.Dispose();
 			adpt.Dispose();
 			return new NesneKayit("Cari", m_objTip.ToString(), m_lngCariID) {
-				KayitIslem = n,
+				KayitIslem = objIslemTipi,
 				KayitZamani = System.DateTime.Now
 			}.Save(scn, trn);
 		}
@@ -171,53 +171,53 @@ namespace fenvaNix
 		/// never goes above 1.
 		/// </summary>
 		public long InUse(SqlConnection scn, SqlTransaction trn) {
-			long i = 0;
-			SqlCommand c = new SqlCommand();
-			c.CommandType = CommandType.Text;
-			c.Connection = scn;
-			c.Transaction = trn;
+			long lngTotal = 0;
+			SqlCommand cmd = new SqlCommand();
+			cmd.CommandType = CommandType.Text;
+			cmd.Connection = scn;
+			cmd.Transaction = trn;
 			try {
 				// A CariDurum row whose four totals are all zero does not count as use.
-				c.CommandText = "if exists (select top 1 * from CariDurum where (ToplamBorc!=0 or ToplamAlacak!=0 or ToplamRiskBorc!=0 or ToplamRiskAlacak!=0) and CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from CariDurum where (ToplamBorc!=0 or ToplamAlacak!=0 or ToplamRiskBorc!=0 or ToplamRiskAlacak!=0) and CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
 				// The account counts as used whether it is the main side or the counterparty of a
 				// movement.
-				c.CommandText = "if exists (select top 1 * from CariHareket where (CariID="+m_lngCariID.ToString()+" or KarsiCariID="+m_lngCariID.ToString()+")) select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from CariHareket where (CariID="+m_lngCariID.ToString()+" or KarsiCariID="+m_lngCariID.ToString()+")) select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from HavuzIslem where CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from HavuzIslem where CariID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from HavuzCari where KarsiCariID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from HavuzCari where KarsiCariID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from POSTanim where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
-				if (i > 0) {
-					c.Dispose();
-					return i;
+				cmd.CommandText = "if exists (select top 1 * from POSTanim where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
+				if (lngTotal > 0) {
+					cmd.Dispose();
+					return lngTotal;
 				}
-				c.CommandText = "if exists (select top 1 * from POSBanka where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
-				i += Convert.ToInt64(c.ExecuteScalar());
+				cmd.CommandText = "if exists (select top 1 * from POSBanka where BankaID="+m_lngCariID.ToString()+") select 1 else select 0;";
+				lngTotal += Convert.ToInt64(cmd.ExecuteScalar());
 			} catch {
-				c.Dispose();
+				cmd.Dispose();
 				return -1;
 			}
-			c.Dispose();
-			return i;
+			cmd.Dispose();
+			return lngTotal;
 		}
 		
 		/// <summary>
