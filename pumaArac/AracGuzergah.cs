@@ -41,7 +41,7 @@ namespace pumaArac
         {
             Init();
             m_strKod = Kod;
-            Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''") + "'");
+            Load(scn, trn, "Kod='" + m_strKod.Replace("'", "''") + "'");
         }
 
     public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)

@@ -49,7 +49,7 @@ namespace pumaArac
         {
             Init();
             m_strPlaka = Plaka;
-            Load(scn, trn, "Plaka='" + m_strPlaka.ToString().Replace("'", "''") + "'");
+            Load(scn, trn, "Plaka='" + m_strPlaka.Replace("'", "''") + "'");
         }
 
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)

@@ -209,7 +209,7 @@ namespace pumaArac
 
 				if(rdr["Aciklama"] != System.DBNull.Value)
 				{
-					m_strAciklama = (string)rdr["Aciklama"].ToString();
+					m_strAciklama = rdr["Aciklama"].ToString();
 				}
 			}
 			else

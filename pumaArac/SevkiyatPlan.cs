@@ -125,7 +125,7 @@ namespace pumaArac
 			m_lngCariID = CariID;
 			m_lngStokID = StokID;
 
-			ResultInfo res = Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''") + "' and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString());
+			ResultInfo res = Load(scn, trn, "Kod='" + m_strKod.Replace("'", "''") + "' and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString());
 			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 
@@ -161,7 +161,7 @@ namespace pumaArac
 
 				if(rdr["Kod"] != System.DBNull.Value)
 				{
-					m_strKod = (string)rdr["Kod"].ToString();
+					m_strKod = rdr["Kod"].ToString();
 				}
 
 				if(rdr["CariID"] != System.DBNull.Value)
@@ -181,7 +181,7 @@ namespace pumaArac
 
 				if(rdr["Birim1"] != System.DBNull.Value)
 				{
-					m_strBirim1 = (string)rdr["Birim1"].ToString();
+					m_strBirim1 = rdr["Birim1"].ToString();
 				}
 
 				if(rdr["Miktar2"] != System.DBNull.Value)
@@ -191,7 +191,7 @@ namespace pumaArac
 
 				if(rdr["Birim2"] != System.DBNull.Value)
 				{
-					m_strBirim2 = (string)rdr["Birim2"].ToString();
+					m_strBirim2 = rdr["Birim2"].ToString();
 				}
 			}
 			else
