@@ -164,9 +164,7 @@ namespace pumaArac
 
         public long InUse(SqlConnection scn, SqlTransaction trn)
         {
-            long lngR = 0;
-
-            return lngR;
+            return 0;
         }
 
         public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)

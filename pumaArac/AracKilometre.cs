@@ -304,10 +304,7 @@ namespace pumaArac
 
 		public long InUse(SqlConnection scn, SqlTransaction trn)
 		{
-			long ret;
-
-			ret = 0;
-			return(ret);
+			return 0;
 		}
 
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
