@@ -45,7 +45,7 @@ namespace pumaArac
 			}
 			da.Dispose();
 
-			string rs = dt.Rows.Count.ToString();
+			string strResult = dt.Rows.Count.ToString();
 			AracKilometre obj;
 
 			foreach (DataRow dr in dt.Rows)
@@ -81,13 +81,11 @@ namespace pumaArac
 			}
 			dt.Dispose();
 
-			return new ResultInfo(true, rs, null);
+			return new ResultInfo(true, strResult, null);
 		}
 
 		public int IndexOf(long AracID, System.DateTime Tarih, int SevkNo)
 		{
-			int i;
-
 			bool blnRecordFound;
 			foreach (AracKilometre obj in this)
 			{
@@ -111,8 +109,7 @@ namespace pumaArac
 				}
 			}
 
-			i = -1;
-			return i;
+			return -1;
 		}
 
 		public virtual AracKilometre this[long AracID, System.DateTime Tarih, int SevkNo]

@@ -45,7 +45,7 @@ namespace pumaArac
 			}
 			da.Dispose();
 
-			string rs = dt.Rows.Count.ToString();
+			string strResult = dt.Rows.Count.ToString();
 			SevkiyatKayit obj;
 
 			foreach (DataRow dr in dt.Rows)
@@ -76,13 +76,11 @@ namespace pumaArac
 			}
 			dt.Dispose();
 
-			return new ResultInfo(true, rs, null);
+			return new ResultInfo(true, strResult, null);
 		}
 
 		public int IndexOf(System.DateTime Tarih, int SevkNo, long AracID, long SurucuID, int SatirNo, bool Aktif, int SutunNo)
 		{
-			int i;
-
 			bool blnRecordFound;
 			foreach (SevkiyatKayit obj in this)
 			{
@@ -122,8 +120,7 @@ namespace pumaArac
 				}
 			}
 
-			i = -1;
-			return i;
+			return -1;
 		}
 
 		public virtual SevkiyatKayit this[System.DateTime Tarih, int SevkNo, long AracID, long SurucuID, int SatirNo, bool Aktif, int SutunNo]
