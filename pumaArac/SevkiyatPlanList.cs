@@ -37,7 +37,7 @@ namespace pumaArac
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
             da.Dispose();
-            string Count = tbl.Rows.Count.ToString();
+            string strResult = tbl.Rows.Count.ToString();
             foreach (DataRow dr in tbl.Rows)
             {
                 SevkiyatPlan obj = new SevkiyatPlan((string)dr["Kod"], (long)dr["CariID"], (long)dr["StokID"]);
@@ -49,19 +49,19 @@ namespace pumaArac
                 Add(obj);
             }
             tbl.Dispose();
-            return new ResultInfo(true, Count, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         public int IndexOf(string Kod, long CariID, long StokID)
         {
-            bool Match;
+            bool blnFound;
             foreach (SevkiyatPlan obj in this)
             {
-                Match = true;
-                if (obj.Kod != Kod) Match = false;
-                if (obj.CariID != CariID) Match = false;
-                if (obj.StokID != StokID) Match = false;
-                if (Match) return base.IndexOf(obj);
+                blnFound = true;
+                if (obj.Kod != Kod) blnFound = false;
+                if (obj.CariID != CariID) blnFound = false;
+                if (obj.StokID != StokID) blnFound = false;
+                if (blnFound) return base.IndexOf(obj);
             }
             return -1;
         }
@@ -69,9 +69,9 @@ namespace pumaArac
         {
             get
             {
-                int ii = IndexOf(Kod, CariID, StokID);
-                if (ii < 0) return null;
-                return base[ii];
+                int intIndex = IndexOf(Kod, CariID, StokID);
+                if (intIndex < 0) return null;
+                return base[intIndex];
             }
         }
     }
