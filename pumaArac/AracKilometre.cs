@@ -209,7 +209,7 @@ namespace pumaArac
 
 				if(rdr["Aciklama"] != System.DBNull.Value)
 				{
-					m_strAciklama = (string)rdr["Aciklama"].ToString();
+					m_strAciklama = rdr["Aciklama"].ToString();
 				}
 			}
 			else
@@ -304,10 +304,7 @@ namespace pumaArac
 
 		public long InUse(SqlConnection scn, SqlTransaction trn)
 		{
-			long ret;
-
-			ret = 0;
-			return(ret);
+			return 0;
 		}
 
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
