@@ -324,7 +324,7 @@ namespace pumaMaliyet
             catch (SqlException sqle)
             {
                 cmd.Dispose();
-                return new ResultInfo(false, "DB.SqlSelect", (Exception)sqle);
+                return new ResultInfo(false, "DB.SqlSelect", sqle);
             }
 
             // Only the first row is read. With a loose condition, any further rows are ignored and
@@ -443,7 +443,7 @@ namespace pumaMaliyet
 				dt.Dispose();
 				cb.Dispose();
 				da.Dispose();
-				return new ResultInfo(false, "DB.SqlSelect", (Exception)sqle);
+				return new ResultInfo(false, "DB.SqlSelect", sqle);
 			}
 
 			// An empty result means a new row is inserted. Otherwise the first matching row is
@@ -498,7 +498,7 @@ namespace pumaMaliyet
 				dt.Dispose();
 				cb.Dispose();
 				da.Dispose();
-				return new ResultInfo(false, strReturn, (Exception)sqle);
+				return new ResultInfo(false, strReturn, sqle);
 			}
 
 			dt.Dispose();
@@ -537,7 +537,7 @@ namespace pumaMaliyet
 			catch(SqlException sqle)
 			{
 				cmd.Dispose();
-				return new ResultInfo(false, "DB.SqlDelete", (Exception)sqle);
+				return new ResultInfo(false, "DB.SqlDelete", sqle);
 			}
 
 			cmd.Dispose();
@@ -585,7 +585,7 @@ namespace pumaMaliyet
 			{
 				dt.Dispose();
 				da.Dispose();
-				return new ResultInfo(false, "DB.SqlSelect", (Exception)sqle);
+				return new ResultInfo(false, "DB.SqlSelect", sqle);
 			}
 
 			da.Dispose();

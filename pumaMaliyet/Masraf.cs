@@ -152,7 +152,7 @@ namespace pumaMaliyet
             catch (SqlException sqle)
             {
                 cmd.Dispose();
-                return new ResultInfo(false, "DB.SqlSelect", (Exception)sqle);
+                return new ResultInfo(false, "DB.SqlSelect", sqle);
             }
 
             if (dr.Read())
@@ -220,7 +220,7 @@ namespace pumaMaliyet
                 dt.Dispose();
                 cb.Dispose();
                 da.Dispose();
-                return new ResultInfo(false, "DB.SqlSelect", (Exception)sqle);
+                return new ResultInfo(false, "DB.SqlSelect", sqle);
             }
 
             if (dt.Rows.Count <= 0)
@@ -263,7 +263,7 @@ namespace pumaMaliyet
                 dt.Dispose();
                 cb.Dispose();
                 da.Dispose();
-                return new ResultInfo(false, strReturn, (Exception)sqle);
+                return new ResultInfo(false, strReturn, sqle);
             }
 
             dt.Dispose();
@@ -285,7 +285,7 @@ namespace pumaMaliyet
                 catch (SqlException sqle)
                 {
                     cmd.Dispose();
-                    return new ResultInfo(false, "0 ID", (Exception)sqle);
+                    return new ResultInfo(false, "0 ID", sqle);
                 }
             }
 
@@ -385,7 +385,7 @@ namespace pumaMaliyet
             catch (SqlException sqle)
             {
                 cmd.Dispose();
-                return new ResultInfo(false, "DB.SqlDelete", (Exception)sqle);
+                return new ResultInfo(false, "DB.SqlDelete", sqle);
             }
 
             cmd.Dispose();
@@ -437,7 +437,7 @@ namespace pumaMaliyet
             {
                 dt.Dispose();
                 da.Dispose();
-                return new ResultInfo(false, "DB.SqlSelect", (Exception)sqle);
+                return new ResultInfo(false, "DB.SqlSelect", sqle);
             }
 
             da.Dispose();
