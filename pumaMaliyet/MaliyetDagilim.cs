@@ -162,7 +162,7 @@ namespace pumaMaliyet
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
     	{
             string resultstring = "";
-            bool lngUpdate = false;
+            bool blnUpdate = false;
 
             SqlDataAdapter da = new SqlDataAdapter("select * from MaliyetDagilim where MaliyetTip='" + m_strMaliyetTip.ToString().Replace("'", "''") + "' and NesneTip='" + m_strNesneTip.ToString().Replace("'", "''") + "' and NesneID=" + m_lngNesneID.ToString() + " and DonemYil=" + m_intDonemYil.ToString() + " and DonemAy=" + m_intDonemAy.ToString() + " and GurupID=" + m_lngGurupID.ToString(), scn);
             SqlCommandBuilder cb = new SqlCommandBuilder(da);
@@ -193,7 +193,7 @@ namespace pumaMaliyet
             else 
             {
                 resultstring = "DB.SqlUpdate";
-                lngUpdate = true;
+                blnUpdate = true;
 
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
@@ -208,7 +208,7 @@ namespace pumaMaliyet
             dr["GurupID"] = m_lngGurupID;
             dr["Yuzde"] = m_dblYuzde;
             
-            if (!lngUpdate)
+            if (!blnUpdate)
                 dt.Rows.Add(dr);
 
             try
@@ -318,27 +318,27 @@ namespace pumaMaliyet
         {
             foreach (MaliyetDagilim MaliyetDagilimItem in this)
             {
-                bool lngCorrect = true;
+                bool blnFound = true;
 
                 if (MaliyetDagilimItem.MaliyetTip != MaliyetTip)
-                    lngCorrect = false;
+                    blnFound = false;
 
                 if (MaliyetDagilimItem.NesneTip != NesneTip)
-                    lngCorrect = false;
+                    blnFound = false;
 
                 if (MaliyetDagilimItem.NesneID != NesneID)
-                    lngCorrect = false;
+                    blnFound = false;
 
                 if (MaliyetDagilimItem.DonemYil != DonemYil)
-                    lngCorrect = false;
+                    blnFound = false;
 
                 if (MaliyetDagilimItem.DonemAy != DonemAy)
-                    lngCorrect = false;
+                    blnFound = false;
 
                 if (MaliyetDagilimItem.GurupID != GurupID)
-                    lngCorrect = false;
+                    blnFound = false;
 
-                if (lngCorrect) 
+                if (blnFound) 
                     return this.IndexOf(MaliyetDagilimItem);
             }
 

@@ -135,7 +135,7 @@ namespace pumaMaliyet
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
     	{
             string resultstring = "";
-            bool lngUpdate = false;
+            bool blnUpdate = false;
 
             SqlDataAdapter da = new SqlDataAdapter("select * from MaliyetGurup where Kod='" + m_strKod.ToString().Replace("'", "''") + "'", scn);
             SqlCommandBuilder cb = new SqlCommandBuilder(da);
@@ -166,7 +166,7 @@ namespace pumaMaliyet
             else 
             {
                 resultstring = "DB.SqlUpdate";
-                lngUpdate = true;
+                blnUpdate = true;
 
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
@@ -178,7 +178,7 @@ namespace pumaMaliyet
             dr["Aktif"] = m_blnAktif;
             dr["Rapor"] = m_blnRapor;
             
-            if (!lngUpdate)
+            if (!blnUpdate)
                 dt.Rows.Add(dr);
 
             try
@@ -327,11 +327,11 @@ namespace pumaMaliyet
         {
             foreach (MaliyetGurup MaliyetGurupItem in this)
             {
-                bool lngCorrect = true;
+                bool blnFound = true;
                 if (MaliyetGurupItem.Kod != Kod)
-                    lngCorrect = false;
+                    blnFound = false;
 
-                if (lngCorrect) 
+                if (blnFound) 
                     return this.IndexOf(MaliyetGurupItem);
             }
 

@@ -415,7 +415,7 @@ namespace pumaMaliyet
                 return new ResultInfo(false, "SistemKilit", null);
             }
             string strReturn = "";
-			bool   blnData   = false;
+			bool   blnUpdate   = false;
 
 			// The select uses the full composite key. SqlCommandBuilder builds its INSERT and
 			// UPDATE from this select, so the table needs a primary key or unique column among the
@@ -458,7 +458,7 @@ namespace pumaMaliyet
 			else
 			{
 				strReturn = "DB.SqlUpdate";
-				blnData = true;
+				blnUpdate = true;
 				da.UpdateCommand = cb.GetUpdateCommand();
 				da.UpdateCommand.Transaction = trn;
 				dr = dt.Rows[0];
@@ -485,7 +485,7 @@ namespace pumaMaliyet
 
 			// Only the new row is added to the table. The existing row is already in dt, so
 			// editing it marks it Modified and Update sends an UPDATE rather than a second INSERT.
-			if (!blnData)
+			if (!blnUpdate)
 				dt.Rows.Add(dr);
 
 			try
@@ -655,20 +655,20 @@ namespace pumaMaliyet
 		/// </summary>
 		public int IndexOf(int MaliyetYil, int MaliyetAy, long UretimYeriID, long UrunID)
         {
-			bool b;
+			bool blnFound;
 
 			foreach(MaliyetSonuc o in this)
 			{
-				b = true;
+				blnFound = true;
 				if (o.MaliyetYil != MaliyetYil)
-					b = false;
+					blnFound = false;
 				if (o.MaliyetAy != MaliyetAy)
-					b = false;
+					blnFound = false;
 				if (o.UretimYeriID != UretimYeriID)
-					b = false;
+					blnFound = false;
 				if (o.UrunID != UrunID)
-					b = false;
-				if (b)
+					blnFound = false;
+				if (blnFound)
 					return base.IndexOf(o);
 			}
 			return -1;

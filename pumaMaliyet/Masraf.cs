@@ -198,7 +198,7 @@ namespace pumaMaliyet
             if (m_blnMerkez)
                 ObjTipi += "Merkezi";
             string strReturn = "";
-            bool blnData = false;
+            bool blnUpdate = false;
 
             // Existing rows are matched by Kod, not by ID, so saving with an existing Kod updates
             // that row.
@@ -236,7 +236,7 @@ namespace pumaMaliyet
                 // already exists.
                 kit = NesneKayit.KayitIslemTipi.Update;
                 strReturn = "DB.SqlUpdate";
-                blnData = true;
+                blnUpdate = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
@@ -250,7 +250,7 @@ namespace pumaMaliyet
             dr["MHK"] = m_strMHK;
             dr["Fonksiyon"] = m_objFonksiyon;
 
-            if (!blnData)
+            if (!blnUpdate)
                 dt.Rows.Add(dr);
 
             try
@@ -477,14 +477,14 @@ namespace pumaMaliyet
         /// </summary>
         public int IndexOf(string Kod)
         {
-            bool b;
+            bool blnFound;
 
             foreach (Masraf o in this)
             {
-                b = true;
+                blnFound = true;
                 if (o.Kod != Kod)
-                    b = false;
-                if (b)
+                    blnFound = false;
+                if (blnFound)
                     return base.IndexOf(o);
             }
             return -1;
