@@ -106,7 +106,7 @@ namespace pumaMaliyet
             m_strIsim = "";
             m_blnMerkez = false;
             m_strMHK = "";
-            m_objFonksiyon = IsletmeFonksiyonu.Yok; ;
+            m_objFonksiyon = IsletmeFonksiyonu.Yok;
         }
 
         public Masraf()
@@ -232,7 +232,7 @@ namespace pumaMaliyet
             }
             else
             {
-                // The audit action starts as Ekleme and switches to Guncelleme only when the Kod
+                // The audit action starts as Insert and switches to Update only when the Kod
                 // already exists.
                 kit = NesneKayit.KayitIslemTipi.Update;
                 strReturn = "DB.SqlUpdate";
