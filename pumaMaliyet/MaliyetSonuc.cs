@@ -510,9 +510,7 @@ namespace pumaMaliyet
 
         public long InUse(SqlConnection scn, SqlTransaction trn)
         {
-			long lngInUse = 0;
-
-			return lngInUse;
+			return 0;
         }
 
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
