@@ -270,7 +270,7 @@ namespace pumaMaliyet
             cb.Dispose();
             da.Dispose();
 
-            object o = null;
+            object obResult = null;
 
             // @@IDENTITY returns the last identity value created on this connection in any scope.
             // It must be read right after Update and before the audit save, because the audit
@@ -280,7 +280,7 @@ namespace pumaMaliyet
                 SqlCommand cmd = new SqlCommand("select @@IDENTITY", scn, trn);
                 try
                 {
-                    o = cmd.ExecuteScalar();
+                    obResult = cmd.ExecuteScalar();
                 }
                 catch (SqlException sqle)
                 {
@@ -290,8 +290,8 @@ namespace pumaMaliyet
             }
 
             // A null or DBNull result means no identity was generated, so the ID stays 0.
-            if ((o != null) && (o != System.DBNull.Value))
-                m_lngID = Convert.ToInt64(o);
+            if ((obResult != null) && (obResult != System.DBNull.Value))
+                m_lngID = Convert.ToInt64(obResult);
 
             // At this point the Masraf row has already been written. Only the caller's transaction
             // can undo it if the ID is still 0.
