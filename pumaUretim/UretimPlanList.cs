@@ -17,7 +17,7 @@ namespace pumaUretim
 			string strSQL;
 			DataTable dt;
 			SqlDataAdapter da;
-			string rtn;
+			string strResult;
 			UretimPlan obj;
 
 			// The list is emptied first, so after a failed query it holds no entries.
@@ -36,15 +36,15 @@ namespace pumaUretim
 			try {
 				da.Fill(dt);
 			}
-			catch (SqlException sex) {
+			catch (SqlException ex) {
 				dt.Dispose();
 				da.Dispose();
-				return new ResultInfo(false, "DB.SqlSelect", sex);
+				return new ResultInfo(false, "DB.SqlSelect", ex);
 			}
 			da.Dispose();
 
 			// On success the message carries the row count as text, such as "12".
-			rtn = dt.Rows.Count.ToString();
+			strResult = dt.Rows.Count.ToString();
 			foreach (DataRow drw in dt.Rows) {
 				// Key columns are cast directly, so a NULL or differently typed value throws
 				// InvalidCastException, which the SqlException handler does not catch.
@@ -56,25 +56,25 @@ namespace pumaUretim
 									 (long)drw["ReceteID"],
 									 (long)drw["StokID"]);
 				// A NULL quantity leaves UretimMiktar at the value the constructor gave it.
-				if (drw["UretimMiktar"] != DBNull.Value) obj.UretimMiktar									= (double)	drw["UretimMiktar"];
+				if (drw["UretimMiktar"] != DBNull.Value) obj.UretimMiktar = (double)drw["UretimMiktar"];
 				Add(obj);
 			}
 			dt.Dispose();
-			return new ResultInfo(true, rtn, null);
+			return new ResultInfo(true, strResult, null);
 		}
 		public int IndexOf(DateTime Tarih, int VardiyaNo, int UretimNo, long UretimDepoID, long DagitimDepoID, long ReceteID, long StokID)
 		{
-			bool bbb;
+			bool blnFound;
 			foreach (UretimPlan obj in this) {
-				bbb = true;
-				if (obj.Tarih != Tarih) bbb = false;
-				if (obj.VardiyaNo != VardiyaNo) bbb = false;
-				if (obj.UretimNo != UretimNo) bbb = false;
-				if (obj.UretimDepoID != UretimDepoID) bbb = false;
-				if (obj.DagitimDepoID != DagitimDepoID) bbb = false;
-				if (obj.ReceteID != ReceteID) bbb = false;
-				if (obj.StokID != StokID) bbb = false;
-				if (bbb) return IndexOf(obj);
+				blnFound = true;
+				if (obj.Tarih != Tarih) blnFound = false;
+				if (obj.VardiyaNo != VardiyaNo) blnFound = false;
+				if (obj.UretimNo != UretimNo) blnFound = false;
+				if (obj.UretimDepoID != UretimDepoID) blnFound = false;
+				if (obj.DagitimDepoID != DagitimDepoID) blnFound = false;
+				if (obj.ReceteID != ReceteID) blnFound = false;
+				if (obj.StokID != StokID) blnFound = false;
+				if (blnFound) return IndexOf(obj);
 			}
 			return -1;
 		}
