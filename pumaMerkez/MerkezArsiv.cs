@@ -108,7 +108,7 @@ namespace pumaMerkez
             m_lngKullaniciID = 0;
             m_strKayitTip = "";
             m_lngKayitID = 0;
-                    }
+        }
 
         // Constructor'lar
         public MerkezArsiv()
@@ -182,7 +182,7 @@ namespace pumaMerkez
                     m_strKayitTip = rd["KMR03767"].ToString();
                 if (rd["KMR02546"] != System.DBNull.Value)
                     m_lngKayitID = (long)rd["KMR02546"];
-                            }
+            }
             else
                 dStatus = "Data.NotFound";
             rd.Close();

@@ -71,7 +71,7 @@ namespace pumaMerkez
                     item.KayitTip = (string)row["KMR03767"];
                 if (row["KMR02546"] != System.DBNull.Value)
                     item.KayitID = (long)row["KMR02546"];
-                                Add(item);
+                Add(item);
                 // Content is fetched only when VeriYukle is true, with one extra query per row;
                 // otherwise Icerik stays null.
                 if (VeriYukle == true)

@@ -102,7 +102,7 @@ namespace pumaMerkez
                     m_strKaynak = rd["KGK02199"].ToString();
                 if (rd["KGK00651"] != System.DBNull.Value)
                     m_dblKur = (double)rd["KGK00651"];
-                            }
+            }
             else
                 dStatus = "Data.NotFound";
             rd.Close();

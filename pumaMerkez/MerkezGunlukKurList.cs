@@ -48,7 +48,7 @@ namespace pumaMerkez
                 item = new MerkezGunlukKur((string)row["KGK01674"], (DateTime)row["KGK01560"], (string)row["KGK02199"]);
                 if (row["KGK00651"] != System.DBNull.Value)
                     item.Kur = (double)row["KGK00651"];
-                                Add(item);
+                Add(item);
             }
             dt.Dispose();
             return new ResultInfo(true, dStatus);
