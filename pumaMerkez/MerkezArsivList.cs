@@ -107,7 +107,7 @@ namespace pumaMerkez
                 int n;
                 n = this.IndexOf(ID);
                 if (n < 0) return null;
-                else return (MerkezArsiv)base[n];
+                else return base[n];
             }
         }
     }

@@ -78,7 +78,7 @@ namespace pumaMerkez
                 int n;
                 n = this.IndexOf(Doviz, Tarih, Kaynak);
                 if (n < 0) return null;
-                else return (MerkezGunlukKur)this[n];
+                else return this[n];
             }
         }
     }

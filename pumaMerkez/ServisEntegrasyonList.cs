@@ -132,7 +132,7 @@ namespace pumaMerkez
                 }
                 else
                 {
-                    return (ServisEntegrasyon)this[index];
+                    return this[index];
                 }
             }
         }

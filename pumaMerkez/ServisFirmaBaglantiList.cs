@@ -130,7 +130,7 @@ namespace pumaMerkez
                 }
                 else
                 {
-                    return (ServisFirmaBaglanti)this[index];
+                    return this[index];
                 }
             }
         }

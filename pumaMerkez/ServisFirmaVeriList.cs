@@ -118,7 +118,7 @@ namespace pumaMerkez
                 }
                 else
                 {
-                    return (ServisFirmaVeri)this[index];
+                    return this[index];
                 }
             }
         }
