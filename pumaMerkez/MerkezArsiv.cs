@@ -342,9 +342,9 @@ namespace pumaMerkez
         {
             this.m_byaIcerik = null;
             System.IO.FileInfo fi = new System.IO.FileInfo(FilePath);
-            long nLongitud = fi.Length;
+            long lngUzunluk = fi.Length;
             System.IO.BinaryReader br = new System.IO.BinaryReader(new System.IO.FileStream(FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read));
-            this.m_byaIcerik = br.ReadBytes((int)nLongitud);
+            this.m_byaIcerik = br.ReadBytes((int)lngUzunluk);
             br.Close();
         }
         /// <summary>
