@@ -173,8 +173,7 @@ namespace pumaMerkez {
 			return new ResultInfo(true, strOperation, null);
 		}
 		public long InUse(SqlConnection scn, SqlTransaction trn) {
-			long lngTransactions = 0;
-			return lngTransactions;
+			return 0;
 		}
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn) {
 			int intResult = 0;
