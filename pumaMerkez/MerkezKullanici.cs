@@ -72,7 +72,7 @@ namespace pumaMerkez {
 			Init();
 			m_strKullaniciAdi = KullaniciAdi;
 			m_strKey = "KEY_PREFIX_" + m_strKullaniciAdi + "_KEY_SUFFIX";
-			Load(scn, trn, "TMK07692='" + m_strKullaniciAdi.ToString().Replace("'", "''") + "'");
+			Load(scn, trn, "TMK07692='" + m_strKullaniciAdi.Replace("'", "''") + "'");
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, String SqlWhere) {
 			String strMessage = null;

@@ -63,7 +63,7 @@ namespace pumaMerkez {
 			Init();
 			m_strModul = Modul;
 			m_strKod = Kod;
-			ResultInfo res = Load(scn, trn, "TMP01607='" + m_strModul.ToString().Replace("'", "''") + "' and TMP00597='" + m_strKod.ToString().Replace("'", "''") + "'");
+			ResultInfo res = Load(scn, trn, "TMP01607='" + m_strModul.Replace("'", "''") + "' and TMP00597='" + m_strKod.Replace("'", "''") + "'");
 			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, String SqlWhere) {

@@ -81,7 +81,7 @@ namespace pumaMerkez {
 			Init();
 			m_strKod = Kod;
 			m_strTip = Tip;
-			Load(scn, trn, "TMC00597='" + m_strKod.ToString().Replace("'", "''") + "' and TMC00630='" + m_strTip.ToString().Replace("'", "''") + "'");
+			Load(scn, trn, "TMC00597='" + m_strKod.Replace("'", "''") + "' and TMC00630='" + m_strTip.Replace("'", "''") + "'");
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, String SqlWhere) {
 			String strMessage = null;

@@ -91,8 +91,8 @@ namespace pumaMerkez
             // The string keys are pasted into the SQL text, so each quote is doubled: a'b becomes
             // 'a''b'. KayitNo is a long and goes in as plain digits.
             Load(scn, trn,
-                "KSE01543='" + m_strFirma.ToString().Replace("'", "''") + "'" +
-                " and KSE09522='" + m_strIslemReferans.ToString().Replace("'", "''") + "'" +
+                "KSE01543='" + m_strFirma.Replace("'", "''") + "'" +
+                " and KSE09522='" + m_strIslemReferans.Replace("'", "''") + "'" +
                 " and KSE02877=" + m_lngKayitNo.ToString()
                 );
         }

@@ -71,7 +71,7 @@ namespace pumaMerkez
             // ServisTip is an int and goes in as digits. Kod is quoted with its quotes doubled.
             Load(scn, trn,
                 "SFB04750=" + m_intServisTip.ToString() +
-                " and SFB00597='" + m_strKod.ToString().Replace("'", "''") + "'"
+                " and SFB00597='" + m_strKod.Replace("'", "''") + "'"
                 );
         }
 

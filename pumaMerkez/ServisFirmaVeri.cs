@@ -60,7 +60,7 @@ namespace pumaMerkez
             // a'b as 'a''b'.
             Load(scn, trn,
                 "SFV03369=" + m_lngServisID.ToString() +
-                " and SFV02884='" + m_strVeriTip.ToString().Replace("'", "''") + "'" +
+                " and SFV02884='" + m_strVeriTip.Replace("'", "''") + "'" +
                 " and SFV02106=" + m_intVeriNo.ToString()
                 );
         }
