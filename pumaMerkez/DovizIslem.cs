@@ -56,8 +56,8 @@ namespace pumaMerkez
             string sUrl = Properties.Settings.Default.TCMBKurAdres + pdtmTarih.ToString("yyyyMM") + "/" + pdtmTarih.ToString("ddMMyyyy") + ".html";
             string sLine = "";
             string[] aLine = null;
-            double dHesaplama2 = 0.00;
-            double dHesaplama1 = 0.00;
+            double dKur = 0.00;
+            double dBirim = 0.00;
 
             //bilgisayarımıza gelen datayı plainText halinde okuyacağımız Stream nesnesi için gerekli nesneyi oluşturuyoruz
             System.Net.WebClient WC = new System.Net.WebClient();
@@ -72,7 +72,6 @@ namespace pumaMerkez
                 // Any failure to open the page, including a missing page, returns quietly and
                 // leaves only the rows already present, usually just TL.
                 WC.Dispose();
-                strm = null;
                 return;
             }
 
@@ -107,14 +106,12 @@ namespace pumaMerkez
                         // TryParse, which uses the current culture, reads it. A failed parse
                         // leaves 0.
                         aLine[1] = aLine[1].Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
-                        dHesaplama1 = 0.00;
-                        double.TryParse(aLine[1], out dHesaplama1);
+                        double.TryParse(aLine[1], out dBirim);
                         aLine[4] = aLine[4].Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator);
-                        dHesaplama2 = 0.00;
-                        double.TryParse(aLine[4], out dHesaplama2);
+                        double.TryParse(aLine[4], out dKur);
                         // Field 4 is divided by field 1, so "100" and "12.5" give 0.125. A zero
                         // divisor yields Infinity or NaN, not an exception.
-                        row["Kur"] = dHesaplama2 / dHesaplama1;
+                        row["Kur"] = dKur / dBirim;
                         dtGK.Rows.Add(row);
                         dtGK.AcceptChanges();
                     }
@@ -199,7 +196,7 @@ namespace pumaMerkez
         /// </summary>
         public static double GunlukKur_Getir(SqlConnection scn, SqlTransaction trn, DateTime Tarih, string Doviz, string Kaynak)
         {
-            double durum = 0.00;
+            double kur = 0.00;
             double toplam = 0.00;
             int sayac = 0;
             string dKaynak = "";
@@ -219,15 +216,15 @@ namespace pumaMerkez
                     if (Kaynak == "" || Kaynak == mrk.Kaynak)
                     {
                         dKaynak += mrk.Kaynak + ";";
-                        durum = mrk.Kur;
+                        kur = mrk.Kur;
                         toplam += mrk.Kur;
                         sayac++;
                     }
                 }
             }
             if (Kaynak == "" && sayac > 0)
-                durum = toplam / sayac;
-            return durum;
+                kur = toplam / sayac;
+            return kur;
         }
 
         /// <summary>
