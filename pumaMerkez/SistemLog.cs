@@ -363,9 +363,6 @@ namespace pumaMerkez
 				da.InsertCommand.Transaction=trn;
 				
 				dr=dt.NewRow();
-				
-				// m_lngID, A, 00209, ID, long, false, True, bigint, , 8, True		
-				
 			}
 			else
 			{
@@ -377,48 +374,20 @@ namespace pumaMerkez
 				da.UpdateCommand.Transaction=trn;
 
 				dr=dt.Rows[0];				
-				
-				// m_lngID, U, 00209, ID, long, false, True, bigint, , 8, True
-				
 			}
 			
-			// m_strTrmAgAdi, A, 03344, TrmAgAdi, string, false, False, varchar, 50, False
 			dr["KSL03344"]=m_strTrmAgAdi;
-			
-			// m_strTrmKullaniciAdi, A, 11913, TrmKullaniciAdi, string, false, False, varchar, 50, False
 			dr["KSL11913"]=m_strTrmKullaniciAdi;
-			
-			// m_dtmIslemZamani, A, 06795, IslemZamani, DateTime, false, False, smalldatetime, , 16, False
 			dr["KSL06795"]=m_dtmIslemZamani;
-			
-			// m_intIslemTipi, A, 04656, IslemTipi, int, false, False, hangi_islem_yapildi, , 4, False
 			dr["KSL04656"]=m_intIslemTipi;
-			
-			// m_strIslemAciklama, A, 09178, IslemAciklama, string, false, False, gerekirse_aciklama, 100, False
 			dr["KSL09178"]=m_strIslemAciklama;
-			
-			// m_strIcerik, A, 02197, Icerik, string, false, False, text, , False
 			dr["KSL02197"]=m_strIcerik;
-			
-			// m_strYetkiliKullaniciID, A, 16590, YetkiliKullaniciID, string, false, False, varchar, 30, False
 			dr["KSL16590"]=m_strYetkiliKullaniciID;
-			
-			// m_strFirma, A, 01543, Firma, string, false, False, varchar, 30, False
 			dr["KSL01543"]=m_strFirma;
-			
-			// m_lngKullaniciID, A, 06160, KullaniciID, long, false, False, bigint, , 8, False
 			dr["KSL06160"]=m_lngKullaniciID;
-			
-			// m_strKayitTip, A, 03767, KayitTip, string, false, False, varchar, 30, False
 			dr["KSL03767"]=m_strKayitTip;
-			
-			// m_lngKayitID, A, 02546, KayitID, long, false, False, bigint, , 8, False
 			dr["KSL02546"]=m_lngKayitID;
-			
-			// m_strKaynakTip, A, 04635, KaynakTip, string, false, False, nvarchar, 30, False
 			dr["KSL04635"]=m_strKaynakTip;
-			
-			// m_strKaynakID, A, 03254, KaynakID, string, false, False, nvarchar, 30, False
 			dr["KSL03254"]=m_strKaynakID;
 			
 						
