@@ -218,7 +218,7 @@ namespace pumaMerkez
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
 			
-			// Fill class properties with data from rdr
+			// Fill class properties with data from dr
 			if (dr.Read())
 			{
 				ResultCode = "Data.Found";
@@ -229,19 +229,19 @@ namespace pumaMerkez
 					m_lngID=(long)dr["KSL00209"];
 				}
 				
-				// KSL03344 TrmAgAdi - varchar(50)
+				// KSL03344 TrmAgAdi - nvarchar(20)
 				if (dr["KSL03344"]!=DBNull.Value)
 				{
 					m_strTrmAgAdi=dr["KSL03344"].ToString();
 				}
 				
-				// KSL11913 TrmKullaniciAdi - varchar(50)
+				// KSL11913 TrmKullaniciAdi - nvarchar(20)
 				if (dr["KSL11913"]!=DBNull.Value)
 				{
 					m_strTrmKullaniciAdi=dr["KSL11913"].ToString();
 				}
 				
-				// KSL06795 IslemZamani - smalldatetime
+				// KSL06795 IslemZamani - datetime
 				if (dr["KSL06795"]!=DBNull.Value)
 				{
 					m_dtmIslemZamani=(DateTime)dr["KSL06795"];
@@ -253,7 +253,7 @@ namespace pumaMerkez
 					m_intIslemTipi=(int)dr["KSL04656"];
 				}
 				
-				// KSL09178 IslemAciklama - varchar(100)
+				// KSL09178 IslemAciklama - nvarchar(100)
 				if (dr["KSL09178"]!=DBNull.Value)
 				{
 					m_strIslemAciklama=dr["KSL09178"].ToString();
@@ -265,13 +265,13 @@ namespace pumaMerkez
 					m_strIcerik=dr["KSL02197"].ToString();
 				}
 				
-				// KSL16590 YetkiliKullaniciID - varchar(30)
+				// KSL16590 YetkiliKullaniciID - nvarchar(20)
 				if (dr["KSL16590"]!=DBNull.Value)
 				{
 					m_strYetkiliKullaniciID=dr["KSL16590"].ToString();
 				}
 				
-				// KSL01543 Firma - varchar(30)
+				// KSL01543 Firma - nvarchar(50)
 				if (dr["KSL01543"]!=DBNull.Value)
 				{
 					m_strFirma=dr["KSL01543"].ToString();
@@ -283,7 +283,7 @@ namespace pumaMerkez
 					m_lngKullaniciID=(long)dr["KSL06160"];
 				}
 				
-				// KSL03767 KayitTip - varchar(30)
+				// KSL03767 KayitTip - nvarchar(20)
 				if (dr["KSL03767"]!=DBNull.Value)
 				{
 					m_strKayitTip=dr["KSL03767"].ToString();
@@ -295,13 +295,13 @@ namespace pumaMerkez
 					m_lngKayitID=(long)dr["KSL02546"];
 				}
 				
-				// KSL04635 KaynakTip - nvarchar(30)
+				// KSL04635 KaynakTip - nvarchar(20)
 				if (dr["KSL04635"]!=DBNull.Value)
 				{
 					m_strKaynakTip=dr["KSL04635"].ToString();
 				}
 				
-				// KSL03254 KaynakID - nvarchar(30)
+				// KSL03254 KaynakID - nvarchar(50)
 				if (dr["KSL03254"]!=DBNull.Value)
 				{
 					m_strKaynakID=dr["KSL03254"].ToString();

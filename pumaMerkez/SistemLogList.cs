@@ -72,19 +72,19 @@ namespace pumaMerkez
 				SistemLog SistemLog=new SistemLog((long)dr["KSL00209"]);
 				
 				// KSL00209 - ID - bigint - NotNull
-				// KSL03344 - TrmAgAdi - varchar(50)
+				// KSL03344 - TrmAgAdi - nvarchar(20)
 				if (dr["KSL03344"]!=DBNull.Value)
 				{
 					SistemLog.TrmAgAdi=(string)dr["KSL03344"];
 				}
 				
-				// KSL11913 - TrmKullaniciAdi - varchar(50)
+				// KSL11913 - TrmKullaniciAdi - nvarchar(20)
 				if (dr["KSL11913"]!=DBNull.Value)
 				{
 					SistemLog.TrmKullaniciAdi=(string)dr["KSL11913"];
 				}
 				
-				// KSL06795 - IslemZamani - smalldatetime
+				// KSL06795 - IslemZamani - datetime
 				if (dr["KSL06795"]!=DBNull.Value)
 				{
 					SistemLog.IslemZamani=(DateTime)dr["KSL06795"];
@@ -96,7 +96,7 @@ namespace pumaMerkez
 					SistemLog.IslemTipi=(int)dr["KSL04656"];
 				}
 				
-				// KSL09178 - IslemAciklama - varchar(100)
+				// KSL09178 - IslemAciklama - nvarchar(100)
 				if (dr["KSL09178"]!=DBNull.Value)
 				{
 					SistemLog.IslemAciklama=(string)dr["KSL09178"];
@@ -108,13 +108,13 @@ namespace pumaMerkez
 					SistemLog.Icerik=(string)dr["KSL02197"];
 				}
 				
-				// KSL16590 - YetkiliKullaniciID - varchar(30)
+				// KSL16590 - YetkiliKullaniciID - nvarchar(20)
 				if (dr["KSL16590"]!=DBNull.Value)
 				{
 					SistemLog.YetkiliKullaniciID=(string)dr["KSL16590"];
 				}
 				
-				// KSL01543 - Firma - varchar(30)
+				// KSL01543 - Firma - nvarchar(50)
 				if (dr["KSL01543"]!=DBNull.Value)
 				{
 					SistemLog.Firma=(string)dr["KSL01543"];
@@ -126,7 +126,7 @@ namespace pumaMerkez
 					SistemLog.KullaniciID=(long)dr["KSL06160"];
 				}
 				
-				// KSL03767 - KayitTip - varchar(30)
+				// KSL03767 - KayitTip - nvarchar(20)
 				if (dr["KSL03767"]!=DBNull.Value)
 				{
 					SistemLog.KayitTip=(string)dr["KSL03767"];
@@ -138,13 +138,13 @@ namespace pumaMerkez
 					SistemLog.KayitID=(long)dr["KSL02546"];
 				}
 				
-				// KSL04635 - KaynakTip - nvarchar(30)
+				// KSL04635 - KaynakTip - nvarchar(20)
 				if (dr["KSL04635"]!=DBNull.Value)
 				{
 					SistemLog.KaynakTip=(string)dr["KSL04635"];
 				}
 				
-				// KSL03254 - KaynakID - nvarchar(30)
+				// KSL03254 - KaynakID - nvarchar(50)
 				if (dr["KSL03254"]!=DBNull.Value)
 				{
 					SistemLog.KaynakID=(string)dr["KSL03254"];
