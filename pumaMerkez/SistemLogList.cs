@@ -69,89 +69,89 @@ namespace pumaMerkez
 
 			foreach(DataRow dr in dtbl.Rows)
 			{
-				SistemLog SistemLog=new SistemLog((long)dr["KSL00209"]);
+				SistemLog objSistemLog=new SistemLog((long)dr["KSL00209"]);
 				
 				// KSL00209 - ID - bigint - NotNull
 				// KSL03344 - TrmAgAdi - nvarchar(20)
 				if (dr["KSL03344"]!=DBNull.Value)
 				{
-					SistemLog.TrmAgAdi=(string)dr["KSL03344"];
+					objSistemLog.TrmAgAdi=(string)dr["KSL03344"];
 				}
 				
 				// KSL11913 - TrmKullaniciAdi - nvarchar(20)
 				if (dr["KSL11913"]!=DBNull.Value)
 				{
-					SistemLog.TrmKullaniciAdi=(string)dr["KSL11913"];
+					objSistemLog.TrmKullaniciAdi=(string)dr["KSL11913"];
 				}
 				
 				// KSL06795 - IslemZamani - datetime
 				if (dr["KSL06795"]!=DBNull.Value)
 				{
-					SistemLog.IslemZamani=(DateTime)dr["KSL06795"];
+					objSistemLog.IslemZamani=(DateTime)dr["KSL06795"];
 				}
 				
 				// KSL04656 - IslemTipi - int
 				if (dr["KSL04656"]!=DBNull.Value)
 				{
-					SistemLog.IslemTipi=(int)dr["KSL04656"];
+					objSistemLog.IslemTipi=(int)dr["KSL04656"];
 				}
 				
 				// KSL09178 - IslemAciklama - nvarchar(100)
 				if (dr["KSL09178"]!=DBNull.Value)
 				{
-					SistemLog.IslemAciklama=(string)dr["KSL09178"];
+					objSistemLog.IslemAciklama=(string)dr["KSL09178"];
 				}
 				
 				// KSL02197 - Icerik - text
 				if (dr["KSL02197"]!=DBNull.Value)
 				{
-					SistemLog.Icerik=(string)dr["KSL02197"];
+					objSistemLog.Icerik=(string)dr["KSL02197"];
 				}
 				
 				// KSL16590 - YetkiliKullaniciID - nvarchar(20)
 				if (dr["KSL16590"]!=DBNull.Value)
 				{
-					SistemLog.YetkiliKullaniciID=(string)dr["KSL16590"];
+					objSistemLog.YetkiliKullaniciID=(string)dr["KSL16590"];
 				}
 				
 				// KSL01543 - Firma - nvarchar(50)
 				if (dr["KSL01543"]!=DBNull.Value)
 				{
-					SistemLog.Firma=(string)dr["KSL01543"];
+					objSistemLog.Firma=(string)dr["KSL01543"];
 				}
 				
 				// KSL06160 - KullaniciID - bigint
 				if (dr["KSL06160"]!=DBNull.Value)
 				{
-					SistemLog.KullaniciID=(long)dr["KSL06160"];
+					objSistemLog.KullaniciID=(long)dr["KSL06160"];
 				}
 				
 				// KSL03767 - KayitTip - nvarchar(20)
 				if (dr["KSL03767"]!=DBNull.Value)
 				{
-					SistemLog.KayitTip=(string)dr["KSL03767"];
+					objSistemLog.KayitTip=(string)dr["KSL03767"];
 				}
 				
 				// KSL02546 - KayitID - bigint
 				if (dr["KSL02546"]!=DBNull.Value)
 				{
-					SistemLog.KayitID=(long)dr["KSL02546"];
+					objSistemLog.KayitID=(long)dr["KSL02546"];
 				}
 				
 				// KSL04635 - KaynakTip - nvarchar(20)
 				if (dr["KSL04635"]!=DBNull.Value)
 				{
-					SistemLog.KaynakTip=(string)dr["KSL04635"];
+					objSistemLog.KaynakTip=(string)dr["KSL04635"];
 				}
 				
 				// KSL03254 - KaynakID - nvarchar(50)
 				if (dr["KSL03254"]!=DBNull.Value)
 				{
-					SistemLog.KaynakID=(string)dr["KSL03254"];
+					objSistemLog.KaynakID=(string)dr["KSL03254"];
 				}
 				
 
-				Add(SistemLog);
+				Add(objSistemLog);
 			}
 			
 			dtbl.Dispose();
@@ -169,13 +169,13 @@ namespace pumaMerkez
 		{
 			bool find;
 
-			foreach(SistemLog SistemLog_loopVariable in this)
+			foreach(SistemLog objSistemLog in this)
 			{
 				find=true;
-				if ( SistemLog_loopVariable.ID!=ID ) find=false;
+				if ( objSistemLog.ID!=ID ) find=false;
 				if ( find==true ) 
 				{
-					return IndexOf(SistemLog_loopVariable);
+					return IndexOf(objSistemLog);
 				}
 			}
 
