@@ -317,13 +317,13 @@ namespace pumaMerkez
         /// </summary>
         public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
         {
-            int    drAffected = 0;
+            int    intRowsAffected = 0;
             
             SqlCommand cmd = new SqlCommand("delete from KMR00000 where KMR00209=" + m_lngID.ToString(), scn);
             cmd.Transaction = trn;
             try
             {
-                drAffected = cmd.ExecuteNonQuery();
+                intRowsAffected = cmd.ExecuteNonQuery();
             }
             catch (SqlException sqlx)
             {
@@ -331,7 +331,7 @@ namespace pumaMerkez
                 return new ResultInfo(false, "DB.SqlDelete", sqlx);
             }
             cmd.Dispose();
-            return new ResultInfo(true, drAffected.ToString());
+            return new ResultInfo(true, intRowsAffected.ToString());
         }
         /// <summary>
         /// Replaces Icerik with the whole file. The length is cast to int, so files over

@@ -185,13 +185,13 @@ namespace pumaMerkez
         }
         public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
         {
-            int    drAffected = 0;
+            int    intRowsAffected = 0;
             
             SqlCommand cmd = new SqlCommand("delete from KGK00000 where KGK01674='" + m_strDoviz.Replace("'", "''") + "' and KGK01560='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss") 
                 + "' and KGK02199='" + m_strKaynak.Replace("'", "''") + "'", scn, trn);
             try
             {
-                drAffected = cmd.ExecuteNonQuery();
+                intRowsAffected = cmd.ExecuteNonQuery();
             }
             catch (SqlException sqlx)
             {
@@ -200,7 +200,7 @@ namespace pumaMerkez
             }
             cmd.Dispose();
             // On success the status text is the affected row count.
-            return new ResultInfo(true, drAffected.ToString());
+            return new ResultInfo(true, intRowsAffected.ToString());
         }
     }
 }
