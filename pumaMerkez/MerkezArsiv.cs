@@ -6,7 +6,7 @@ namespace pumaMerkez
 {
     /// <summary>
     /// One row of KMR00000 keyed by KMR00209, holding file metadata and the byte content Icerik. ID
-    /// has no setter; only a constructor or Load sets it.
+    /// has no setter; only a constructor, Load or a Save that inserts sets it.
     /// </summary>
     public class MerkezArsiv
     {
