@@ -77,11 +77,11 @@ namespace pumaMerkez
 
             if (strm != null)
             {
-                System.IO.StreamReader mystr = new System.IO.StreamReader(strm, System.Text.Encoding.Default);
+                System.IO.StreamReader srSayfa = new System.IO.StreamReader(strm, System.Text.Encoding.Default);
 
-                while ((sLine = mystr.ReadLine()) != null)
+                while ((sLine = srSayfa.ReadLine()) != null)
                 {
-                    sLine = sLine.Trim();        //BaşTak boşluk giderr
+                    sLine = sLine.Trim();        //Baştaki ve sondaki boşlukları giderir
                     // A rate line has "/TRY" starting at index 3, meaning a three-character code
                     // directly before it. The length check guarantees at least that many
                     // characters.
@@ -116,8 +116,8 @@ namespace pumaMerkez
                         dtGK.AcceptChanges();
                     }
                 }
-                mystr.Close();
-                mystr.Dispose();
+                srSayfa.Close();
+                srSayfa.Dispose();
                 strm.Close();
                 strm.Dispose();
             }
