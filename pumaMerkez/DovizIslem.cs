@@ -199,7 +199,7 @@ namespace pumaMerkez
             double kur = 0.00;
             double toplam = 0.00;
             int sayac = 0;
-            string dKaynak = "";
+            string sKaynaklar = "";
 
             MerkezGunlukKurList GK = new MerkezGunlukKurList();
             string filtre = "KGK01674='" + SqlMetin(Doviz) + "' and KGK01560<='" + Tarih.ToString("yyyy-MM-dd HH:mm:ss") + "'";
@@ -209,13 +209,13 @@ namespace pumaMerkez
                 "KGK01560 desc");
             foreach (MerkezGunlukKur mrk in GK)
             {
-                // dKaynak lists the sources already taken as "A;B;". Rows come newest first, so
+                // sKaynaklar lists the sources already taken as "A;B;". Rows come newest first, so
                 // each source counts once, with its newest rate.
-                if (dKaynak.IndexOf(mrk.Kaynak + ";") < 0)
+                if (sKaynaklar.IndexOf(mrk.Kaynak + ";") < 0)
                 {
                     if (Kaynak == "" || Kaynak == mrk.Kaynak)
                     {
-                        dKaynak += mrk.Kaynak + ";";
+                        sKaynaklar += mrk.Kaynak + ";";
                         kur = mrk.Kur;
                         toplam += mrk.Kur;
                         sayac++;
