@@ -6,7 +6,7 @@ namespace pumaMerkez
 {
     /// <summary>
     /// One row of KMR00000 keyed by KMR00209, holding file metadata and the byte content Icerik. ID
-    /// has no setter; only a constructor or Load sets it.
+    /// has no setter; only a constructor, Load or a Save that inserts sets it.
     /// </summary>
     public class MerkezArsiv
     {
@@ -108,7 +108,7 @@ namespace pumaMerkez
             m_lngKullaniciID = 0;
             m_strKayitTip = "";
             m_lngKayitID = 0;
-                    }
+        }
 
         // Constructor'lar
         public MerkezArsiv()
@@ -182,7 +182,7 @@ namespace pumaMerkez
                     m_strKayitTip = rd["KMR03767"].ToString();
                 if (rd["KMR02546"] != System.DBNull.Value)
                     m_lngKayitID = (long)rd["KMR02546"];
-                            }
+            }
             else
                 dStatus = "Data.NotFound";
             rd.Close();
@@ -317,13 +317,13 @@ namespace pumaMerkez
         /// </summary>
         public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
         {
-            int    drAffected = 0;
+            int    intRowsAffected = 0;
             
             SqlCommand cmd = new SqlCommand("delete from KMR00000 where KMR00209=" + m_lngID.ToString(), scn);
             cmd.Transaction = trn;
             try
             {
-                drAffected = cmd.ExecuteNonQuery();
+                intRowsAffected = cmd.ExecuteNonQuery();
             }
             catch (SqlException sqlx)
             {
@@ -331,7 +331,7 @@ namespace pumaMerkez
                 return new ResultInfo(false, "DB.SqlDelete", sqlx);
             }
             cmd.Dispose();
-            return new ResultInfo(true, drAffected.ToString());
+            return new ResultInfo(true, intRowsAffected.ToString());
         }
         /// <summary>
         /// Replaces Icerik with the whole file. The length is cast to int, so files over
@@ -342,9 +342,9 @@ namespace pumaMerkez
         {
             this.m_byaIcerik = null;
             System.IO.FileInfo fi = new System.IO.FileInfo(FilePath);
-            long nLongitud = fi.Length;
+            long lngUzunluk = fi.Length;
             System.IO.BinaryReader br = new System.IO.BinaryReader(new System.IO.FileStream(FilePath, System.IO.FileMode.Open, System.IO.FileAccess.Read));
-            this.m_byaIcerik = br.ReadBytes((int)nLongitud);
+            this.m_byaIcerik = br.ReadBytes((int)lngUzunluk);
             br.Close();
         }
         /// <summary>

@@ -72,7 +72,7 @@ namespace pumaMerkez {
 			Init();
 			m_strKullaniciAdi = KullaniciAdi;
 			m_strKey = "KEY_PREFIX_" + m_strKullaniciAdi + "_KEY_SUFFIX";
-			Load(scn, trn, "TMK07692='" + m_strKullaniciAdi.ToString().Replace("'", "''") + "'");
+			Load(scn, trn, "TMK07692='" + m_strKullaniciAdi.Replace("'", "''") + "'");
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, String SqlWhere) {
 			String strMessage = null;
@@ -183,8 +183,7 @@ namespace pumaMerkez {
 			return new ResultInfo(true, strOperation, null);
 		}
 		public long InUse(SqlConnection scn, SqlTransaction trn) {
-			long lngTransactions = 0;
-			return lngTransactions;
+			return 0;
 		}
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn) {
 			int intResult = 0;

@@ -63,7 +63,7 @@ namespace pumaMerkez {
 			Init();
 			m_strModul = Modul;
 			m_strKod = Kod;
-			ResultInfo res = Load(scn, trn, "TMP01607='" + m_strModul.ToString().Replace("'", "''") + "' and TMP00597='" + m_strKod.ToString().Replace("'", "''") + "'");
+			ResultInfo res = Load(scn, trn, "TMP01607='" + m_strModul.Replace("'", "''") + "' and TMP00597='" + m_strKod.Replace("'", "''") + "'");
 			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, String SqlWhere) {
@@ -173,8 +173,7 @@ namespace pumaMerkez {
 			return new ResultInfo(true, strOperation, null);
 		}
 		public long InUse(SqlConnection scn, SqlTransaction trn) {
-			long lngTransactions = 0;
-			return lngTransactions;
+			return 0;
 		}
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn) {
 			int intResult = 0;

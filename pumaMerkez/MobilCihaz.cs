@@ -81,7 +81,7 @@ namespace pumaMerkez {
 			Init();
 			m_strKod = Kod;
 			m_strTip = Tip;
-			Load(scn, trn, "TMC00597='" + m_strKod.ToString().Replace("'", "''") + "' and TMC00630='" + m_strTip.ToString().Replace("'", "''") + "'");
+			Load(scn, trn, "TMC00597='" + m_strKod.Replace("'", "''") + "' and TMC00630='" + m_strTip.Replace("'", "''") + "'");
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, String SqlWhere) {
 			String strMessage = null;
@@ -200,8 +200,7 @@ namespace pumaMerkez {
 			return new ResultInfo(true, strOperation, null);
 		}
 		public long InUse(SqlConnection scn, SqlTransaction trn) {
-			long lngTransactions = 0;
-			return lngTransactions;
+			return 0;
 		}
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn) {
 			int intResult = 0;

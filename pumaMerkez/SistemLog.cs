@@ -218,7 +218,7 @@ namespace pumaMerkez
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
 			
-			// Fill class properties with data from rdr
+			// Fill class properties with data from dr
 			if (dr.Read())
 			{
 				ResultCode = "Data.Found";
@@ -229,19 +229,19 @@ namespace pumaMerkez
 					m_lngID=(long)dr["KSL00209"];
 				}
 				
-				// KSL03344 TrmAgAdi - varchar(50)
+				// KSL03344 TrmAgAdi - nvarchar(20)
 				if (dr["KSL03344"]!=DBNull.Value)
 				{
 					m_strTrmAgAdi=dr["KSL03344"].ToString();
 				}
 				
-				// KSL11913 TrmKullaniciAdi - varchar(50)
+				// KSL11913 TrmKullaniciAdi - nvarchar(20)
 				if (dr["KSL11913"]!=DBNull.Value)
 				{
 					m_strTrmKullaniciAdi=dr["KSL11913"].ToString();
 				}
 				
-				// KSL06795 IslemZamani - smalldatetime
+				// KSL06795 IslemZamani - datetime
 				if (dr["KSL06795"]!=DBNull.Value)
 				{
 					m_dtmIslemZamani=(DateTime)dr["KSL06795"];
@@ -253,7 +253,7 @@ namespace pumaMerkez
 					m_intIslemTipi=(int)dr["KSL04656"];
 				}
 				
-				// KSL09178 IslemAciklama - varchar(100)
+				// KSL09178 IslemAciklama - nvarchar(100)
 				if (dr["KSL09178"]!=DBNull.Value)
 				{
 					m_strIslemAciklama=dr["KSL09178"].ToString();
@@ -265,13 +265,13 @@ namespace pumaMerkez
 					m_strIcerik=dr["KSL02197"].ToString();
 				}
 				
-				// KSL16590 YetkiliKullaniciID - varchar(30)
+				// KSL16590 YetkiliKullaniciID - nvarchar(20)
 				if (dr["KSL16590"]!=DBNull.Value)
 				{
 					m_strYetkiliKullaniciID=dr["KSL16590"].ToString();
 				}
 				
-				// KSL01543 Firma - varchar(30)
+				// KSL01543 Firma - nvarchar(50)
 				if (dr["KSL01543"]!=DBNull.Value)
 				{
 					m_strFirma=dr["KSL01543"].ToString();
@@ -283,7 +283,7 @@ namespace pumaMerkez
 					m_lngKullaniciID=(long)dr["KSL06160"];
 				}
 				
-				// KSL03767 KayitTip - varchar(30)
+				// KSL03767 KayitTip - nvarchar(20)
 				if (dr["KSL03767"]!=DBNull.Value)
 				{
 					m_strKayitTip=dr["KSL03767"].ToString();
@@ -295,13 +295,13 @@ namespace pumaMerkez
 					m_lngKayitID=(long)dr["KSL02546"];
 				}
 				
-				// KSL04635 KaynakTip - nvarchar(30)
+				// KSL04635 KaynakTip - nvarchar(20)
 				if (dr["KSL04635"]!=DBNull.Value)
 				{
 					m_strKaynakTip=dr["KSL04635"].ToString();
 				}
 				
-				// KSL03254 KaynakID - nvarchar(30)
+				// KSL03254 KaynakID - nvarchar(50)
 				if (dr["KSL03254"]!=DBNull.Value)
 				{
 					m_strKaynakID=dr["KSL03254"].ToString();
@@ -363,9 +363,6 @@ namespace pumaMerkez
 				da.InsertCommand.Transaction=trn;
 				
 				dr=dt.NewRow();
-				
-				// m_lngID, A, 00209, ID, long, false, True, bigint, , 8, True		
-				
 			}
 			else
 			{
@@ -377,48 +374,20 @@ namespace pumaMerkez
 				da.UpdateCommand.Transaction=trn;
 
 				dr=dt.Rows[0];				
-				
-				// m_lngID, U, 00209, ID, long, false, True, bigint, , 8, True
-				
 			}
 			
-			// m_strTrmAgAdi, A, 03344, TrmAgAdi, string, false, False, varchar, 50, False
 			dr["KSL03344"]=m_strTrmAgAdi;
-			
-			// m_strTrmKullaniciAdi, A, 11913, TrmKullaniciAdi, string, false, False, varchar, 50, False
 			dr["KSL11913"]=m_strTrmKullaniciAdi;
-			
-			// m_dtmIslemZamani, A, 06795, IslemZamani, DateTime, false, False, smalldatetime, , 16, False
 			dr["KSL06795"]=m_dtmIslemZamani;
-			
-			// m_intIslemTipi, A, 04656, IslemTipi, int, false, False, hangi_islem_yapildi, , 4, False
 			dr["KSL04656"]=m_intIslemTipi;
-			
-			// m_strIslemAciklama, A, 09178, IslemAciklama, string, false, False, gerekirse_aciklama, 100, False
 			dr["KSL09178"]=m_strIslemAciklama;
-			
-			// m_strIcerik, A, 02197, Icerik, string, false, False, text, , False
 			dr["KSL02197"]=m_strIcerik;
-			
-			// m_strYetkiliKullaniciID, A, 16590, YetkiliKullaniciID, string, false, False, varchar, 30, False
 			dr["KSL16590"]=m_strYetkiliKullaniciID;
-			
-			// m_strFirma, A, 01543, Firma, string, false, False, varchar, 30, False
 			dr["KSL01543"]=m_strFirma;
-			
-			// m_lngKullaniciID, A, 06160, KullaniciID, long, false, False, bigint, , 8, False
 			dr["KSL06160"]=m_lngKullaniciID;
-			
-			// m_strKayitTip, A, 03767, KayitTip, string, false, False, varchar, 30, False
 			dr["KSL03767"]=m_strKayitTip;
-			
-			// m_lngKayitID, A, 02546, KayitID, long, false, False, bigint, , 8, False
 			dr["KSL02546"]=m_lngKayitID;
-			
-			// m_strKaynakTip, A, 04635, KaynakTip, string, false, False, nvarchar, 30, False
 			dr["KSL04635"]=m_strKaynakTip;
-			
-			// m_strKaynakID, A, 03254, KaynakID, string, false, False, nvarchar, 30, False
 			dr["KSL03254"]=m_strKaynakID;
 			
 						
