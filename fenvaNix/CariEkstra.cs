@@ -33,7 +33,7 @@ namespace fenvaNix
 		}
 
 		#region *** Guzergah ***
-		public static CariKartList GuzergahCariListe(SqlConnection scn,SqlTransaction trn,long GuzergahID,string Kosul)
+		public static CariKartList GuzzergahCariListe(SqlConnection scn,SqlTransaction trn,long GuzergahID,string Kosul)
 		{
 			CariKartList L=new CariKartList();
 			string kosul="ID in (select CariID from AracGuzergahDetay where GuzergahID="+GuzergahID.ToString()+")";

@@ -492,8 +492,8 @@ public class fenvaNixEvrakTests
 			TestDb.Insert(scn, "AracGuzergahDetay", 1L, 2, "", a, 0.0);
 			TestDb.Insert(scn, "AracGuzergahDetay", 1L, 1, "", b, 0.0);
 			TestDb.Insert(scn, "AracGuzergahDetay", 2L, 1, "", c, 0.0);
-			Assert.Equal(new[] { "C2", "C1" }, CariEkstra.GuzergahCariListe(scn, null, 1, "").ConvertAll(k => k.Kod));
-			Assert.Equal(new[] { "C1" }, CariEkstra.GuzergahCariListe(scn, null, 1, "Kod<>'C2'").ConvertAll(k => k.Kod));
+			Assert.Equal(new[] { "C2", "C1" }, CariEkstra.GuzzergahCariListe(scn, null, 1, "").ConvertAll(k => k.Kod));
+			Assert.Equal(new[] { "C1" }, CariEkstra.GuzzergahCariListe(scn, null, 1, "Kod<>'C2'").ConvertAll(k => k.Kod));
 		}
 	}
 }
