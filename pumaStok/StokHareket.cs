@@ -1296,19 +1296,19 @@ namespace pumaStok
         //Methods
         public priraTia.ResultInfo Load(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn, string SqlWhere)
         {
-            string Tem;
-            string Yaz;
+            string strResult;
+            string strSelect;
             System.Data.SqlClient.SqlCommand dCommand;
             System.Data.SqlClient.SqlDataReader dr;
 
-            Tem = "";
-            Yaz = "select * from StokHareket";
+            strResult = "";
+            strSelect = "select * from StokHareket";
             if (SqlWhere != "")
             {
-                Yaz += " where " + SqlWhere;
+                strSelect += " where " + SqlWhere;
             }
-            Yaz += ";";
-            dCommand = new System.Data.SqlClient.SqlCommand(Yaz, scn, trn);
+            strSelect += ";";
+            dCommand = new System.Data.SqlClient.SqlCommand(strSelect, scn, trn);
             try
             {
                 dr = dCommand.ExecuteReader();
@@ -1320,7 +1320,7 @@ namespace pumaStok
             }
             if (dr.Read())
             {
-                Tem = "Data.Found";
+                strResult = "Data.Found";
                 if (dr["ID"] != System.DBNull.Value) { m_lngID = (long)dr["ID"]; }
                 if (dr["Tarih"] != System.DBNull.Value) { m_dtmTarih = (DateTime)dr["Tarih"]; }
                 if (dr["IslemTipi"] != System.DBNull.Value) { m_objIslemTipi = (StokHareket.StokIslemTipi)dr["IslemTipi"]; }
@@ -1394,14 +1394,14 @@ namespace pumaStok
             }
             else
             {
-                Tem = "Data.NotFound";
+                strResult = "Data.NotFound";
             }
             dr.Close();
             dr.Dispose();
             m_intOndalikMiktar1 = priraTia.Araclar.PrmStk_MiktarOndalikGetir(scn, trn, m_strBirim1, m_intOndalikMiktar1);
             m_intOndalikMiktar2 = priraTia.Araclar.PrmStk_MiktarOndalikGetir(scn, trn, m_strBirim2, m_intOndalikMiktar2);
             FillDummy(m_blnBayatStok, m_lngStokID, m_lngDepoID, m_lngKarsiDepoID, m_strGC, m_dblMiktar2, m_dtmTarih);
-            return (new priraTia.ResultInfo(true, Tem, null));
+            return (new priraTia.ResultInfo(true, strResult, null));
         }
 
         public priraTia.ResultInfo Save(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn)
@@ -1423,17 +1423,17 @@ namespace pumaStok
                 return (new priraTia.ResultInfo(false, "SistemKilit", null));
             }
 
-            string Tem;
-            string Yaz;
-            bool Update = false;
+            string strResult;
+            string strSelect;
+            bool blnUpdate = false;
             System.Data.SqlClient.SqlDataAdapter da;
             System.Data.SqlClient.SqlCommandBuilder cb;
             System.Data.DataTable dt = new System.Data.DataTable();
             System.Data.DataRow dr;
 
-            Tem = "";
-            Yaz = "select * from StokHareket where ID=" + m_lngID.ToString();
-            da = new System.Data.SqlClient.SqlDataAdapter(Yaz, scn);
+            strResult = "";
+            strSelect = "select * from StokHareket where ID=" + m_lngID.ToString();
+            da = new System.Data.SqlClient.SqlDataAdapter(strSelect, scn);
             cb = new System.Data.SqlClient.SqlCommandBuilder(da);
             da.SelectCommand.Transaction = trn;
             try
@@ -1449,7 +1449,7 @@ namespace pumaStok
             }
             if (dt.Rows.Count <= 0)
             {
-                Tem = "DB.SqlInsert";
+                strResult = "DB.SqlInsert";
                 da.InsertCommand = cb.GetInsertCommand();
                 da.InsertCommand.Transaction = trn;
                 dr = dt.NewRow();
@@ -1479,8 +1479,8 @@ namespace pumaStok
                         }
                     }
                 }
-                Tem = "DB.SqlUpdate";
-                Update = true;
+                strResult = "DB.SqlUpdate";
+                blnUpdate = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
@@ -1554,7 +1554,7 @@ namespace pumaStok
             dr["StokKriter8"] = m_strStokKriter8;
             dr["StokKriter9"] = m_strStokKriter9;
             dr["StokKriter10"] = m_strStokKriter10;
-            if (!Update)
+            if (!blnUpdate)
             {
                 dt.Rows.Add(dr);
             }
@@ -1568,7 +1568,7 @@ namespace pumaStok
                 dt.Dispose();
                 cb.Dispose();
                 da.Dispose();
-                return (new priraTia.ResultInfo(false, Tem, se));
+                return (new priraTia.ResultInfo(false, strResult, se));
             }
             dt.Dispose();
             cb.Dispose();
