@@ -1158,29 +1158,29 @@ namespace pumaStok
 
         private void IskontoHesapla()
         {
-            double Tem = 0;
-            bool _Yuzde;
+            double dblBrutTutar = 0;
+            bool blnYuzde;
             if (m_blnHesapBirim2)
             {
-                Tem = m_dblDFiyat * m_dblMiktar2;
+                dblBrutTutar = m_dblDFiyat * m_dblMiktar2;
             }
             else
             {
-                Tem = m_dblDFiyat * m_dblMiktar1;
+                dblBrutTutar = m_dblDFiyat * m_dblMiktar1;
             }
-            _Yuzde = m_dblIskontoYuzde > 0;
+            blnYuzde = m_dblIskontoYuzde > 0;
             if (m_blnKDVDahil)
             {
-                Tem = Tem / (1 + (m_dblKDVYuzde / 100));
+                dblBrutTutar = dblBrutTutar / (1 + (m_dblKDVYuzde / 100));
             }
-            if (_Yuzde)
+            if (blnYuzde)
             {
-                m_dblDIskontoTutar = Tem * m_dblIskontoYuzde / 100;
+                m_dblDIskontoTutar = dblBrutTutar * m_dblIskontoYuzde / 100;
             }
             else
             {
-                if (Tem != 0)
-                    m_dblIskontoYuzde = m_dblDIskontoTutar / Tem * 100;
+                if (dblBrutTutar != 0)
+                    m_dblIskontoYuzde = m_dblDIskontoTutar / dblBrutTutar * 100;
             }
             m_dblIskontoTutar = m_dblDIskontoTutar * m_dblKur;
             m_dblDIskontoTutar = priraTia.Araclar.SayiYuvarla(m_dblDIskontoTutar, m_intOndalikTutar);
