@@ -1597,7 +1597,7 @@ namespace pumaStok
             }
             if (LID != null && LID != DBNull.Value)
             {
-                m_lngID = (long)Convert.ToInt64(LID);
+                m_lngID = Convert.ToInt64(LID);
             }
             if (m_lngID == 0)
             {
@@ -1709,7 +1709,7 @@ namespace pumaStok
                 }
                 if (LID != null && LID != DBNull.Value)
                 {
-                    KHID = (long)Convert.ToInt64(LID);
+                    KHID = Convert.ToInt64(LID);
                 }
                 cmd.CommandText = "delete from StokHareket where KaynakTip='KarsiHareket' and KaynakID=" + m_lngID.ToString() + ";";
                 try
@@ -1882,10 +1882,7 @@ namespace pumaStok
 
         public long InUse(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn)
         {
-            long retval;
-
-            retval = 0;
-            return (retval);
+            return 0;
         }
 
         public priraTia.ResultInfo Delete(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn)
@@ -1945,7 +1942,7 @@ namespace pumaStok
                 }
                 if (LID != null && LID != DBNull.Value)
                 {
-                    KHID = (long)Convert.ToInt64(LID);
+                    KHID = Convert.ToInt64(LID);
                 }
                 cmd.CommandText = "delete from StokHareket where KaynakTip='KarsiHareket' and KaynakID=" + m_lngID.ToString() + ";";
                 try
