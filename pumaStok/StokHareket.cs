@@ -1795,7 +1795,7 @@ namespace pumaStok
             {
                 string TKaynakTip;
                 if (m_blnBayat) { TKaynakTip = "GHK_HBC_Satis"; } else { TKaynakTip = "GHK_HTC_Satis"; }
-                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH.620", this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
+                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH." + ((int)StokIslemTipi.Satis).ToString(), this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
                 if (m_dtmTarih.Date <= NI.Tarih.Date)
                 {
                     StokHareket SH = new StokHareket();
@@ -1985,7 +1985,7 @@ namespace pumaStok
             {
                 string TKaynakTip;
                 if (m_blnBayat) { TKaynakTip = "GHK_HBC_Satis"; } else { TKaynakTip = "GHK_HTC_Satis"; }
-                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH.620", this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
+                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH." + ((int)StokIslemTipi.Satis).ToString(), this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
                 if (m_dtmTrh.Date <= NI.Tarih.Date)
                 {
                     StokHareket SH = new StokHareket();
