@@ -121,7 +121,7 @@ namespace pumaStok
         private string m_strStokKriter9;
         private string m_strStokKriter10;
 
-        // Property tanýmlamalarý
+        // Property tanımlamaları
         public long ID
         {
             get
@@ -1238,7 +1238,7 @@ namespace pumaStok
             VergiDuzelt();
         }
 
-        // Vergiler üstünden iţlem yapýldýđýnda fiyatlarýn dengede kalmasý için
+        // Vergiler üstünden işlem yapıldığında fiyatların dengede kalması için
         private void VergiDuzelt()
         {
             m_dblDKDVTutar = priraTia.Araclar.SayiYuvarla(m_dblDKDVTutar, m_intOndalikTutar);
@@ -1276,7 +1276,7 @@ namespace pumaStok
         }
 
 
-        // Yapýcýlar ve Yýkýcýlar
+        // Yapıcılar ve Yıkıcılar
         public StokHareket()
         {
             Init();
@@ -1688,7 +1688,7 @@ namespace pumaStok
                 return (ReturnCode);
             }
 
-            //Karţý Hareketi Kaydet
+            //Karşı Hareketi Kaydet
             if (m_blnKarsiHareket)
             {
                 long KHID;
@@ -1847,7 +1847,7 @@ namespace pumaStok
                 }
             }
 
-            // Stok iţlemi ve Stok Son Hareket Tarih için Nesne güncelleme
+            // Stok işlemi ve Stok Son Hareket Tarih için Nesne güncelleme
             priraTia.NesneIslem NI2;
             string TNT;
             NI2 = null;
