@@ -335,7 +335,6 @@ namespace pumaStok
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
             if (GC == "Giris") { sql += " and IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             sql += " and (Tarih between '" + Baslangic.ToString("yyyy-MM-dd") + "' and '" + Bitis.ToString("yyyy-MM-dd") + "')";
             StokHareketList SHList = new StokHareketList();
@@ -377,8 +376,6 @@ namespace pumaStok
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
@@ -424,8 +421,6 @@ namespace pumaStok
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
@@ -470,8 +465,6 @@ namespace pumaStok
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
@@ -517,8 +510,6 @@ namespace pumaStok
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
