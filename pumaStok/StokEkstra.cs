@@ -893,7 +893,7 @@ namespace pumaStok
                 }
             }
 
-            double uretToplam = Araclar.ToplamGetir(scn, trn, "Miktar2", "StokHareket", "IslemTipi=610 and GC='Giris' and BayatStok=0 and Tarih<='" + Tarih.ToString("yyyy-MM-dd") + "' and StokID=" + StokID.ToString());
+            double uretToplam = Araclar.ToplamGetir(scn, trn, "Miktar2", "StokHareket", "IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString() + " and GC='Giris' and BayatStok=0 and Tarih<='" + Tarih.ToString("yyyy-MM-dd") + "' and StokID=" + StokID.ToString());
             //kapanış tarihine kadar olan ortalama giriş fiyatı
             if (uretToplam > 0)
             {
