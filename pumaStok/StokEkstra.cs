@@ -280,8 +280,8 @@ namespace pumaStok
         {
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
             foreach (StokHareket SH in SHList)  //tüm döküman kalemleri tarandırılıyor
             {
@@ -305,7 +305,7 @@ namespace pumaStok
                             { tutar = tutar + (SH.Miktar2 * unitFiy); }
                             else
                             { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                            ristotop = ristotop + SH.Miktar2;
+                            toplamMiktar = toplamMiktar + SH.Miktar2;
                         }
                         if (SH.GC == "Giris")
                         {
@@ -313,13 +313,13 @@ namespace pumaStok
                             { tutar = tutar - (SH.Miktar2 * unitFiy); }
                             else
                             { tutar = tutar - (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                            ristotop = ristotop - SH.Miktar2;
+                            toplamMiktar = toplamMiktar - SH.Miktar2;
                         }
                     }
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
-            return riston;
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
+            return ortalamaFiyat;
         }
 
         //ortalama miktar hesabının yapıldığı kısımdır
@@ -328,8 +328,8 @@ namespace pumaStok
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
@@ -356,10 +356,10 @@ namespace pumaStok
                 { tutar = tutar + (SH.Miktar2 * unitFiy); }
                 else
                 { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                ristotop = ristotop + SH.Miktar2;
+                toplamMiktar = toplamMiktar + SH.Miktar2;
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
-            return riston;
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
+            return ortalamaFiyat;
         }
 
         //update version for taking into account of quantity weighted average
@@ -368,8 +368,8 @@ namespace pumaStok
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
@@ -383,7 +383,7 @@ namespace pumaStok
             //ilk adımda miktar ve fiyatların toplamları alınıyor
             foreach (StokHareket SH in SHList)  //tüm döküman kalemleri tarandırılıyor
             {
-                if (ristotop < Miktar)
+                if (toplamMiktar < Miktar)
                 {
                     double unitFiy = 0;
                     if (SH.HesapBirim2)
@@ -399,12 +399,12 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
 
         //update version for taking into account of quantity weighted average at a specified date
@@ -413,8 +413,8 @@ namespace pumaStok
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0" + " and Tarih<'" + Tarih.AddDays(1).ToString("yyyy-MM-dd") + "'";
@@ -428,7 +428,7 @@ namespace pumaStok
             //ilk adımda miktar ve fiyatların toplamları alınıyor
             foreach (StokHareket SH in SHList)  //tüm döküman kalemleri tarandırılıyor
             {
-                if (ristotop < Miktar)
+                if (toplamMiktar < Miktar)
                 {
                     double unitFiy = 0;
                     if (SH.HesapBirim2)
@@ -444,20 +444,20 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
         public static double OrtalamaFiyatHesaplaKalem(SqlConnection scn, SqlTransaction trn, long StokID, string GC, int KalemSayi)
         {
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
             int kalemno = 1;
 
@@ -489,20 +489,20 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
         public static double OrtalamaFiyatHesaplaKalem(SqlConnection scn, SqlTransaction trn, long StokID, string GC, int KalemSayi, DateTime Bitis)
         {
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
             int kalemno = 1;
 
@@ -534,12 +534,12 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
 
         #endregion
