@@ -881,9 +881,9 @@ namespace pumaStok
             double miktar = 0;
 
             //önce araştırma son tarihine kadar mali müşavirden alınmış olabilecek maliyet değerleri
-            string ekebit = "(MaliyetYil<" + Tarih.Year.ToString() + " or (MaliyetYil=" + Tarih.Year.ToString() + " and MaliyetAy<=" + Tarih.Month.ToString() + ")) and UrunID=" + StokID.ToString();
+            string sql = "(MaliyetYil<" + Tarih.Year.ToString() + " or (MaliyetYil=" + Tarih.Year.ToString() + " and MaliyetAy<=" + Tarih.Month.ToString() + ")) and UrunID=" + StokID.ToString();
             MaliyetSonucList MSlist = new MaliyetSonucList();
-            MSlist.Load(scn, trn, ekebit, "MaliyetYil,MaliyetAy");
+            MSlist.Load(scn, trn, sql, "MaliyetYil,MaliyetAy");
             foreach (MaliyetSonuc ms in MSlist)
             {
                 if (ms.Uretilen > 0)
