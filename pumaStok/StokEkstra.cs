@@ -163,14 +163,14 @@ namespace pumaStok
         {
             StokFiyat SF = null;
             int vade = 0;
-            DateTime d3 = new DateTime(1900, 1, 1, 0, 0, 0);
+            DateTime sonBaslangic = new DateTime(1900, 1, 1, 0, 0, 0);
 
             if (CariID > 0)    //hem vade hem de zaman dilimi uygun olan fiyat listesi elemanı bulunmaya çalışılıyor
             {
                 #region Cariye göre vadeli fiyat taraması
                 vade = VadeBul(FiyatListe, IslemTipi, ListeNo, VadeGun, StokID, CariID, Tarih, BayatStok, ParaBirimi, StokBirim);
                 //bulunan vade üzerinden referanslı tarama         
-                d3 = new DateTime(1900, 1, 1, 0, 0, 0);
+                sonBaslangic = new DateTime(1900, 1, 1, 0, 0, 0);
                 foreach (StokFiyat SF2 in FiyatListe)
                 {
                     if ((SF2.IslemTipi == IslemTipi) && (SF2.ListeNo == ListeNo) && (SF2.VadeGun == vade)
@@ -181,9 +181,9 @@ namespace pumaStok
                         {
                             if (Tarih.Date <= SF2.Bitis.Date)
                             {
-                                if (SF2.Baslangic.Date > d3.Date)
+                                if (SF2.Baslangic.Date > sonBaslangic.Date)
                                 {
-                                    d3 = SF2.Baslangic.Date;
+                                    sonBaslangic = SF2.Baslangic.Date;
                                     SF = SF2;
                                 }
                             }
@@ -198,7 +198,7 @@ namespace pumaStok
                 #region Genel vadeli fiyat taraması
                 vade = VadeBul(FiyatListe, IslemTipi, ListeNo, VadeGun, StokID, 0, Tarih, BayatStok, ParaBirimi, StokBirim);
                 //bulunan vade üzerinden referanslı tarama
-                d3 = new DateTime(1900, 1, 1, 0, 0, 0);
+                sonBaslangic = new DateTime(1900, 1, 1, 0, 0, 0);
                 foreach (StokFiyat sf2 in FiyatListe)
                 {
                     if ((sf2.IslemTipi == IslemTipi) && (sf2.ListeNo == ListeNo) && (sf2.VadeGun == vade) && (sf2.CariID == 0) && (sf2.StokID == StokID) && (sf2.BayatStok == BayatStok) && (sf2.ParaBirimi == ParaBirimi) && (sf2.StokBirim == StokBirim))
@@ -207,9 +207,9 @@ namespace pumaStok
                         {
                             if (Tarih.Date <= sf2.Bitis.Date)
                             {
-                                if (sf2.Baslangic.Date > d3.Date)
+                                if (sf2.Baslangic.Date > sonBaslangic.Date)
                                 {
-                                    d3 = sf2.Baslangic.Date;
+                                    sonBaslangic = sf2.Baslangic.Date;
                                     SF = sf2;
                                 }
                             }
