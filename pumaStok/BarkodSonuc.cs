@@ -64,7 +64,7 @@ namespace pumaStok
             string strOutput = "";
             for (int i = 0; i < BarkodFormat.Length; i++)
             {
-                if (BarkodFormat.ToCharArray()[i] == Maske)
+                if (BarkodFormat[i] == Maske)
                 {
                     if (i < BarkodData.Length)
                         strOutput = strOutput + BarkodData.Substring(i, 1);
