@@ -1605,7 +1605,6 @@ namespace pumaStok
                 return (new priraTia.ResultInfo(false, "0 ID", null));
             }
             priraTia.ResultInfo ReturnCode;
-            ReturnCode = new priraTia.ResultInfo(true, "", null);
 
             //Stok Durumu Kaydet
             ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTrh, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
@@ -1957,7 +1956,6 @@ namespace pumaStok
             }
             cmd.Dispose();
             priraTia.ResultInfo ReturnCode;
-            ReturnCode = new priraTia.ResultInfo(true, "", null);
 
             //Stok Durumu Bas
             ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTrh, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
