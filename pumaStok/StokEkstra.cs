@@ -58,7 +58,7 @@ namespace pumaStok
             DataTable dt = new DataTable();
             SqlDataAdapter da = new SqlDataAdapter(sql, scn);
             da.SelectCommand.Transaction = trn;
-            da.SelectCommand.Parameters.AddWithValue("@Islem", (object)Islem ?? "");
+            da.SelectCommand.Parameters.AddWithValue("@Islem", Islem ?? "");
             try { da.Fill(dt); }
             catch { dt.Dispose(); da.Dispose(); return sk_liste; }
             da.Dispose();
@@ -1407,8 +1407,8 @@ namespace pumaStok
             object obj = null;
             long PartiNo = 1;
             SqlCommand cmd = new SqlCommand("select max(KaynakID)+1 from StokHareket where GC=@GC and KaynakTip=@KaynakTip and Tarih>='" + Tarih.ToString("yyyy-MM-dd") + "' and Tarih<'" + Tarih.AddDays(1).ToString("yyyy-MM-dd") + "'", scn, trn);
-            cmd.Parameters.AddWithValue("@GC", (object)GC ?? "");
-            cmd.Parameters.AddWithValue("@KaynakTip", (object)KaynakTip ?? "");
+            cmd.Parameters.AddWithValue("@GC", GC ?? "");
+            cmd.Parameters.AddWithValue("@KaynakTip", KaynakTip ?? "");
             try { obj = cmd.ExecuteScalar(); }
             catch { PartiNo = 0; obj = null; }
             if ((obj != null) && (obj != DBNull.Value)) { PartiNo = System.Convert.ToInt64(obj); }
