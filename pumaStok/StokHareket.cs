@@ -1848,12 +1848,12 @@ namespace pumaStok
 
             // Stok işlemi ve Stok Son Hareket Tarih için Nesne güncelleme
             priraTia.NesneIslem NI2;
-            string TNT;
+            string strIslemKod;
             NI2 = null;
-            TNT = "SH." + ((int)m_objIslemTipi).ToString();
+            strIslemKod = "SH." + ((int)m_objIslemTipi).ToString();
             if (ReturnCode.Success && m_strKaynakTip != "KarsiHareket" && m_lngStokID > 0)
             {
-                NI2 = new priraTia.NesneIslem(scn, trn, TNT, m_lngStokID, m_lngDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
+                NI2 = new priraTia.NesneIslem(scn, trn, strIslemKod, m_lngStokID, m_lngDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
                 if (m_dtmTarih.Date > NI2.Tarih.Date)
                 {
                     NI2.Tarih = m_dtmTarih;
@@ -1861,7 +1861,7 @@ namespace pumaStok
                 }
                 if (m_lngKarsiDepoID > 0 && ReturnCode.Success)
                 {
-                    NI2 = new priraTia.NesneIslem(scn, trn, TNT, m_lngStokID, m_lngKarsiDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
+                    NI2 = new priraTia.NesneIslem(scn, trn, strIslemKod, m_lngStokID, m_lngKarsiDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
                     if (m_dtmTarih.Date > NI2.Tarih.Date)
                     {
                         NI2.Tarih = m_dtmTarih;
