@@ -58,7 +58,7 @@ namespace pumaStok
             DataTable dt = new DataTable();
             SqlDataAdapter da = new SqlDataAdapter(sql, scn);
             da.SelectCommand.Transaction = trn;
-            da.SelectCommand.Parameters.AddWithValue("@Islem", (object)Islem ?? "");
+            da.SelectCommand.Parameters.AddWithValue("@Islem", Islem ?? "");
             try { da.Fill(dt); }
             catch { dt.Dispose(); da.Dispose(); return sk_liste; }
             da.Dispose();
@@ -163,14 +163,14 @@ namespace pumaStok
         {
             StokFiyat SF = null;
             int vade = 0;
-            DateTime d3 = new DateTime(1900, 1, 1, 0, 0, 0);
+            DateTime sonBaslangic = new DateTime(1900, 1, 1, 0, 0, 0);
 
             if (CariID > 0)    //hem vade hem de zaman dilimi uygun olan fiyat listesi elemanı bulunmaya çalışılıyor
             {
                 #region Cariye göre vadeli fiyat taraması
                 vade = VadeBul(FiyatListe, IslemTipi, ListeNo, VadeGun, StokID, CariID, Tarih, BayatStok, ParaBirimi, StokBirim);
                 //bulunan vade üzerinden referanslı tarama         
-                d3 = new DateTime(1900, 1, 1, 0, 0, 0);
+                sonBaslangic = new DateTime(1900, 1, 1, 0, 0, 0);
                 foreach (StokFiyat SF2 in FiyatListe)
                 {
                     if ((SF2.IslemTipi == IslemTipi) && (SF2.ListeNo == ListeNo) && (SF2.VadeGun == vade)
@@ -181,9 +181,9 @@ namespace pumaStok
                         {
                             if (Tarih.Date <= SF2.Bitis.Date)
                             {
-                                if (SF2.Baslangic.Date > d3.Date)
+                                if (SF2.Baslangic.Date > sonBaslangic.Date)
                                 {
-                                    d3 = SF2.Baslangic.Date;
+                                    sonBaslangic = SF2.Baslangic.Date;
                                     SF = SF2;
                                 }
                             }
@@ -198,7 +198,7 @@ namespace pumaStok
                 #region Genel vadeli fiyat taraması
                 vade = VadeBul(FiyatListe, IslemTipi, ListeNo, VadeGun, StokID, 0, Tarih, BayatStok, ParaBirimi, StokBirim);
                 //bulunan vade üzerinden referanslı tarama
-                d3 = new DateTime(1900, 1, 1, 0, 0, 0);
+                sonBaslangic = new DateTime(1900, 1, 1, 0, 0, 0);
                 foreach (StokFiyat sf2 in FiyatListe)
                 {
                     if ((sf2.IslemTipi == IslemTipi) && (sf2.ListeNo == ListeNo) && (sf2.VadeGun == vade) && (sf2.CariID == 0) && (sf2.StokID == StokID) && (sf2.BayatStok == BayatStok) && (sf2.ParaBirimi == ParaBirimi) && (sf2.StokBirim == StokBirim))
@@ -207,9 +207,9 @@ namespace pumaStok
                         {
                             if (Tarih.Date <= sf2.Bitis.Date)
                             {
-                                if (sf2.Baslangic.Date > d3.Date)
+                                if (sf2.Baslangic.Date > sonBaslangic.Date)
                                 {
-                                    d3 = sf2.Baslangic.Date;
+                                    sonBaslangic = sf2.Baslangic.Date;
                                     SF = sf2;
                                 }
                             }
@@ -280,8 +280,8 @@ namespace pumaStok
         {
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
             foreach (StokHareket SH in SHList)  //tüm döküman kalemleri tarandırılıyor
             {
@@ -305,7 +305,7 @@ namespace pumaStok
                             { tutar = tutar + (SH.Miktar2 * unitFiy); }
                             else
                             { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                            ristotop = ristotop + SH.Miktar2;
+                            toplamMiktar = toplamMiktar + SH.Miktar2;
                         }
                         if (SH.GC == "Giris")
                         {
@@ -313,13 +313,13 @@ namespace pumaStok
                             { tutar = tutar - (SH.Miktar2 * unitFiy); }
                             else
                             { tutar = tutar - (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                            ristotop = ristotop - SH.Miktar2;
+                            toplamMiktar = toplamMiktar - SH.Miktar2;
                         }
                     }
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
-            return riston;
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
+            return ortalamaFiyat;
         }
 
         //ortalama miktar hesabının yapıldığı kısımdır
@@ -328,14 +328,13 @@ namespace pumaStok
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
             if (GC == "Giris") { sql += " and IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             sql += " and (Tarih between '" + Baslangic.ToString("yyyy-MM-dd") + "' and '" + Bitis.ToString("yyyy-MM-dd") + "')";
             StokHareketList SHList = new StokHareketList();
@@ -357,10 +356,10 @@ namespace pumaStok
                 { tutar = tutar + (SH.Miktar2 * unitFiy); }
                 else
                 { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                ristotop = ristotop + SH.Miktar2;
+                toplamMiktar = toplamMiktar + SH.Miktar2;
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
-            return riston;
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
+            return ortalamaFiyat;
         }
 
         //update version for taking into account of quantity weighted average
@@ -369,16 +368,14 @@ namespace pumaStok
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0";
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
@@ -386,7 +383,7 @@ namespace pumaStok
             //ilk adımda miktar ve fiyatların toplamları alınıyor
             foreach (StokHareket SH in SHList)  //tüm döküman kalemleri tarandırılıyor
             {
-                if (ristotop < Miktar)
+                if (toplamMiktar < Miktar)
                 {
                     double unitFiy = 0;
                     if (SH.HesapBirim2)
@@ -402,12 +399,12 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
 
         //update version for taking into account of quantity weighted average at a specified date
@@ -416,16 +413,14 @@ namespace pumaStok
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
 
             string sql = "StokID=" + StokID.ToString() + " and GC='" + SqlMetin(GC) + "' and Fiyat>0 and Miktar1<>0 and Miktar2<>0" + " and Tarih<'" + Tarih.AddDays(1).ToString("yyyy-MM-dd") + "'";
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
@@ -433,7 +428,7 @@ namespace pumaStok
             //ilk adımda miktar ve fiyatların toplamları alınıyor
             foreach (StokHareket SH in SHList)  //tüm döküman kalemleri tarandırılıyor
             {
-                if (ristotop < Miktar)
+                if (toplamMiktar < Miktar)
                 {
                     double unitFiy = 0;
                     if (SH.HesapBirim2)
@@ -449,20 +444,20 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
         public static double OrtalamaFiyatHesaplaKalem(SqlConnection scn, SqlTransaction trn, long StokID, string GC, int KalemSayi)
         {
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
             int kalemno = 1;
 
@@ -470,8 +465,6 @@ namespace pumaStok
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
@@ -496,20 +489,20 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
         public static double OrtalamaFiyatHesaplaKalem(SqlConnection scn, SqlTransaction trn, long StokID, string GC, int KalemSayi, DateTime Bitis)
         {
             //Ord_i = Toplam Hareket Tutarı_i /  Toplam Miktar_i
             //Ord_i+1 = (Toplam Hareket TUtarı_i + Hareket Tutarı_i+1)/(Toplam Miktar_i + Miktar_i+1)
 
-            double ristotop = 0;
-            double riston = 0;
+            double toplamMiktar = 0;
+            double ortalamaFiyat = 0;
             double tutar = 0;
             int kalemno = 1;
 
@@ -517,8 +510,6 @@ namespace pumaStok
             if (GC == "Giris") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString(); }
             if (GC == "Giris") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString() + ")"; }
             if (GC == "Cikis") { sql += " and (IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
-            if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.Satis).ToString(); }
             if (GC == "Cikis") { sql += " or IslemTipi=" + ((int)StokHareket.StokIslemTipi.SatisIade).ToString() + ")"; }
             StokHareketList SHList = new StokHareketList();
             SHList.Load(scn, trn, sql, "Tarih desc");
@@ -543,12 +534,12 @@ namespace pumaStok
                     { tutar = tutar + (SH.Miktar2 * unitFiy); }
                     else
                     { tutar = tutar + (SH.Miktar2 * (SH.Fiyat * (SH.Miktar1 / SH.Miktar2))); }
-                    ristotop = ristotop + SH.Miktar2;
+                    toplamMiktar = toplamMiktar + SH.Miktar2;
                 }
             }
-            if (ristotop > 0) { riston = tutar / ristotop; }
+            if (toplamMiktar > 0) { ortalamaFiyat = tutar / toplamMiktar; }
 
-            return riston;
+            return ortalamaFiyat;
         }
 
         #endregion
@@ -647,7 +638,7 @@ namespace pumaStok
 
                 if (SFList.Count > 0)   //en son fiyat bulunmuş demektir
                 {
-                    StokFiyat SF = (StokFiyat)SFList.ToArray()[0];
+                    StokFiyat SF = SFList.ToArray()[0];
                     StokSonFiyat SFSon = new StokSonFiyat(scn, trn, SF.IslemTipi, SF.ListeNo, SF.VadeGun, SF.CariID, SF.StokID, SF.BayatStok, SF.StokBirim, SF.ParaBirimi);
                     if (SF.Fiyat == 0)   //Son Fiyat Nesnesi Sıfır ise Sil
                     {
@@ -890,9 +881,9 @@ namespace pumaStok
             double miktar = 0;
 
             //önce araştırma son tarihine kadar mali müşavirden alınmış olabilecek maliyet değerleri
-            string ekebit = "(MaliyetYil<" + Tarih.Year.ToString() + " or (MaliyetYil=" + Tarih.Year.ToString() + " and MaliyetAy<=" + Tarih.Month.ToString() + ")) and UrunID=" + StokID.ToString();
+            string sql = "(MaliyetYil<" + Tarih.Year.ToString() + " or (MaliyetYil=" + Tarih.Year.ToString() + " and MaliyetAy<=" + Tarih.Month.ToString() + ")) and UrunID=" + StokID.ToString();
             MaliyetSonucList MSlist = new MaliyetSonucList();
-            MSlist.Load(scn, trn, ekebit, "MaliyetYil,MaliyetAy");
+            MSlist.Load(scn, trn, sql, "MaliyetYil,MaliyetAy");
             foreach (MaliyetSonuc ms in MSlist)
             {
                 if (ms.Uretilen > 0)
@@ -902,7 +893,7 @@ namespace pumaStok
                 }
             }
 
-            double uretToplam = Araclar.ToplamGetir(scn, trn, "Miktar2", "StokHareket", "IslemTipi=610 and GC='Giris' and BayatStok=0 and Tarih<='" + Tarih.ToString("yyyy-MM-dd") + "' and StokID=" + StokID.ToString());
+            double uretToplam = Araclar.ToplamGetir(scn, trn, "Miktar2", "StokHareket", "IslemTipi=" + ((int)StokHareket.StokIslemTipi.Alis).ToString() + " and GC='Giris' and BayatStok=0 and Tarih<='" + Tarih.ToString("yyyy-MM-dd") + "' and StokID=" + StokID.ToString());
             //kapanış tarihine kadar olan ortalama giriş fiyatı
             if (uretToplam > 0)
             {
@@ -962,7 +953,7 @@ namespace pumaStok
             NBlist.Load(scn, trn, "Modul='MaliyetFiyat' and NesneTip='Stok' and NesneID=" + StokID.ToString() + " and BilgiNo<=" + BilgiNo.ToString(), "BilgiNo desc");
             if (NBlist.Count > 0)
             {
-                sayi = ((NesneBilgi)NBlist.ToArray()[0]).SayisalDeger;
+                sayi = NBlist.ToArray()[0].SayisalDeger;
             }
             return sayi;
         }
@@ -1416,8 +1407,8 @@ namespace pumaStok
             object obj = null;
             long PartiNo = 1;
             SqlCommand cmd = new SqlCommand("select max(KaynakID)+1 from StokHareket where GC=@GC and KaynakTip=@KaynakTip and Tarih>='" + Tarih.ToString("yyyy-MM-dd") + "' and Tarih<'" + Tarih.AddDays(1).ToString("yyyy-MM-dd") + "'", scn, trn);
-            cmd.Parameters.AddWithValue("@GC", (object)GC ?? "");
-            cmd.Parameters.AddWithValue("@KaynakTip", (object)KaynakTip ?? "");
+            cmd.Parameters.AddWithValue("@GC", GC ?? "");
+            cmd.Parameters.AddWithValue("@KaynakTip", KaynakTip ?? "");
             try { obj = cmd.ExecuteScalar(); }
             catch { PartiNo = 0; obj = null; }
             if ((obj != null) && (obj != DBNull.Value)) { PartiNo = System.Convert.ToInt64(obj); }

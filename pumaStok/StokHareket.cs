@@ -121,7 +121,7 @@ namespace pumaStok
         private string m_strStokKriter9;
         private string m_strStokKriter10;
 
-        // Property tanýmlamalarý
+        // Property tanımlamaları
         public long ID
         {
             get
@@ -1158,29 +1158,29 @@ namespace pumaStok
 
         private void IskontoHesapla()
         {
-            double Tem = 0;
-            bool _Yuzde;
+            double dblBrutTutar = 0;
+            bool blnYuzde;
             if (m_blnHesapBirim2)
             {
-                Tem = m_dblDFiyat * m_dblMiktar2;
+                dblBrutTutar = m_dblDFiyat * m_dblMiktar2;
             }
             else
             {
-                Tem = m_dblDFiyat * m_dblMiktar1;
+                dblBrutTutar = m_dblDFiyat * m_dblMiktar1;
             }
-            _Yuzde = m_dblIskontoYuzde > 0;
+            blnYuzde = m_dblIskontoYuzde > 0;
             if (m_blnKDVDahil)
             {
-                Tem = Tem / (1 + (m_dblKDVYuzde / 100));
+                dblBrutTutar = dblBrutTutar / (1 + (m_dblKDVYuzde / 100));
             }
-            if (_Yuzde)
+            if (blnYuzde)
             {
-                m_dblDIskontoTutar = Tem * m_dblIskontoYuzde / 100;
+                m_dblDIskontoTutar = dblBrutTutar * m_dblIskontoYuzde / 100;
             }
             else
             {
-                if (Tem != 0)
-                    m_dblIskontoYuzde = m_dblDIskontoTutar / Tem * 100;
+                if (dblBrutTutar != 0)
+                    m_dblIskontoYuzde = m_dblDIskontoTutar / dblBrutTutar * 100;
             }
             m_dblIskontoTutar = m_dblDIskontoTutar * m_dblKur;
             m_dblDIskontoTutar = priraTia.Araclar.SayiYuvarla(m_dblDIskontoTutar, m_intOndalikTutar);
@@ -1238,7 +1238,7 @@ namespace pumaStok
             VergiDuzelt();
         }
 
-        // Vergiler üstünden iţlem yapýldýđýnda fiyatlarýn dengede kalmasý için
+        // Vergiler üstünden işlem yapıldığında fiyatların dengede kalması için
         private void VergiDuzelt()
         {
             m_dblDKDVTutar = priraTia.Araclar.SayiYuvarla(m_dblDKDVTutar, m_intOndalikTutar);
@@ -1276,7 +1276,7 @@ namespace pumaStok
         }
 
 
-        // Yapýcýlar ve Yýkýcýlar
+        // Yapıcılar ve Yıkıcılar
         public StokHareket()
         {
             Init();
@@ -1296,19 +1296,19 @@ namespace pumaStok
         //Methods
         public priraTia.ResultInfo Load(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn, string SqlWhere)
         {
-            string Tem;
-            string Yaz;
+            string strResult;
+            string strSelect;
             System.Data.SqlClient.SqlCommand dCommand;
             System.Data.SqlClient.SqlDataReader dr;
 
-            Tem = "";
-            Yaz = "select * from StokHareket";
+            strResult = "";
+            strSelect = "select * from StokHareket";
             if (SqlWhere != "")
             {
-                Yaz += " where " + SqlWhere;
+                strSelect += " where " + SqlWhere;
             }
-            Yaz += ";";
-            dCommand = new System.Data.SqlClient.SqlCommand(Yaz, scn, trn);
+            strSelect += ";";
+            dCommand = new System.Data.SqlClient.SqlCommand(strSelect, scn, trn);
             try
             {
                 dr = dCommand.ExecuteReader();
@@ -1320,7 +1320,7 @@ namespace pumaStok
             }
             if (dr.Read())
             {
-                Tem = "Data.Found";
+                strResult = "Data.Found";
                 if (dr["ID"] != System.DBNull.Value) { m_lngID = (long)dr["ID"]; }
                 if (dr["Tarih"] != System.DBNull.Value) { m_dtmTarih = (DateTime)dr["Tarih"]; }
                 if (dr["IslemTipi"] != System.DBNull.Value) { m_objIslemTipi = (StokHareket.StokIslemTipi)dr["IslemTipi"]; }
@@ -1394,14 +1394,14 @@ namespace pumaStok
             }
             else
             {
-                Tem = "Data.NotFound";
+                strResult = "Data.NotFound";
             }
             dr.Close();
             dr.Dispose();
             m_intOndalikMiktar1 = priraTia.Araclar.PrmStk_MiktarOndalikGetir(scn, trn, m_strBirim1, m_intOndalikMiktar1);
             m_intOndalikMiktar2 = priraTia.Araclar.PrmStk_MiktarOndalikGetir(scn, trn, m_strBirim2, m_intOndalikMiktar2);
             FillDummy(m_blnBayatStok, m_lngStokID, m_lngDepoID, m_lngKarsiDepoID, m_strGC, m_dblMiktar2, m_dtmTarih);
-            return (new priraTia.ResultInfo(true, Tem, null));
+            return (new priraTia.ResultInfo(true, strResult, null));
         }
 
         public priraTia.ResultInfo Save(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn)
@@ -1423,17 +1423,17 @@ namespace pumaStok
                 return (new priraTia.ResultInfo(false, "SistemKilit", null));
             }
 
-            string Tem;
-            string Yaz;
-            bool Update = false;
+            string strResult;
+            string strSelect;
+            bool blnUpdate = false;
             System.Data.SqlClient.SqlDataAdapter da;
             System.Data.SqlClient.SqlCommandBuilder cb;
             System.Data.DataTable dt = new System.Data.DataTable();
             System.Data.DataRow dr;
 
-            Tem = "";
-            Yaz = "select * from StokHareket where ID=" + m_lngID.ToString();
-            da = new System.Data.SqlClient.SqlDataAdapter(Yaz, scn);
+            strResult = "";
+            strSelect = "select * from StokHareket where ID=" + m_lngID.ToString();
+            da = new System.Data.SqlClient.SqlDataAdapter(strSelect, scn);
             cb = new System.Data.SqlClient.SqlCommandBuilder(da);
             da.SelectCommand.Transaction = trn;
             try
@@ -1449,7 +1449,7 @@ namespace pumaStok
             }
             if (dt.Rows.Count <= 0)
             {
-                Tem = "DB.SqlInsert";
+                strResult = "DB.SqlInsert";
                 da.InsertCommand = cb.GetInsertCommand();
                 da.InsertCommand.Transaction = trn;
                 dr = dt.NewRow();
@@ -1479,8 +1479,8 @@ namespace pumaStok
                         }
                     }
                 }
-                Tem = "DB.SqlUpdate";
-                Update = true;
+                strResult = "DB.SqlUpdate";
+                blnUpdate = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
@@ -1554,7 +1554,7 @@ namespace pumaStok
             dr["StokKriter8"] = m_strStokKriter8;
             dr["StokKriter9"] = m_strStokKriter9;
             dr["StokKriter10"] = m_strStokKriter10;
-            if (!Update)
+            if (!blnUpdate)
             {
                 dt.Rows.Add(dr);
             }
@@ -1568,7 +1568,7 @@ namespace pumaStok
                 dt.Dispose();
                 cb.Dispose();
                 da.Dispose();
-                return (new priraTia.ResultInfo(false, Tem, se));
+                return (new priraTia.ResultInfo(false, strResult, se));
             }
             dt.Dispose();
             cb.Dispose();
@@ -1597,7 +1597,7 @@ namespace pumaStok
             }
             if (LID != null && LID != DBNull.Value)
             {
-                m_lngID = (long)Convert.ToInt64(LID);
+                m_lngID = Convert.ToInt64(LID);
             }
             if (m_lngID == 0)
             {
@@ -1605,7 +1605,6 @@ namespace pumaStok
                 return (new priraTia.ResultInfo(false, "0 ID", null));
             }
             priraTia.ResultInfo ReturnCode;
-            ReturnCode = new priraTia.ResultInfo(true, "", null);
 
             //Stok Durumu Kaydet
             ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTrh, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
@@ -1688,7 +1687,7 @@ namespace pumaStok
                 return (ReturnCode);
             }
 
-            //Karţý Hareketi Kaydet
+            //Karşı Hareketi Kaydet
             if (m_blnKarsiHareket)
             {
                 long KHID;
@@ -1709,7 +1708,7 @@ namespace pumaStok
                 }
                 if (LID != null && LID != DBNull.Value)
                 {
-                    KHID = (long)Convert.ToInt64(LID);
+                    KHID = Convert.ToInt64(LID);
                 }
                 cmd.CommandText = "delete from StokHareket where KaynakTip='KarsiHareket' and KaynakID=" + m_lngID.ToString() + ";";
                 try
@@ -1795,7 +1794,7 @@ namespace pumaStok
             {
                 string TKaynakTip;
                 if (m_blnBayat) { TKaynakTip = "GHK_HBC_Satis"; } else { TKaynakTip = "GHK_HTC_Satis"; }
-                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH.620", this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
+                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH." + ((int)StokIslemTipi.Satis).ToString(), this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
                 if (m_dtmTarih.Date <= NI.Tarih.Date)
                 {
                     StokHareket SH = new StokHareket();
@@ -1847,14 +1846,14 @@ namespace pumaStok
                 }
             }
 
-            // Stok iţlemi ve Stok Son Hareket Tarih için Nesne güncelleme
+            // Stok işlemi ve Stok Son Hareket Tarih için Nesne güncelleme
             priraTia.NesneIslem NI2;
-            string TNT;
+            string strIslemKod;
             NI2 = null;
-            TNT = "SH." + ((int)m_objIslemTipi).ToString();
+            strIslemKod = "SH." + ((int)m_objIslemTipi).ToString();
             if (ReturnCode.Success && m_strKaynakTip != "KarsiHareket" && m_lngStokID > 0)
             {
-                NI2 = new priraTia.NesneIslem(scn, trn, TNT, m_lngStokID, m_lngDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
+                NI2 = new priraTia.NesneIslem(scn, trn, strIslemKod, m_lngStokID, m_lngDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
                 if (m_dtmTarih.Date > NI2.Tarih.Date)
                 {
                     NI2.Tarih = m_dtmTarih;
@@ -1862,7 +1861,7 @@ namespace pumaStok
                 }
                 if (m_lngKarsiDepoID > 0 && ReturnCode.Success)
                 {
-                    NI2 = new priraTia.NesneIslem(scn, trn, TNT, m_lngStokID, m_lngKarsiDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
+                    NI2 = new priraTia.NesneIslem(scn, trn, strIslemKod, m_lngStokID, m_lngKarsiDepoID, m_lngCariID, m_strKaynakTip, m_strMarka, m_strKod1, m_strKod2, m_strKod3, m_strKod4);
                     if (m_dtmTarih.Date > NI2.Tarih.Date)
                     {
                         NI2.Tarih = m_dtmTarih;
@@ -1882,10 +1881,7 @@ namespace pumaStok
 
         public long InUse(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn)
         {
-            long retval;
-
-            retval = 0;
-            return (retval);
+            return 0;
         }
 
         public priraTia.ResultInfo Delete(System.Data.SqlClient.SqlConnection scn, System.Data.SqlClient.SqlTransaction trn)
@@ -1945,7 +1941,7 @@ namespace pumaStok
                 }
                 if (LID != null && LID != DBNull.Value)
                 {
-                    KHID = (long)Convert.ToInt64(LID);
+                    KHID = Convert.ToInt64(LID);
                 }
                 cmd.CommandText = "delete from StokHareket where KaynakTip='KarsiHareket' and KaynakID=" + m_lngID.ToString() + ";";
                 try
@@ -1960,7 +1956,6 @@ namespace pumaStok
             }
             cmd.Dispose();
             priraTia.ResultInfo ReturnCode;
-            ReturnCode = new priraTia.ResultInfo(true, "", null);
 
             //Stok Durumu Bas
             ReturnCode = StokEkstra.DurumKaydet(scn, trn, this.m_lngSID, this.m_lngDID, this.m_dtmTrh, this.m_dblGiris * -1, this.m_dblCikis * -1, this.m_blnBayat);
@@ -1988,7 +1983,7 @@ namespace pumaStok
             {
                 string TKaynakTip;
                 if (m_blnBayat) { TKaynakTip = "GHK_HBC_Satis"; } else { TKaynakTip = "GHK_HTC_Satis"; }
-                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH.620", this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
+                priraTia.NesneIslem NI = new priraTia.NesneIslem(scn, trn, "SH." + ((int)StokIslemTipi.Satis).ToString(), this.m_lngStokID, this.m_lngDepoID, this.m_lngCariID, TKaynakTip, this.m_strMarka, this.m_strKod1, this.m_strKod2, this.m_strKod3, this.m_strKod4);
                 if (m_dtmTrh.Date <= NI.Tarih.Date)
                 {
                     StokHareket SH = new StokHareket();
