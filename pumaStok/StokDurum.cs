@@ -72,7 +72,7 @@ namespace pumaStok
         #region "Load"
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
         {
-            string rst = "";
+            string strResult = "";
             string sqls = "select * from StokDurum";
             if (SqlWhere != "")
             {
@@ -92,7 +92,7 @@ namespace pumaStok
             }
             if (dr.Read())
             {
-                rst = "Data.Found";
+                strResult = "Data.Found";
                 if (dr["StokID"] != DBNull.Value)
                 {
                     m_lngStokID = (long)dr["StokID"];
@@ -120,22 +120,22 @@ namespace pumaStok
             }
             else
             {
-                rst = "Data.NotFound";
+                strResult = "Data.NotFound";
             }
             dr.Close();
             dr.Dispose();
             cmd.Dispose();
-            return new ResultInfo(true, rst, null);
+            return new ResultInfo(true, strResult, null);
         }
         #endregion
 
         #region "Save"
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            NesneKayit.KayitIslemTipi kit = NesneKayit.KayitIslemTipi.Insert;
+            NesneKayit.KayitIslemTipi KayitIslem = NesneKayit.KayitIslemTipi.Insert;
 
-            string rst = "";
-            bool dtfound = false;
+            string strResult = "";
+            bool blnUpdate = false;
             string sqls = "";
             m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
             if (m_blnBayatStok)
@@ -164,16 +164,16 @@ namespace pumaStok
             DataRow dr;
             if (dt.Rows.Count <= 0)
             {
-                rst = "DB.SqlInsert";
+                strResult = "DB.SqlInsert";
                 da.InsertCommand = sb.GetInsertCommand();
                 da.InsertCommand.Transaction = trn;
                 dr = dt.NewRow();
             }
             else
             {
-                kit = NesneKayit.KayitIslemTipi.Update;
-                rst = "DB.SqlUpdate";
-                dtfound = true;
+                KayitIslem = NesneKayit.KayitIslemTipi.Update;
+                strResult = "DB.SqlUpdate";
+                blnUpdate = true;
                 da.UpdateCommand = sb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
                 dr = dt.Rows[0];
@@ -184,7 +184,7 @@ namespace pumaStok
             dr["Tarih"] = m_dtmTarih;
             dr["ToplamGiris"] = m_dblToplamGiris;
             dr["ToplamCikis"] = m_dblToplamCikis;
-            if (dtfound == false)
+            if (blnUpdate == false)
             {
                 dt.Rows.Add(dr);
             }
@@ -198,29 +198,27 @@ namespace pumaStok
                 dt.Dispose();
                 sb.Dispose();
                 da.Dispose();
-                return new ResultInfo(false, rst, ex);
+                return new ResultInfo(false, strResult, ex);
             }
             dt.Dispose();
             sb.Dispose();
             da.Dispose();
-            StokKarti o = new StokKarti();
-            ResultInfo i = o.Load(scn, trn, "ID=" + m_lngStokID.ToString());
-            if (!i.Success)
+            StokKarti objStok = new StokKarti();
+            if (!objStok.Load(scn, trn, "ID=" + m_lngStokID.ToString()).Success)
             {
                 return new ResultInfo(false, "NesneKayit", null);
             }
-            NesneKayit k = new NesneKayit("StokDurum", o.Tip.ToString(), m_lngStokID);
-            k.KayitIslem = kit;
-            k.KayitZamani = DateTime.Now;
-            return k.Save(scn, trn);
+            NesneKayit objNesneKayit = new NesneKayit("StokDurum", objStok.Tip.ToString(), m_lngStokID);
+            objNesneKayit.KayitIslem = KayitIslem;
+            objNesneKayit.KayitZamani = DateTime.Now;
+            return objNesneKayit.Save(scn, trn);
         }
         #endregion
 
         #region "InUse"
         public long InUse(SqlConnection scn, SqlTransaction trn)
         {
-            long rst = 0;
-            return rst;
+            return 0;
         }
         #endregion
 
@@ -247,16 +245,15 @@ namespace pumaStok
                 return new ResultInfo(false, "DB.SqlDelete", ex);
             }
             cmd.Dispose();
-            StokKarti o = new StokKarti();
-            ResultInfo i = o.Load(scn, trn, "ID=" + m_lngStokID.ToString());
-            if (!i.Success)
+            StokKarti objStok = new StokKarti();
+            if (!objStok.Load(scn, trn, "ID=" + m_lngStokID.ToString()).Success)
             {
                 return new ResultInfo(false, "NesneKayit", null);
             }
-            NesneKayit k = new NesneKayit("StokDurum", o.Tip.ToString(), m_lngStokID);
-            k.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
-            k.KayitZamani = DateTime.Now;
-            return k.Save(scn, trn);
+            NesneKayit objNesneKayit = new NesneKayit("StokDurum", objStok.Tip.ToString(), m_lngStokID);
+            objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
+            objNesneKayit.KayitZamani = DateTime.Now;
+            return objNesneKayit.Save(scn, trn);
         } 
         #endregion
     }
