@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using enums = priraTia.NesneKayit.KayitIslemTipi;
 using priraTia;
 
 namespace pumaStok
@@ -151,7 +150,7 @@ namespace pumaStok
 			/// </summary>
 			public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 			{
-				enums eKIT = enums.Insert;
+				NesneKayit.KayitIslemTipi KayitIslem = NesneKayit.KayitIslemTipi.Insert;
 				string errInfo = "";
 				bool isUpdate = false;
 				SqlDataAdapter sda = new SqlDataAdapter("select * from StokDepo where Kod=@Kod", scn);
@@ -183,7 +182,7 @@ namespace pumaStok
 				}
 				else
 				{
-					eKIT = enums.Update;
+					KayitIslem = NesneKayit.KayitIslemTipi.Update;
 					errInfo = "DB.SqlUpdate";
 					isUpdate = true;
 
@@ -252,7 +251,7 @@ namespace pumaStok
 				NesneKayit objNKT = new NesneKayit("Depo", this.m_objTip.ToString(), m_lngID);	
 				// The entry is filed under "Depo" and the enum name of the kind, e.g. "Arac". Its
 				// Save result becomes this method's result.
-				objNKT.KayitIslem = eKIT;
+				objNKT.KayitIslem = KayitIslem;
 				objNKT.KayitZamani = System.DateTime.Now;
 
 				return objNKT.Save(scn, trn);
@@ -376,7 +375,7 @@ namespace pumaStok
 				NesneKayit objNKT = new NesneKayit("Depo", this.m_objTip.ToString(), m_lngID);	
 				// The log entry is written even when no row matched Kod, because the delete count
 				// is not checked.
-				objNKT.KayitIslem = enums.Delete;
+				objNKT.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
 				objNKT.KayitZamani = System.DateTime.Now;
 
 				return objNKT.Save(scn, trn);

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using enums = priraTia.NesneKayit.KayitIslemTipi;
 using priraTia;
 
 namespace pumaStok
@@ -164,7 +163,7 @@ namespace pumaStok
 			/// </summary>
 			public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 			{
-				string errInfo = "";
+				string strResult = "";
 				bool isUpdate = false;
 				m_dtmTarih = Araclar.TamSaniye(m_dtmTarih);
 				SqlDataAdapter sda = new SqlDataAdapter("select * from StokDepoDetay where DepoID=" + m_lngDepoID.ToString()+ " and Tarih='" + m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss")+ "' and StokGurupID=" + m_lngStokGurupID.ToString()+ " and StokID=" + m_lngStokID.ToString()+ " and StokBirim=@StokBirim", scn);
@@ -187,7 +186,7 @@ namespace pumaStok
 				}
 				if (dtb.Rows.Count <= 0)
 				{
-					errInfo = "DB.SqlInsert";
+					strResult = "DB.SqlInsert";
 
 					sda.InsertCommand = cb.GetInsertCommand();
 					// Generated commands need the caller's transaction set explicitly, like the
@@ -198,7 +197,7 @@ namespace pumaStok
 				}
 				else
 				{
-					errInfo = "DB.SqlUpdate";
+					strResult = "DB.SqlUpdate";
 					isUpdate = true;
 
 					sda.UpdateCommand = cb.GetUpdateCommand();
@@ -231,14 +230,14 @@ namespace pumaStok
 					dtb.Dispose();
 					cb.Dispose();
 					sda.Dispose();
-					return new ResultInfo(false, errInfo, ex); 
+					return new ResultInfo(false, strResult, ex); 
 				}
 
 				dtb.Dispose();
 				cb.Dispose();
 				sda.Dispose();
 
-				return new ResultInfo(true, errInfo, null);
+				return new ResultInfo(true, strResult, null);
 			}
 			public long InUse(SqlConnection scn, SqlTransaction trn)
 			{
