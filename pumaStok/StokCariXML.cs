@@ -197,10 +197,7 @@ namespace pumaStok
 			}
 			public long InUse(SqlConnection scn, SqlTransaction trn)
 			{
-				long lngUsed = 0;
-
-
-				return lngUsed;
+				return 0;
 			}
 			/// <summary>
 			/// Deletes by the full key. The success message is the number of rows removed, "0" when

@@ -241,10 +241,7 @@ namespace pumaStok
 			}
 			public long InUse(SqlConnection scn, SqlTransaction trn)
 			{
-				long lngUsed = 0;
-
-			
-				return lngUsed;
+				return 0;
 			}
 			/// <summary>
 			/// Deletes by the five-part key. The message is the row count, "0" if no row matched.

@@ -215,8 +215,7 @@ namespace pumaStok
 		}
 		public long InUse(SqlConnection scn, SqlTransaction trn)
 		{
-			long lngInUse = 0;
-			return lngInUse;
+			return 0;
 		}
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
 		{

@@ -244,9 +244,7 @@ namespace pumaStok
 
         public Int64 InUse(SqlConnection scn, SqlTransaction trn)
         {
-            Int64 rsp = 0;
-
-            return rsp;
+            return 0;
         }
 
         /// <summary>

@@ -503,9 +503,7 @@ namespace pumaStok
         public long InUse(SqlConnection scn, SqlTransaction trn)
         {
             // Always 0, since no usage check is performed.
-            long lngReturn = 0;
-
-            return lngReturn;
+            return 0;
         }
 
         /// <summary>Deletes one StokSonFiyat from database.</summary>
