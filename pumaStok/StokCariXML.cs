@@ -69,7 +69,7 @@ namespace pumaStok
 
 				// Single quotes are doubled so that a key containing ' stays inside its string
 				// literal.
-				Load(scn, trn, "StokID=" + m_lngStokID.ToString()+ " and CariID=" + m_lngCariID.ToString()+ " and KimlikNo='" + m_strKimlikNo.ToString().Replace("'", "''")+ "' and Etiket='" + m_strEtiket.ToString().Replace("'", "''") + "'");
+				Load(scn, trn, "StokID=" + m_lngStokID.ToString()+ " and CariID=" + m_lngCariID.ToString()+ " and KimlikNo='" + m_strKimlikNo.Replace("'", "''")+ "' and Etiket='" + m_strEtiket.Replace("'", "''") + "'");
 			}
 			/// <summary>
 			/// Reads only the first matching row into this object. "Data.NotFound" is still a

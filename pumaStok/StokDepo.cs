@@ -99,7 +99,7 @@ namespace pumaStok
 				Init();
 				m_strKod = Kod;	
 
-				Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''")+ "'");
+				Load(scn, trn, "Kod='" + m_strKod.Replace("'", "''")+ "'");
 			}
 			/// <summary>
 			/// Reads the first matching row into this object. A missing row is still a success,

@@ -105,7 +105,7 @@ namespace pumaStok
 
 				// Tarih is matched to the second, because the format leaves out fractions of a
 				// second. Quotes in StokBirim are doubled to keep it inside its literal.
-				Load(scn, trn, "DepoID=" + m_lngDepoID.ToString()+ " and Tarih='" +  m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss")+ "' and StokGurupID=" + m_lngStokGurupID.ToString()+ " and StokID=" + m_lngStokID.ToString()+ " and StokBirim='" + m_strStokBirim.ToString().Replace("'", "''")+ "'");
+				Load(scn, trn, "DepoID=" + m_lngDepoID.ToString()+ " and Tarih='" +  m_dtmTarih.ToString("yyyy-MM-dd HH:mm:ss")+ "' and StokGurupID=" + m_lngStokGurupID.ToString()+ " and StokID=" + m_lngStokID.ToString()+ " and StokBirim='" + m_strStokBirim.Replace("'", "''")+ "'");
 			}
 			/// <summary>
 			/// Reads the first matching row into this object. A missing row is a success with

@@ -326,7 +326,7 @@ namespace pumaStok
                 sda.UpdateCommand.Transaction = trn;
                 drDataRow     = dat.Rows[0];
             }
-            drDataRow[ "IslemTipi"]    = (StokHareket.StokIslemTipi) m_objIslemTipi;
+            drDataRow[ "IslemTipi"]    = m_objIslemTipi;
             drDataRow[ "ListeNo"]      = m_intListeNo;
             drDataRow[ "VadeGun"]      = m_intVadeGun;
             drDataRow[ "CariID"]       = m_lngCariID;

@@ -159,7 +159,7 @@ namespace pumaStok
             Object        objResult;
 
             sda.SelectCommand.Transaction = trn;
-            sda.SelectCommand.Parameters.AddWithValue( "@Kod", m_strKod.ToString());
+            sda.SelectCommand.Parameters.AddWithValue( "@Kod", m_strKod);
             dat  = new DataTable();
             try
             {
@@ -227,7 +227,7 @@ namespace pumaStok
             if ((objResult!=null) && (objResult!=DBNull.Value))
                 m_lngID = Convert.ToInt64( objResult);
             if (m_lngID==0)
-                return( new ResultInfo( false, "0 ID", (Exception) null));
+                return( new ResultInfo( false, "0 ID", null));
             else
                 if (m_lngGurupID==0)
                     return( new NesneKayit( "StokGurup", "AnaGurup", this.m_lngID){KayitIslem = KayitIslemTip, KayitZamani = DateTime.Now}.Save( scn, trn));
@@ -268,7 +268,7 @@ namespace pumaStok
             string     strSql  = "delete from StokGurupTanim where GurupID="+m_lngGurupID+" and Kod=@Kod";
             SqlCommand scm     = new SqlCommand( strSql, scn, trn);
 
-            scm.Parameters.AddWithValue( "@Kod", m_strKod.ToString());
+            scm.Parameters.AddWithValue( "@Kod", m_strKod);
             try
             {
                 scm.ExecuteNonQuery();

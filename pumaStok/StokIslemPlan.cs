@@ -81,11 +81,11 @@ namespace pumaStok
 		{
 			Init();
 			m_strIslem = Islem.Trim();
-			m_lngDepoID = DepoID; ;
+			m_lngDepoID = DepoID;
 			m_intIslemGun = IslemGun;
 			m_intIslemNo = IslemNo;
 			m_lngStokID = StokID;
-			ResultInfo res = Load(scn, trn, "Islem='" + m_strIslem.ToString().Replace("'", "''") + "' and DepoID=" + m_lngDepoID.ToString() + " and IslemGun=" + m_intIslemGun.ToString() + " and IslemNo=" + m_intIslemNo.ToString() + " and StokID=" + m_lngStokID.ToString());
+			ResultInfo res = Load(scn, trn, "Islem='" + m_strIslem.Replace("'", "''") + "' and DepoID=" + m_lngDepoID.ToString() + " and IslemGun=" + m_intIslemGun.ToString() + " and IslemNo=" + m_intIslemNo.ToString() + " and StokID=" + m_lngStokID.ToString());
 			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)

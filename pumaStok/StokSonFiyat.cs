@@ -331,11 +331,11 @@ namespace pumaStok
                 }
                 if (dtr["StokBirim"] != DBNull.Value)
                 {
-                    m_strStokBirim = (string)dtr["StokBirim"].ToString();
+                    m_strStokBirim = dtr["StokBirim"].ToString();
                 }
                 if (dtr["ParaBirimi"] != DBNull.Value)
                 {
-                    m_strParaBirimi = (string)dtr["ParaBirimi"].ToString();
+                    m_strParaBirimi = dtr["ParaBirimi"].ToString();
                 }
                 if (dtr["Tarih"] != DBNull.Value)
                 {
