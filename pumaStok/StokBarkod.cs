@@ -259,7 +259,7 @@ namespace pumaStok
                 return new ResultInfo(false, "NesneKayit", null);
             //----------------------------------
             NesneKayit objNesneKayit = new NesneKayit("Stok", objStok.Tip.ToString(), m_lngStokID);
-            // Inserts and updates are both logged as Guncelleme against the stock item. The method
+            // Inserts and updates are both logged as Update against the stock item. The method
             // returns the log's result, not strOutput.
             objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             objNesneKayit.KayitZamani = DateTime.Now;
@@ -294,7 +294,7 @@ namespace pumaStok
                 return new ResultInfo(false, "NesneKayit", null);
             //----------------------------------
             NesneKayit objNesneKayit = new NesneKayit("Stok", objStok.Tip.ToString(), m_lngStokID);
-            // A delete is also logged as Guncelleme of the stock item, not as its own kind of
+            // A delete is also logged as Update of the stock item, not as its own kind of
             // entry.
             objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             objNesneKayit.KayitZamani = DateTime.Now;

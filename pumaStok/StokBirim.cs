@@ -238,7 +238,7 @@ namespace pumaStok
                 return new ResultInfo(false, "NesneKayit", null);
             //----------------------------------
             NesneKayit objNesneKayit = new NesneKayit("Stok", objStok.Tip.ToString(), m_lngStokID);
-            // Inserts and updates are both logged as Guncelleme against the stock item.
+            // Inserts and updates are both logged as Update against the stock item.
             objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             objNesneKayit.KayitZamani = DateTime.Now;
             return objNesneKayit.Save(scn, trn);

@@ -234,7 +234,7 @@ namespace pumaStok
             // The parent card is loaded only for its Tip. If that load fails, the criterion row is
             // already written inside trn and the caller gets false with NesneKayit.
             if (!stk.Load(scn, trn, "ID=" + m_lngStokID.ToString()).Success) return new ResultInfo(false, "NesneKayit", null);
-            // The change is logged as a Degistirme on the parent stock, and the log save's result
+            // The change is logged as an Update on the parent stock, and the log save's result
             // becomes this method's result.
             NesneKayit stkKYT = new NesneKayit("Stok", stk.Tip.ToString(), m_lngStokID);
             stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Update;

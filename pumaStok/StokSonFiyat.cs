@@ -419,7 +419,7 @@ namespace pumaStok
                 da.Dispose();
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
-            // With no existing row, a new one is inserted and logged as Create.
+            // With no existing row, a new one is inserted and logged as Insert.
             if (dtb.Rows.Count <= 0)
             {
                 strErrorMessage = "DB.SqlInsert";
