@@ -43,7 +43,7 @@ namespace pumaStok
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
             da.Dispose();
-            string rst = dt.Rows.Count.ToString();
+            string strResult = dt.Rows.Count.ToString();
             foreach (DataRow dr in dt.Rows)
             {
                 StokDepoDetay obj = new StokDepoDetay((long)dr["DepoID"], (DateTime)dr["Tarih"], (long)dr["StokGurupID"], (long)dr["StokID"], (string)dr["StokBirim"]);
@@ -74,22 +74,22 @@ namespace pumaStok
                 Add(obj);
             }
             dt.Dispose();
-            return new ResultInfo(true, rst, null);
+            return new ResultInfo(true, strResult, null);
         } 
         #endregion
         #region "IndexOf"
         public int IndexOf(long DepoID, DateTime Tarih, long StokGurupID, long StokID, string StokBirim)
         {
-            bool ach;
+            bool blnFound;
             foreach (StokDepoDetay o in this)
             {
-                ach = true;
-                if(o.DepoID!=DepoID) { ach=false;}
-                if(o.Tarih!=Tarih) { ach=false;}
-                if(o.StokGurupID!=StokGurupID) { ach=false;}
-                if(o.StokID!=StokID) { ach=false;}
-                if(o.StokBirim!=StokBirim) { ach=false;}
-                if (ach)
+                blnFound = true;
+                if(o.DepoID!=DepoID) { blnFound=false;}
+                if(o.Tarih!=Tarih) { blnFound=false;}
+                if(o.StokGurupID!=StokGurupID) { blnFound=false;}
+                if(o.StokID!=StokID) { blnFound=false;}
+                if(o.StokBirim!=StokBirim) { blnFound=false;}
+                if (blnFound)
                 {
                     return base.IndexOf(o);
                 }

@@ -43,7 +43,7 @@ namespace pumaStok
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
             da.Dispose();
-            string rst = dt.Rows.Count.ToString();
+            string strResult = dt.Rows.Count.ToString();
             foreach (DataRow dr in dt.Rows)
             {
                 StokDepo obj = new StokDepo((long)dr["ID"], dr["Kod"].ToString().Trim());
@@ -70,18 +70,18 @@ namespace pumaStok
                 Add(obj);
             }
             dt.Dispose();
-            return new ResultInfo(true, rst, null);
+            return new ResultInfo(true, strResult, null);
         } 
         #endregion
         #region "IndexOf"
         public int IndexOf(string Kod)
         {
-            bool ach;
+            bool blnFound;
             foreach (StokDepo o in this)
             {
-                ach = true;
-                if(o.Kod!=Kod) { ach=false;}
-                if (ach)
+                blnFound = true;
+                if(o.Kod!=Kod) { blnFound=false;}
+                if (blnFound)
                 {
                     return base.IndexOf(o);
                 }

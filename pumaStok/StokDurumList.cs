@@ -43,7 +43,7 @@ namespace pumaStok
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
             da.Dispose();
-            string rst = dt.Rows.Count.ToString();
+            string strResult = dt.Rows.Count.ToString();
             foreach (DataRow dr in dt.Rows)
             {
                 StokDurum obj = new StokDurum((long)dr["StokID"], (bool)dr["BayatStok"], (long)dr["DepoID"], (DateTime)dr["Tarih"]);
@@ -58,21 +58,21 @@ namespace pumaStok
                 Add(obj);
             }
             dt.Dispose();
-            return new ResultInfo(true, rst, null);
+            return new ResultInfo(true, strResult, null);
         } 
         #endregion
         #region "IndexOf"
         public int IndexOf(long StokID, bool BayatStok, long DepoID, DateTime Tarih)
         {
-            bool ach;
+            bool blnFound;
             foreach (StokDurum o in this)
             {
-                ach = true;
-                if(o.StokID!=StokID) { ach=false;}
-                if(o.BayatStok!=BayatStok) { ach=false;}
-                if(o.DepoID!=DepoID) { ach=false;}
-                if(o.Tarih!=Tarih) { ach=false;}
-                if (ach)
+                blnFound = true;
+                if(o.StokID!=StokID) { blnFound=false;}
+                if(o.BayatStok!=BayatStok) { blnFound=false;}
+                if(o.DepoID!=DepoID) { blnFound=false;}
+                if(o.Tarih!=Tarih) { blnFound=false;}
+                if (blnFound)
                 {
                     return base.IndexOf(o);
                 }
