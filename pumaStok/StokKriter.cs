@@ -160,7 +160,7 @@ namespace pumaStok
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
             string rsp = "";
-            bool Edit = false;
+            bool blnUpdate = false;
 
             SqlDataAdapter sda = new SqlDataAdapter("select * from StokKriter where StokID=" + m_lngStokID.ToString() + " and KriterTip=@KriterTip and GurupNo=" + m_intGurupNo.ToString() + " and KriterNo=" + m_intKriterNo.ToString(), scn);
             // KriterTip goes in as a parameter, so quotes need no doubling here.
@@ -193,7 +193,7 @@ namespace pumaStok
             else
             {
                 rsp = "DB.SqlUpdate";
-                Edit = true;
+                blnUpdate = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
                 dtr = dts.Rows[0];
@@ -211,7 +211,7 @@ namespace pumaStok
 
             // Only a new row needs adding. An existing row is already in the table and is marked
             // modified by the assignments above.
-            if (!Edit) dts.Rows.Add(dtr);
+            if (!blnUpdate) dts.Rows.Add(dtr);
             try
             {
                 // On a SQL error the message is DB.SqlInsert or DB.SqlUpdate, which tells which

@@ -121,7 +121,7 @@ namespace pumaStok
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
             string rsp = "";
-            bool Edit = false;
+            bool blnUpdate = false;
 
             string SqlText = "select * from StokPaketIcerik where StokPaketID=" + m_lngStokPaketID.ToString() + " and StokID=" + m_lngStokID.ToString();
             if (m_blnBayatStok) SqlText += " and BayatStok=1"; else SqlText += " and BayatStok=0";
@@ -153,7 +153,7 @@ namespace pumaStok
             else
             {
                 rsp = "DB.SqlUpdate";
-                Edit = true;
+                blnUpdate = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
                 dtr = dts.Rows[0];
@@ -165,7 +165,7 @@ namespace pumaStok
             dtr["Miktar"] = m_dblMiktar;
 
             // Only a new row needs adding. An existing row is already modified in place.
-            if (!Edit) dts.Rows.Add(dtr);
+            if (!blnUpdate) dts.Rows.Add(dtr);
             try
             {
                 sda.Update(dts);
