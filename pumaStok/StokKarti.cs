@@ -527,8 +527,7 @@ namespace pumaStok
 			cbUpdate.Dispose();
 			daUpdate.Dispose();
 
-			object NewIdentity;
-			NewIdentity = null;
+			object NewIdentity = null;
 
 			// A new card's ID is read back from the same connection and transaction, so the read
 			// must come straight after the insert with no other insert in between.

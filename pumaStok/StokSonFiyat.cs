@@ -489,9 +489,8 @@ namespace pumaStok
                 objNesneKayit = new NesneKayit("SonFiyat", "Stok", m_lngStokID);
                 objNesneKayit.KayitIslem = objNesneKayitIslemTipi;
                 objNesneKayit.KayitZamani = KayitZamani;
-                objRslt_NesneKayit = objNesneKayit.Save(scn, trn);
                 // The Stok log result becomes Save's result.
-                return objRslt_NesneKayit;
+                return objNesneKayit.Save(scn, trn);
             }
             else
             {
@@ -546,8 +545,7 @@ namespace pumaStok
                 objNesneKayit = new NesneKayit("SonFiyat", "Stok", m_lngStokID);
                 objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
                 objNesneKayit.KayitZamani = KayitZamani;
-                objRslt_NesneKayit = objNesneKayit.Save(scn, trn);
-                return objRslt_NesneKayit;
+                return objNesneKayit.Save(scn, trn);
             }
             else
             {
