@@ -1,7 +1,7 @@
 namespace pumaStok
 {
 	/// <summary>
-	/// Explicit codes in steps of ten, and no member has value 80.
+	/// The kind of a stock card. The numbers are the codes stored in StokKarti's Tip column.
 	/// </summary>
 	public enum StokTipi
 	{
