@@ -6,7 +6,7 @@ using priraTia;
 namespace pumaStok
 {
 	/// <summary>
-	/// Stok_Olay bölümünde stok seçildiđinde stok bilgilerini taţýyan obje.
+	/// Stok_Olay bölümünde stok seçildiğinde stok bilgilerini taşıyan obje.
 	/// </summary>
 	public class StokKarti
 	{
@@ -302,15 +302,15 @@ namespace pumaStok
 		}
 
 		/// <summary>
-		/// Boţ bir StokKarti nesnesi yaratýr.
+		/// Boş bir StokKarti nesnesi yaratır.
 		/// </summary>
 		public StokKarti()
 		{ Init(); }
 
 		/// <summary>
-		/// Verilen ID ve kod ile bir StokKarti nesnesi yaratýr.
+		/// Verilen ID ve kod ile bir StokKarti nesnesi yaratır.
 		/// </summary>
-		/// <param name="ID">Stokun ID numarasý</param>
+		/// <param name="ID">Stokun ID numarası</param>
 		/// <param name="Kod">Stok kodu</param>
 		public StokKarti(long ID, string Kod)
 		{
@@ -321,7 +321,7 @@ namespace pumaStok
 
 
 		/// <summary>
-		/// Veritabanýndan stok bilgileri yükler.
+		/// Veritabanından stok bilgileri yükler.
 		/// </summary>
 		/// <param name="scn">Sql Connection.</param>
 		/// <param name="trn">Sql Transaction.</param>
@@ -338,12 +338,12 @@ namespace pumaStok
 
 
 		/// <summary>
-		/// Veritabanýndan stok bilgilerini yükler.
+		/// Veritabanından stok bilgilerini yükler.
 		/// </summary>
 		/// <param name="scn">Sql Connection.</param>
 		/// <param name="trn">Sql Transaction.</param>
-		/// <param name="SqlWhere">Load methodunda kullanýlan Sql sorgusundaki Where ifadesi.</param>
-		/// <returns>Ýþlem sonucu.</returns>
+		/// <param name="SqlWhere">Load methodunda kullanılan Sql sorgusundaki Where ifadesi.</param>
+		/// <returns>İşlem sonucu.</returns>
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
 		{
 			string strResult = "";
@@ -420,11 +420,11 @@ namespace pumaStok
 		}
 
 		/// <summary>
-		/// Deđiţen bilgileri database e yazar.
+		/// Değişen bilgileri database e yazar.
 		/// </summary>
 		/// <param name="scn">Sql Connection.</param>
 		/// <param name="trn">Sql Transaction.</param>
-		/// <returns>Ýţlem sonucu bilgileri.</returns>
+		/// <returns>İşlem sonucu bilgileri.</returns>
 		public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
 		{
 			NesneKayit.KayitIslemTipi Islem = NesneKayit.KayitIslemTipi.Insert;
@@ -567,10 +567,10 @@ namespace pumaStok
 
 
 		/// <summary>
-		/// Bu stokun, hareket tablolarýnda kullanýlýp kullanýlmadýđýna  bakar
+		/// Bu stokun, hareket tablolarında kullanılıp kullanılmadığına  bakar
 		/// </summary>
-		/// <param name="scn">Transection için açýlmýţ conntection</param>
-		/// <param name="trn">Stok Kayýtýnýn gerçekleţtirileceđi transection</param>
+		/// <param name="scn">Transection için açılmış conntection</param>
+		/// <param name="trn">Stok Kayıtının gerçekleştirileceği transection</param>
 		public long InMovement(SqlConnection scn, SqlTransaction trn)
 		{
 			// The result is 1 when any movement table refers to this stock, 0 when none does, and
@@ -615,10 +615,10 @@ namespace pumaStok
 
 
 		/// <summary>
-		/// Bu stokun, tüm tablolarda kullanýlýp kullanýlmadýđýna  bakar
+		/// Bu stokun, tüm tablolarda kullanılıp kullanılmadığına  bakar
 		/// </summary>
-		/// <param name="scn">Transection için açýlmýţ conntection</param>
-		/// <param name="trn">Stok Kayýtýnýn gerçekleţtirileceđi transection</param>
+		/// <param name="scn">Transection için açılmış conntection</param>
+		/// <param name="trn">Stok Kayıtının gerçekleştirileceği transection</param>
 		public long InUse(SqlConnection scn, SqlTransaction trn)
 		{
 			// Same return rule as InMovement: 1 at the first table that refers to the stock, 0
@@ -657,7 +657,7 @@ namespace pumaStok
 					return ReturnVal;
 				}
 
-				//Stok Ýţlem Plan
+				//Stok İşlem Plan
 				cmd.CommandText = "if exists (select top 1 * from StokIslemPlan where StokID=" + m_lngID.ToString() + ") select 1 else select 0;";
 				ReturnVal += Convert.ToInt64(cmd.ExecuteScalar());
 				if (ReturnVal>0)
@@ -666,7 +666,7 @@ namespace pumaStok
 					return ReturnVal;
 				}
 
-				//Maðaza Stok
+				//Mağaza Stok
 				cmd.CommandText = "if exists (select top 1 * from MagazaStok where StokID=" + m_lngID.ToString() + ") select 1 else select 0;";
 				ReturnVal += Convert.ToInt64(cmd.ExecuteScalar());
 				if (ReturnVal>0)
@@ -720,7 +720,7 @@ namespace pumaStok
 					return ReturnVal;
 				}
 
-				//Stok Ýţlem
+				//Stok İşlem
 				cmd.CommandText = "if exists (select top 1 * from StokIslem where StokID=" + m_lngID.ToString() + ") select 1 else select 0;";
 				ReturnVal += Convert.ToInt64(cmd.ExecuteScalar());
 			}
@@ -735,11 +735,11 @@ namespace pumaStok
 
 
 		/// <summary>
-		/// Bu bilgilerin veritabanýndaki kaydýný siler.
+		/// Bu bilgilerin veritabanındaki kaydını siler.
 		/// </summary>
 		/// <param name="scn">Sql Connection.</param>
 		/// <param name="trn">Sql Transaction.</param>
-		/// <returns>Ýţlem sonucu bilgileri.</returns>
+		/// <returns>İşlem sonucu bilgileri.</returns>
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
 		{
 			// The row is deleted by stock code, matching the way Save finds it; ID is used only
@@ -771,11 +771,11 @@ namespace pumaStok
 
 
 		/// <summary>
-		/// Muafiyet ve Ýstisnalara ait bilgileri siler.
+		/// Muafiyet ve İstisnalara ait bilgileri siler.
 		/// </summary>
 		/// <param name="scn">Sql Connection.</param>
 		/// <param name="trn">Sql Transaction.</param>
-		/// <returns>Ýţlem sonucu bilgileri.</returns>
+		/// <returns>İşlem sonucu bilgileri.</returns>
 		public ResultInfo VergiIstisnaSil(SqlConnection scn, SqlTransaction trn)
 		{
 			// Success is the default; only a SqlException turns the result into a failure, and the
