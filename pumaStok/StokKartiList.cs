@@ -46,7 +46,7 @@ namespace pumaStok
             }
             sda.Dispose();
 
-            string rsp = dts.Rows.Count.ToString();
+            string strResult = dts.Rows.Count.ToString();
             StokKarti itm;
             foreach (DataRow dtr in dts.Rows)
             {
@@ -98,7 +98,7 @@ namespace pumaStok
             }
             dts.Dispose();
 
-            return new ResultInfo(true, rsp, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         /// <summary>

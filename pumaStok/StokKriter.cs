@@ -113,7 +113,7 @@ namespace pumaStok
         /// </summary>
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
         {
-            string rsp = "";
+            string strResult = "";
 
             string SqlText = "select * from StokKriter";
             if (SqlWhere != "") SqlText += " where " + SqlWhere;
@@ -132,7 +132,7 @@ namespace pumaStok
             }
             if (sdr.Read())
             {
-                rsp = "Data.Found";
+                strResult = "Data.Found";
                 if (sdr["StokID"] != System.DBNull.Value) m_lngStokID = (Int64)sdr["StokID"];
                 if (sdr["KriterTip"] != System.DBNull.Value) m_strKriterTip = sdr["KriterTip"].ToString();
                 if (sdr["GurupNo"] != System.DBNull.Value) m_intGurupNo = (int)sdr["GurupNo"];
@@ -145,11 +145,11 @@ namespace pumaStok
             }
             else
             {
-                rsp = "Data.NotFound";
+                strResult = "Data.NotFound";
             }
             sdr.Close(); sdr.Dispose(); scm.Dispose();
 
-            return new ResultInfo(true, rsp, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace pumaStok
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            string rsp = "";
+            string strResult = "";
             bool blnUpdate = false;
 
             SqlDataAdapter sda = new SqlDataAdapter("select * from StokKriter where StokID=" + m_lngStokID.ToString() + " and KriterTip=@KriterTip and GurupNo=" + m_intGurupNo.ToString() + " and KriterNo=" + m_intKriterNo.ToString(), scn);
@@ -183,7 +183,7 @@ namespace pumaStok
             }
             if (dts.Rows.Count < 1)
             {
-                rsp = "DB.SqlInsert";
+                strResult = "DB.SqlInsert";
                 // Generated commands do not take the select's transaction. Each must be bound to
                 // trn before Update, or it would run outside the open transaction and fail.
                 sda.InsertCommand = scb.GetInsertCommand();
@@ -192,7 +192,7 @@ namespace pumaStok
             }
             else
             {
-                rsp = "DB.SqlUpdate";
+                strResult = "DB.SqlUpdate";
                 blnUpdate = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
@@ -224,7 +224,7 @@ namespace pumaStok
                 dts.Dispose();
                 scb.Dispose();
                 sda.Dispose();
-                return new ResultInfo(false, rsp, ex);
+                return new ResultInfo(false, strResult, ex);
             }
             dts.Dispose();
             scb.Dispose();
@@ -310,7 +310,7 @@ namespace pumaStok
             }
             sda.Dispose();
 
-            string rsp = dts.Rows.Count.ToString();
+            string strResult = dts.Rows.Count.ToString();
             StokKriter itm;
             foreach (DataRow dtr in dts.Rows)
             {
@@ -324,7 +324,7 @@ namespace pumaStok
             }
             dts.Dispose();
 
-            return new ResultInfo(true, rsp, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         /// <summary>

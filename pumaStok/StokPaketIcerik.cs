@@ -80,7 +80,7 @@ namespace pumaStok
         /// </summary>
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
         {
-            string rsp = "";
+            string strResult = "";
 
             string SqlText = "select * from StokPaketIcerik";
             if (SqlWhere != "") SqlText += " where " + SqlWhere;
@@ -99,7 +99,7 @@ namespace pumaStok
             }
             if (sdr.Read())
             {
-                rsp = "Data.Found";
+                strResult = "Data.Found";
                 if (sdr["StokPaketID"] != System.DBNull.Value) m_lngStokPaketID = (Int64)sdr["StokPaketID"];
                 if (sdr["StokID"] != System.DBNull.Value) m_lngStokID = (Int64)sdr["StokID"];
                 if (sdr["BayatStok"] != System.DBNull.Value) m_blnBayatStok = (bool)sdr["BayatStok"];
@@ -107,11 +107,11 @@ namespace pumaStok
             }
             else
             {
-                rsp = "Data.NotFound";
+                strResult = "Data.NotFound";
             }
             sdr.Close(); sdr.Dispose();
 
-            return new ResultInfo(true, rsp, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace pumaStok
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            string rsp = "";
+            string strResult = "";
             bool blnUpdate = false;
 
             string SqlText = "select * from StokPaketIcerik where StokPaketID=" + m_lngStokPaketID.ToString() + " and StokID=" + m_lngStokID.ToString();
@@ -144,7 +144,7 @@ namespace pumaStok
             }
             if (dts.Rows.Count < 1)
             {
-                rsp = "DB.SqlInsert";
+                strResult = "DB.SqlInsert";
                 // Generated commands must be bound to trn, as in StokKriter.Save.
                 sda.InsertCommand = scb.GetInsertCommand();
                 sda.InsertCommand.Transaction = trn;
@@ -152,7 +152,7 @@ namespace pumaStok
             }
             else
             {
-                rsp = "DB.SqlUpdate";
+                strResult = "DB.SqlUpdate";
                 blnUpdate = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
@@ -176,7 +176,7 @@ namespace pumaStok
                 dts.Dispose();
                 scb.Dispose();
                 sda.Dispose();
-                return new ResultInfo(false, rsp, ex);
+                return new ResultInfo(false, strResult, ex);
             }
             dts.Dispose();
             scb.Dispose();
@@ -252,7 +252,7 @@ namespace pumaStok
             }
             sda.Dispose();
 
-            string rsp = dts.Rows.Count.ToString();
+            string strResult = dts.Rows.Count.ToString();
             StokPaketIcerik itm;
             foreach (DataRow dtr in dts.Rows)
             {
@@ -264,7 +264,7 @@ namespace pumaStok
             }
             dts.Dispose();
 
-            return new ResultInfo(true, rsp, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         /// <summary>
