@@ -780,7 +780,7 @@ namespace pumaStok
 		{
 			// Success is the default; only a SqlException turns the result into a failure, and the
 			// command is disposed on both paths.
-			ResultInfo rsult = new ResultInfo(true, "", null);
+			ResultInfo rsInfo = new ResultInfo(true, "", null);
 			// Exemption rows are matched by the fixed object type name "StokKarti" and this card's
 			// ID.
 			SqlCommand cmdQuery = new SqlCommand("delete from NesneVergiIstisna where NesneTip='StokKarti' and NesneID=" + m_lngID.ToString(), scn, trn);
@@ -790,10 +790,10 @@ namespace pumaStok
 			}
 			catch (SqlException ex)
 			{
-				rsult = new ResultInfo(false, "NesneVergiIstisna", ex);
+				rsInfo = new ResultInfo(false, "NesneVergiIstisna", ex);
 			}
 			cmdQuery.Dispose();
-			return rsult;
+			return rsInfo;
 		}
 
 		public bool SetGroups(StokGurupTanim gurup, StokGurupTanim altgurup)
