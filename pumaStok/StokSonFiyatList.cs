@@ -106,40 +106,40 @@ namespace pumaStok
         /// <summary>Get index of a StokSonFiyat.</summary>
         public int IndexOf(StokHareket.StokIslemTipi IslemTipi, int ListeNo, int VadeGun, long CariID, long StokID, bool BayatStok, string StokBirim, string ParaBirimi)
         {
-            foreach (StokSonFiyat i in this)
+            foreach (StokSonFiyat objStokSonFiyat in this)
             {
                 bool check = true;
-                if (i.IslemTipi != IslemTipi)
+                if (objStokSonFiyat.IslemTipi != IslemTipi)
                 {
                     check = false;
                 }
-                if (i.ListeNo != ListeNo)
+                if (objStokSonFiyat.ListeNo != ListeNo)
                 {
                     check = false;
                 }
-                if (i.VadeGun != VadeGun)
+                if (objStokSonFiyat.VadeGun != VadeGun)
                 {
                     check = false;
                 }
-                if (i.CariID != CariID)
+                if (objStokSonFiyat.CariID != CariID)
                 {
                     check = false;
                 }
-                if (i.StokID != StokID)
+                if (objStokSonFiyat.StokID != StokID)
                 {
                     check = false;
                 }
-                if (i.BayatStok != BayatStok)
+                if (objStokSonFiyat.BayatStok != BayatStok)
                 {
                     check = false;
                 }
                 // This is an ordinal, case-sensitive comparison, which can differ from how the
                 // column's SQL Server collation matches.
-                if (i.StokBirim != StokBirim)
+                if (objStokSonFiyat.StokBirim != StokBirim)
                 {
                     check = false;
                 }
-                if (i.ParaBirimi != ParaBirimi)
+                if (objStokSonFiyat.ParaBirimi != ParaBirimi)
                 {
                     check = false;
                 }
@@ -149,7 +149,7 @@ namespace pumaStok
                 {
                     // StokSonFiyat does not override Equals, so base.IndexOf finds this same
                     // instance by reference. The first match in list order is returned.
-                    return base.IndexOf(i);
+                    return base.IndexOf(objStokSonFiyat);
                 }
             }
             return -1;
