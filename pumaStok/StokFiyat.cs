@@ -183,11 +183,11 @@ namespace pumaStok
             m_dtmBaslangic      = DateTime.Now;
             m_dtmBitis          = DateTime.Now;
             m_strParaBirimi     = "";
-            m_dblFiyat          = (double) 0;
-            m_dblAltLimit       = (double) 0;
-            m_dblUstLimit       = (double) 0;
-            m_dblIskontoYuzde   = (double) 0;
-            m_dblIskontoTutar   = (double) 0;
+            m_dblFiyat          = 0;
+            m_dblAltLimit       = 0;
+            m_dblUstLimit       = 0;
+            m_dblIskontoYuzde   = 0;
+            m_dblIskontoTutar   = 0;
         }
 
         public StokFiyat()
