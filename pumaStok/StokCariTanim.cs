@@ -231,14 +231,14 @@ namespace pumaStok
         public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
         {
             //---------------------
-            int recNo = 0;
+            int rowsAffected = 0;
             // The success message is the number of rows deleted as text, and "0" when none
             // matched.
             SqlCommand objCmd = new SqlCommand("delete from StokCariTanim where StokID=" + m_lngStokID.ToString()
                         + " and CariID=" + m_lngCariID.ToString(), scn, trn);
             try
             {
-                recNo = objCmd.ExecuteNonQuery();
+                rowsAffected = objCmd.ExecuteNonQuery();
             }
             catch (SqlException SqlExc)
             {
@@ -247,7 +247,7 @@ namespace pumaStok
             }
             objCmd.Dispose();
             //----------------------------------
-            return new ResultInfo(true, recNo.ToString(), null);
+            return new ResultInfo(true, rowsAffected.ToString(), null);
         }
     }
 }
