@@ -15,12 +15,12 @@ namespace pumaStok
     public class StokBarkod
     {
         //Sıralama Mutlaka SQL deki gibi olmalı
+        /// <summary>
+        /// These numbers are the codes stored in the BarkodTip column. Load unboxes that column
+        /// straight to this enum, which only works if the column comes back as int.
+        /// </summary>
         public enum BarkodTipi
         {
-            /// <summary>
-            /// These numbers are the codes stored in the BarkodTip column. Load unboxes that column
-            /// straight to this enum, which only works if the column comes back as int.
-            /// </summary>
             EAN8 = 110,
             EAN13 = 120,
             Code39 = 210,
