@@ -6,7 +6,7 @@ using priraTia;
 namespace pumaStok
 {
 	/// <summary>
-	/// Defines Stock Logistiğe giren Plan
+	/// Stok Logistiğe giren Planı tanımlar
 	/// </summary>
 	public class StokIslemPlan
 	{
