@@ -15,12 +15,12 @@ namespace pumaStok
     public class StokBarkod
     {
         //Sıralama Mutlaka SQL deki gibi olmalı
+        /// <summary>
+        /// These numbers are the codes stored in the BarkodTip column. Load unboxes that column
+        /// straight to this enum, which only works if the column comes back as int.
+        /// </summary>
         public enum BarkodTipi
         {
-            /// <summary>
-            /// These numbers are the codes stored in the BarkodTip column. Load unboxes that column
-            /// straight to this enum, which only works if the column comes back as int.
-            /// </summary>
             EAN8 = 110,
             EAN13 = 120,
             Code39 = 210,
@@ -259,7 +259,7 @@ namespace pumaStok
                 return new ResultInfo(false, "NesneKayit", null);
             //----------------------------------
             NesneKayit objNesneKayit = new NesneKayit("Stok", objStok.Tip.ToString(), m_lngStokID);
-            // Inserts and updates are both logged as Guncelleme against the stock item. The method
+            // Inserts and updates are both logged as Update against the stock item. The method
             // returns the log's result, not strOutput.
             objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             objNesneKayit.KayitZamani = DateTime.Now;
@@ -294,7 +294,7 @@ namespace pumaStok
                 return new ResultInfo(false, "NesneKayit", null);
             //----------------------------------
             NesneKayit objNesneKayit = new NesneKayit("Stok", objStok.Tip.ToString(), m_lngStokID);
-            // A delete is also logged as Guncelleme of the stock item, not as its own kind of
+            // A delete is also logged as Update of the stock item, not as its own kind of
             // entry.
             objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Update;
             objNesneKayit.KayitZamani = DateTime.Now;

@@ -183,11 +183,11 @@ namespace pumaStok
             m_dtmBaslangic      = DateTime.Now;
             m_dtmBitis          = DateTime.Now;
             m_strParaBirimi     = "";
-            m_dblFiyat          = (double) 0;
-            m_dblAltLimit       = (double) 0;
-            m_dblUstLimit       = (double) 0;
-            m_dblIskontoYuzde   = (double) 0;
-            m_dblIskontoTutar   = (double) 0;
+            m_dblFiyat          = 0;
+            m_dblAltLimit       = 0;
+            m_dblUstLimit       = 0;
+            m_dblIskontoYuzde   = 0;
+            m_dblIskontoTutar   = 0;
         }
 
         public StokFiyat()
@@ -326,7 +326,7 @@ namespace pumaStok
                 sda.UpdateCommand.Transaction = trn;
                 drDataRow     = dat.Rows[0];
             }
-            drDataRow[ "IslemTipi"]    = (StokHareket.StokIslemTipi) m_objIslemTipi;
+            drDataRow[ "IslemTipi"]    = m_objIslemTipi;
             drDataRow[ "ListeNo"]      = m_intListeNo;
             drDataRow[ "VadeGun"]      = m_intVadeGun;
             drDataRow[ "CariID"]       = m_lngCariID;

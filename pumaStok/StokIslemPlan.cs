@@ -6,7 +6,7 @@ using priraTia;
 namespace pumaStok
 {
 	/// <summary>
-	/// Defines Stock Logistiğe giren Plan
+	/// Stok Logistiğe giren Planı tanımlar
 	/// </summary>
 	public class StokIslemPlan
 	{
@@ -81,11 +81,11 @@ namespace pumaStok
 		{
 			Init();
 			m_strIslem = Islem.Trim();
-			m_lngDepoID = DepoID; ;
+			m_lngDepoID = DepoID;
 			m_intIslemGun = IslemGun;
 			m_intIslemNo = IslemNo;
 			m_lngStokID = StokID;
-			ResultInfo res = Load(scn, trn, "Islem='" + m_strIslem.ToString().Replace("'", "''") + "' and DepoID=" + m_lngDepoID.ToString() + " and IslemGun=" + m_intIslemGun.ToString() + " and IslemNo=" + m_intIslemNo.ToString() + " and StokID=" + m_lngStokID.ToString());
+			ResultInfo res = Load(scn, trn, "Islem='" + m_strIslem.Replace("'", "''") + "' and DepoID=" + m_lngDepoID.ToString() + " and IslemGun=" + m_intIslemGun.ToString() + " and IslemNo=" + m_intIslemNo.ToString() + " and StokID=" + m_lngStokID.ToString());
 			if (res.Success == false) throw new InvalidOperationException(res.Message, res.Exception);
 		}
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
@@ -215,8 +215,7 @@ namespace pumaStok
 		}
 		public long InUse(SqlConnection scn, SqlTransaction trn)
 		{
-			long lngInUse = 0;
-			return lngInUse;
+			return 0;
 		}
 		public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
 		{

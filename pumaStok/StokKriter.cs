@@ -113,7 +113,7 @@ namespace pumaStok
         /// </summary>
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
         {
-            string rsp = "";
+            string strResult = "";
 
             string SqlText = "select * from StokKriter";
             if (SqlWhere != "") SqlText += " where " + SqlWhere;
@@ -132,7 +132,7 @@ namespace pumaStok
             }
             if (sdr.Read())
             {
-                rsp = "Data.Found";
+                strResult = "Data.Found";
                 if (sdr["StokID"] != System.DBNull.Value) m_lngStokID = (Int64)sdr["StokID"];
                 if (sdr["KriterTip"] != System.DBNull.Value) m_strKriterTip = sdr["KriterTip"].ToString();
                 if (sdr["GurupNo"] != System.DBNull.Value) m_intGurupNo = (int)sdr["GurupNo"];
@@ -145,11 +145,11 @@ namespace pumaStok
             }
             else
             {
-                rsp = "Data.NotFound";
+                strResult = "Data.NotFound";
             }
             sdr.Close(); sdr.Dispose(); scm.Dispose();
 
-            return new ResultInfo(true, rsp, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         /// <summary>
@@ -159,8 +159,8 @@ namespace pumaStok
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            string rsp = "";
-            bool Edit = false;
+            string strResult = "";
+            bool blnUpdate = false;
 
             SqlDataAdapter sda = new SqlDataAdapter("select * from StokKriter where StokID=" + m_lngStokID.ToString() + " and KriterTip=@KriterTip and GurupNo=" + m_intGurupNo.ToString() + " and KriterNo=" + m_intKriterNo.ToString(), scn);
             // KriterTip goes in as a parameter, so quotes need no doubling here.
@@ -183,7 +183,7 @@ namespace pumaStok
             }
             if (dts.Rows.Count < 1)
             {
-                rsp = "DB.SqlInsert";
+                strResult = "DB.SqlInsert";
                 // Generated commands do not take the select's transaction. Each must be bound to
                 // trn before Update, or it would run outside the open transaction and fail.
                 sda.InsertCommand = scb.GetInsertCommand();
@@ -192,8 +192,8 @@ namespace pumaStok
             }
             else
             {
-                rsp = "DB.SqlUpdate";
-                Edit = true;
+                strResult = "DB.SqlUpdate";
+                blnUpdate = true;
                 sda.UpdateCommand = scb.GetUpdateCommand();
                 sda.UpdateCommand.Transaction = trn;
                 dtr = dts.Rows[0];
@@ -211,7 +211,7 @@ namespace pumaStok
 
             // Only a new row needs adding. An existing row is already in the table and is marked
             // modified by the assignments above.
-            if (!Edit) dts.Rows.Add(dtr);
+            if (!blnUpdate) dts.Rows.Add(dtr);
             try
             {
                 // On a SQL error the message is DB.SqlInsert or DB.SqlUpdate, which tells which
@@ -224,7 +224,7 @@ namespace pumaStok
                 dts.Dispose();
                 scb.Dispose();
                 sda.Dispose();
-                return new ResultInfo(false, rsp, ex);
+                return new ResultInfo(false, strResult, ex);
             }
             dts.Dispose();
             scb.Dispose();
@@ -234,7 +234,7 @@ namespace pumaStok
             // The parent card is loaded only for its Tip. If that load fails, the criterion row is
             // already written inside trn and the caller gets false with NesneKayit.
             if (!stk.Load(scn, trn, "ID=" + m_lngStokID.ToString()).Success) return new ResultInfo(false, "NesneKayit", null);
-            // The change is logged as a Degistirme on the parent stock, and the log save's result
+            // The change is logged as an Update on the parent stock, and the log save's result
             // becomes this method's result.
             NesneKayit stkKYT = new NesneKayit("Stok", stk.Tip.ToString(), m_lngStokID);
             stkKYT.KayitIslem = NesneKayit.KayitIslemTipi.Update;
@@ -244,9 +244,7 @@ namespace pumaStok
 
         public Int64 InUse(SqlConnection scn, SqlTransaction trn)
         {
-            Int64 rsp = 0;
-
-            return rsp;
+            return 0;
         }
 
         /// <summary>
@@ -312,7 +310,7 @@ namespace pumaStok
             }
             sda.Dispose();
 
-            string rsp = dts.Rows.Count.ToString();
+            string strResult = dts.Rows.Count.ToString();
             StokKriter itm;
             foreach (DataRow dtr in dts.Rows)
             {
@@ -326,7 +324,7 @@ namespace pumaStok
             }
             dts.Dispose();
 
-            return new ResultInfo(true, rsp, null);
+            return new ResultInfo(true, strResult, null);
         }
 
         /// <summary>

@@ -331,11 +331,11 @@ namespace pumaStok
                 }
                 if (dtr["StokBirim"] != DBNull.Value)
                 {
-                    m_strStokBirim = (string)dtr["StokBirim"].ToString();
+                    m_strStokBirim = dtr["StokBirim"].ToString();
                 }
                 if (dtr["ParaBirimi"] != DBNull.Value)
                 {
-                    m_strParaBirimi = (string)dtr["ParaBirimi"].ToString();
+                    m_strParaBirimi = dtr["ParaBirimi"].ToString();
                 }
                 if (dtr["Tarih"] != DBNull.Value)
                 {
@@ -419,7 +419,7 @@ namespace pumaStok
                 da.Dispose();
                 return new ResultInfo(false, "DB.SqlSelect", ex);
             }
-            // With no existing row, a new one is inserted and logged as Create.
+            // With no existing row, a new one is inserted and logged as Insert.
             if (dtb.Rows.Count <= 0)
             {
                 strErrorMessage = "DB.SqlInsert";
@@ -489,9 +489,8 @@ namespace pumaStok
                 objNesneKayit = new NesneKayit("SonFiyat", "Stok", m_lngStokID);
                 objNesneKayit.KayitIslem = objNesneKayitIslemTipi;
                 objNesneKayit.KayitZamani = KayitZamani;
-                objRslt_NesneKayit = objNesneKayit.Save(scn, trn);
                 // The Stok log result becomes Save's result.
-                return objRslt_NesneKayit;
+                return objNesneKayit.Save(scn, trn);
             }
             else
             {
@@ -503,9 +502,7 @@ namespace pumaStok
         public long InUse(SqlConnection scn, SqlTransaction trn)
         {
             // Always 0, since no usage check is performed.
-            long lngReturn = 0;
-
-            return lngReturn;
+            return 0;
         }
 
         /// <summary>Deletes one StokSonFiyat from database.</summary>
@@ -548,8 +545,7 @@ namespace pumaStok
                 objNesneKayit = new NesneKayit("SonFiyat", "Stok", m_lngStokID);
                 objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
                 objNesneKayit.KayitZamani = KayitZamani;
-                objRslt_NesneKayit = objNesneKayit.Save(scn, trn);
-                return objRslt_NesneKayit;
+                return objNesneKayit.Save(scn, trn);
             }
             else
             {
