@@ -235,7 +235,7 @@ namespace fenvaNix
       	}
 		
 		/// <summary>
-		/// Verilen SQL kriterine uygun kaydý yükler
+		/// Verilen SQL kriterine uygun kaydı yükler
 		/// </summary>
 		public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere) 
 		{
@@ -317,7 +317,7 @@ namespace fenvaNix
           	// The caller must roll back the transaction on any failed result.
           	if (m_blnSonHareket && m_lngID > 0)
           	{
-				// Eski haraketi bütünleþtir
+				// Eski haraketi bütünleştir
               	ResultInfo ri = IntegrateBack(scn, trn);
 				if (!ri.Success) return ri;
           	}
@@ -442,12 +442,12 @@ namespace fenvaNix
 			
 			if (m_blnSonHareket)
 			{
-				// Yeni Hareketin Etkilerini Bütünleþtir
+				// Yeni Hareketin Etkilerini Bütünleştir
 				riSaveHareket = Integrate(scn, trn);
 			}
 			else
 			{
-				// Caridekilerin Kur ve Aciklamalarýný Güncelle
+				// Caridekilerin Kur ve Aciklamalarını Güncelle
 				CariHareketList lstCariHareket = new CariHareketList();
 				// Entries whose KaynakTip is 'KarsiHareket' are left alone, and under SQL
 				// comparison rules a NULL KaynakTip is excluded too. The loop stops saving after
@@ -470,7 +470,7 @@ namespace fenvaNix
 				return riSaveHareket;
 			}
 			
-			// riSaveHareket.Success true olduðu için....
+			// riSaveHareket.Success true olduğu için....
 			return new ResultInfo(true, strMessage);
       	}
 
@@ -491,7 +491,7 @@ namespace fenvaNix
 
           	ResultInfo ri = IntegrateBack(scn, trn);
 			
-			// Diðer tabloda kayýt varsa (Þuan tüm ayrýntýlarý aktardýðxysa bu olmayacaktýr)
+			// Diğer tabloda kayıt varsa (Şuan tüm ayrıntıları aktardığxysa bu olmayacaktır)
 			if (ri.Success)
 			{
 				// ECARI tablosunu sil
@@ -551,7 +551,7 @@ namespace fenvaNix
 			
 			// SonHareket mi?
 				
-      		// Bu hareketten sonra bir hareket daha var mý?
+      		// Bu hareketten sonra bir hareket daha var mı?
       		SqlCommand cmd = new SqlCommand("select * from CekSenetHareket where CekSenetID=" + m_lngCekSenetID.ToString() + " and Tarih>='" + Tarih.ToString("yyyy-MM-dd") + "' order by Tarih,SiraNo", scn, trn);
       		SqlDataReader dr;
       		try 
@@ -593,7 +593,7 @@ namespace fenvaNix
 			{
                 case CS_IslemTipi.Giris:
 					
-					// Cari - Þek-Senet
+					// Cari - Şek-Senet
 					objCariHareket = new CariHareket();
 					objCariHareket.IslemTipi = CariHareket.CariIslemTipi.Tahsilat;
 					objCariHareket.BA = "Alacak";
@@ -721,7 +721,7 @@ namespace fenvaNix
           	// and the card update.
           	if (objCariHareket != null && m_lngID > 0)
           	{
-				// ECARI kaydýný da yap...
+				// ECARI kaydını da yap...
 				CekSenetKarti objCekSenet = new CekSenetKarti();
 				
       			objCekSenet.Load(scn, trn, "ID=" + m_lngCekSenetID.ToString());
@@ -729,7 +729,7 @@ namespace fenvaNix
 				// with an empty message after the movement row has already been written.
 				if (objCekSenet.ID <= 0)
 				{
-					// Evvelce muhasebedeki kaydý silinmiþ....
+					// Evvelce muhasebedeki kaydı silinmiş....
 					return new ResultInfo(false, "");
 				}
 				
@@ -790,8 +790,8 @@ namespace fenvaNix
             	
 				if (ri.Success)
             	{
-					// Karþýlýksýz Tahsil Edildi ise Bankada Tahsil Edildi konumundaki
-					// kartýn vadeleri geleneðimizde ters kayda atýldýðý için onu da iptal
+					// Karşılıksız Tahsil Edildi ise Bankada Tahsil Edildi konumundaki
+					// kartın vadeleri geleneğimizde ters kayda atıldığı için onu da iptal
 					// etmemiz gerekmekte..
 					if (m_objIslemTipi == CS_IslemTipi.TahsilEdildiKasa || m_objIslemTipi == CS_IslemTipi.TahsilEdildiBanka)
             		{
@@ -831,7 +831,7 @@ namespace fenvaNix
 				// applies the same test before reversing.
 				if (dblCariTutarA > 0 || dblCariTutarB > 0)
 				{
-					// Artýk eskiden vadesi olan çek senet satýrlarý açýktakiyatýr olarak tüm ekranlara tabi olacak...
+					// Artık eskiden vadesi olan çek senet satırları açıktakiyatır olarak tüm ekranlara tabi olacak...
 					ri = CariEkstra.DurumKaydet(scn, trn, lngIslemCariID, m_dtmTarih, 0, 0, dblCariTutarA, dblCariTutarB, m_objCekSenet.ParaBirimi);
 				}
 			}
@@ -864,7 +864,7 @@ namespace fenvaNix
 			
 			if (!ri.Success) return ri;
 			
-			// Daha önceki deðerleri Ekstraya Aktar
+			// Daha önceki değerleri Ekstraya Aktar
 			CekSenetHareket objCekSenetHareket=new CekSenetHareket();
 			
 			objCekSenetHareket.Load(scn, trn, "ID=" + m_lngID);
@@ -951,7 +951,7 @@ namespace fenvaNix
 				// Transfer, post nothing to CariEkstra in either direction.
 				if (dblCariTutarA > 0 || dblCariTutarB > 0)
 				{
-					// Artýk eskiden vadesi olan çek senet satýrlarý açýktakiyatýr olarak tüm ekranlara tabi olacak...
+					// Artık eskiden vadesi olan çek senet satırları açıktakiyatır olarak tüm ekranlara tabi olacak...
 					dblCariTutarB *= -1;
 					dblCariTutarA *= -1;
 					ri = CariEkstra.DurumKaydet(scn, trn, lngIslemCariID, m_dtmTarih, 0, 0, dblCariTutarA, dblCariTutarB, objCekSenetHareket.m_objCekSenet.ParaBirimi);
