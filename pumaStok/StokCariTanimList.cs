@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using enums = priraTia.NesneKayit.KayitIslemTipi;
 using fenvaNix;
 using pumaMaliyet;
 using priraTia;
