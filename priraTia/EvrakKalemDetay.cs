@@ -354,8 +354,7 @@ namespace priraTia
 		public Int64 InUse(SqlConnection scn,SqlTransaction trn)
 		{
 			//Check if the object is being used
-			Int64 lngInUse=0;
-			return lngInUse;
+			return 0;
 		}//end of InUse()
 
 		/// <summary>
