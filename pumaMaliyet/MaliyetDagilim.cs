@@ -98,7 +98,7 @@ namespace pumaMaliyet
             m_intDonemAy = DonemAy;
             m_lngGurupID = GurupID;
 
-    		Load(scn, trn, "MaliyetTip='" + m_strMaliyetTip.ToString().Replace("'", "''") + "' and NesneTip='" + m_strNesneTip.ToString().Replace("'", "''") + "' and NesneID=" + m_lngNesneID.ToString()+ " and DonemYil=" + m_intDonemYil.ToString()+ " and DonemAy=" + m_intDonemAy.ToString()+ " and GurupID=" + m_lngGurupID.ToString());
+    		Load(scn, trn, "MaliyetTip='" + m_strMaliyetTip.Replace("'", "''") + "' and NesneTip='" + m_strNesneTip.Replace("'", "''") + "' and NesneID=" + m_lngNesneID.ToString()+ " and DonemYil=" + m_intDonemYil.ToString()+ " and DonemAy=" + m_intDonemAy.ToString()+ " and GurupID=" + m_lngGurupID.ToString());
         }
 
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
@@ -164,7 +164,7 @@ namespace pumaMaliyet
             string resultstring = "";
             bool blnUpdate = false;
 
-            SqlDataAdapter da = new SqlDataAdapter("select * from MaliyetDagilim where MaliyetTip='" + m_strMaliyetTip.ToString().Replace("'", "''") + "' and NesneTip='" + m_strNesneTip.ToString().Replace("'", "''") + "' and NesneID=" + m_lngNesneID.ToString() + " and DonemYil=" + m_intDonemYil.ToString() + " and DonemAy=" + m_intDonemAy.ToString() + " and GurupID=" + m_lngGurupID.ToString(), scn);
+            SqlDataAdapter da = new SqlDataAdapter("select * from MaliyetDagilim where MaliyetTip='" + m_strMaliyetTip.Replace("'", "''") + "' and NesneTip='" + m_strNesneTip.Replace("'", "''") + "' and NesneID=" + m_lngNesneID.ToString() + " and DonemYil=" + m_intDonemYil.ToString() + " and DonemAy=" + m_intDonemAy.ToString() + " and GurupID=" + m_lngGurupID.ToString(), scn);
             SqlCommandBuilder cb = new SqlCommandBuilder(da);
             da.SelectCommand.Transaction = trn;
 
@@ -239,7 +239,7 @@ namespace pumaMaliyet
         public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
     	{
             int intRetVal = 0;
-            string cmdDelete = "delete from MaliyetDagilim where MaliyetTip='" + m_strMaliyetTip.ToString().Replace("'", "''") + "' and NesneTip='" + m_strNesneTip.ToString().Replace("'", "''") + "' and NesneID=" + m_lngNesneID.ToString() + " and DonemYil=" + m_intDonemYil.ToString() + " and DonemAy=" + m_intDonemAy.ToString() + " and GurupID=" + m_lngGurupID.ToString();
+            string cmdDelete = "delete from MaliyetDagilim where MaliyetTip='" + m_strMaliyetTip.Replace("'", "''") + "' and NesneTip='" + m_strNesneTip.Replace("'", "''") + "' and NesneID=" + m_lngNesneID.ToString() + " and DonemYil=" + m_intDonemYil.ToString() + " and DonemAy=" + m_intDonemAy.ToString() + " and GurupID=" + m_lngGurupID.ToString();
 
             SqlCommand cmd = new SqlCommand(cmdDelete, scn, trn);
             try

@@ -77,7 +77,7 @@ namespace pumaMaliyet
 
             m_strKod = Kod;
 
-    		Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''") + "'");
+    		Load(scn, trn, "Kod='" + m_strKod.Replace("'", "''") + "'");
         }
 
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
@@ -137,7 +137,7 @@ namespace pumaMaliyet
             string resultstring = "";
             bool blnUpdate = false;
 
-            SqlDataAdapter da = new SqlDataAdapter("select * from MaliyetGurup where Kod='" + m_strKod.ToString().Replace("'", "''") + "'", scn);
+            SqlDataAdapter da = new SqlDataAdapter("select * from MaliyetGurup where Kod='" + m_strKod.Replace("'", "''") + "'", scn);
             SqlCommandBuilder cb = new SqlCommandBuilder(da);
             da.SelectCommand.Transaction = trn;
 
@@ -246,7 +246,7 @@ namespace pumaMaliyet
         public ResultInfo Delete(SqlConnection scn, SqlTransaction trn)
     	{
             int intRetVal = 0;
-            string cmdDelete = "delete from MaliyetGurup where Kod='" + m_strKod.ToString().Replace("'", "''") + "'";
+            string cmdDelete = "delete from MaliyetGurup where Kod='" + m_strKod.Replace("'", "''") + "'";
 
             SqlCommand cmd = new SqlCommand(cmdDelete, scn, trn);
             try

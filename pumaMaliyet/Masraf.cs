@@ -127,7 +127,7 @@ namespace pumaMaliyet
             m_strKod = Kod;
             // Single quotes are doubled so that Kod fits inside a T-SQL string literal. For
             // example, A'B becomes 'A''B'.
-            Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''") + "'");
+            Load(scn, trn, "Kod='" + m_strKod.Replace("'", "''") + "'");
         }
 
         // Object Manipulation Methods
