@@ -53,7 +53,7 @@ namespace pumaUretim
 
             m_strKod = Kod;
 
-            Load(scn, trn, "Kod='" + m_strKod.ToString().Replace("'", "''") + "'");
+            Load(scn, trn, "Kod='" + m_strKod.Replace("'", "''") + "'");
         }
 
         public ResultInfo Load(SqlConnection scn, SqlTransaction trn, string SqlWhere)
