@@ -120,17 +120,17 @@ namespace pumaUretim
             string strResult = "";
             bool blnUpdate = false;
 
-            string strWhere = "select * from " + "ReceteDetay" + " where ReceteID=" + m_lngReceteID.ToString() + " and StokID=" + m_lngStokID.ToString();
+            string strCmd = "select * from " + "ReceteDetay" + " where ReceteID=" + m_lngReceteID.ToString() + " and StokID=" + m_lngStokID.ToString();
             if (m_blnBayatStok)
             {
-                strWhere = strWhere + " and BayatStok=1";
+                strCmd = strCmd + " and BayatStok=1";
             }
             else
             {
-                strWhere = strWhere + " and BayatStok=0";
+                strCmd = strCmd + " and BayatStok=0";
             }
 
-            SqlDataAdapter sda = new SqlDataAdapter(strWhere, scn);
+            SqlDataAdapter sda = new SqlDataAdapter(strCmd, scn);
             SqlCommandBuilder scb = new SqlCommandBuilder(sda);
             sda.SelectCommand.Transaction = trn;
             DataTable dta = new DataTable();
