@@ -1189,25 +1189,25 @@ namespace pumaStok
 
         private void TutarHesapla()
         {
-            double Miktar;
-            double d_Fiyat;
+            double dblMiktar;
+            double dblFiyat;
 
             if (m_blnHesapBirim2)
             {
-                Miktar = m_dblMiktar2;
+                dblMiktar = m_dblMiktar2;
             }
             else
             {
-                Miktar = m_dblMiktar1;
+                dblMiktar = m_dblMiktar1;
             }
-            d_Fiyat = m_dblDFiyat;
+            dblFiyat = m_dblDFiyat;
             if (m_blnKDVDahil)
             {
-                d_Fiyat = m_dblDFiyat / (1 + (m_dblKDVYuzde / 100));
+                dblFiyat = m_dblDFiyat / (1 + (m_dblKDVYuzde / 100));
             }
-            d_Fiyat = priraTia.Araclar.SayiYuvarla(d_Fiyat, m_intOndalikFiyat);
+            dblFiyat = priraTia.Araclar.SayiYuvarla(dblFiyat, m_intOndalikFiyat);
 
-            m_dblDMatrahTutar = Miktar * d_Fiyat - m_dblDIskontoTutar;
+            m_dblDMatrahTutar = dblMiktar * dblFiyat - m_dblDIskontoTutar;
             m_dblDMatrahTutar = priraTia.Araclar.SayiYuvarla(m_dblDMatrahTutar, m_intOndalikFiyat);
             m_dblDKDVTutar = m_dblDMatrahTutar * m_dblKDVYuzde / 100;
             m_dblDKDVTutar = priraTia.Araclar.SayiYuvarla(m_dblDKDVTutar, m_intOndalikFiyat);
