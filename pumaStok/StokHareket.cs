@@ -987,71 +987,71 @@ namespace pumaStok
         {   //Sadece okunabilir
             get
             {
-                string Yaz;
+                string strKriterler;
 
-                Yaz = "";
+                strKriterler = "";
                 if (m_strStokKriter1 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter1;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter1;
                 }
                 if (m_strStokKriter2 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter2;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter2;
                 }
                 if (m_strStokKriter3 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter3;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter3;
                 }
                 if (m_strStokKriter4 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter4;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter4;
                 }
                 if (m_strStokKriter5 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter5;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter5;
                 }
                 if (m_strStokKriter6 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter6;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter6;
                 }
                 if (m_strStokKriter7 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter7;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter7;
                 }
                 if (m_strStokKriter8 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter8;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter8;
                 }
                 if (m_strStokKriter9 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter9;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter9;
                 }
                 if (m_strStokKriter10 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter10;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter10;
                 }
 
-                return (Yaz);
+                return (strKriterler);
             }
         }
         public bool KilitAtla
