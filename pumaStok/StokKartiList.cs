@@ -50,7 +50,7 @@ namespace pumaStok
             StokKarti itm;
             foreach (DataRow dtr in dts.Rows)
             {
-                // ID and Kod must not be null or the cast throws. Every other column is copied
+                // ID must not be null or the cast throws; a null Kod reads as "". Every other column is copied
                 // only when it is not DBNull, so a card keeps its constructor value for any null
                 // column.
                 itm = new StokKarti((Int64)dtr["ID"], dtr["Kod"].ToString().Trim());
