@@ -987,71 +987,71 @@ namespace pumaStok
         {   //Sadece okunabilir
             get
             {
-                string Yaz;
+                string strKriterler;
 
-                Yaz = "";
+                strKriterler = "";
                 if (m_strStokKriter1 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter1;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter1;
                 }
                 if (m_strStokKriter2 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter2;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter2;
                 }
                 if (m_strStokKriter3 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter3;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter3;
                 }
                 if (m_strStokKriter4 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter4;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter4;
                 }
                 if (m_strStokKriter5 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter5;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter5;
                 }
                 if (m_strStokKriter6 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter6;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter6;
                 }
                 if (m_strStokKriter7 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter7;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter7;
                 }
                 if (m_strStokKriter8 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter8;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter8;
                 }
                 if (m_strStokKriter9 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter9;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter9;
                 }
                 if (m_strStokKriter10 != "")
                 {
-                    if (Yaz != "")
-                        Yaz += ",";
-                    Yaz += m_strStokKriter10;
+                    if (strKriterler != "")
+                        strKriterler += ",";
+                    strKriterler += m_strStokKriter10;
                 }
 
-                return (Yaz);
+                return (strKriterler);
             }
         }
         public bool KilitAtla
@@ -1189,25 +1189,25 @@ namespace pumaStok
 
         private void TutarHesapla()
         {
-            double Miktar;
-            double d_Fiyat;
+            double dblMiktar;
+            double dblFiyat;
 
             if (m_blnHesapBirim2)
             {
-                Miktar = m_dblMiktar2;
+                dblMiktar = m_dblMiktar2;
             }
             else
             {
-                Miktar = m_dblMiktar1;
+                dblMiktar = m_dblMiktar1;
             }
-            d_Fiyat = m_dblDFiyat;
+            dblFiyat = m_dblDFiyat;
             if (m_blnKDVDahil)
             {
-                d_Fiyat = m_dblDFiyat / (1 + (m_dblKDVYuzde / 100));
+                dblFiyat = m_dblDFiyat / (1 + (m_dblKDVYuzde / 100));
             }
-            d_Fiyat = priraTia.Araclar.SayiYuvarla(d_Fiyat, m_intOndalikFiyat);
+            dblFiyat = priraTia.Araclar.SayiYuvarla(dblFiyat, m_intOndalikFiyat);
 
-            m_dblDMatrahTutar = Miktar * d_Fiyat - m_dblDIskontoTutar;
+            m_dblDMatrahTutar = dblMiktar * dblFiyat - m_dblDIskontoTutar;
             m_dblDMatrahTutar = priraTia.Araclar.SayiYuvarla(m_dblDMatrahTutar, m_intOndalikFiyat);
             m_dblDKDVTutar = m_dblDMatrahTutar * m_dblKDVYuzde / 100;
             m_dblDKDVTutar = priraTia.Araclar.SayiYuvarla(m_dblDKDVTutar, m_intOndalikFiyat);
