@@ -483,8 +483,7 @@ namespace pumaStok
             NesneKayit objNesneKayit = new NesneKayit("SonFiyat", "Cari", m_lngCariID);
             objNesneKayit.KayitIslem = objNesneKayitIslemTipi;
             objNesneKayit.KayitZamani = KayitZamani;
-            ResultInfo objRslt_NesneKayit = objNesneKayit.Save(scn, trn);
-            if (objRslt_NesneKayit.Success)
+            if (objNesneKayit.Save(scn, trn).Success)
             {
                 objNesneKayit = new NesneKayit("SonFiyat", "Stok", m_lngStokID);
                 objNesneKayit.KayitIslem = objNesneKayitIslemTipi;
@@ -539,8 +538,7 @@ namespace pumaStok
             NesneKayit objNesneKayit = new NesneKayit("SonFiyat", "Cari", m_lngCariID);
             objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
             objNesneKayit.KayitZamani = KayitZamani;
-            ResultInfo objRslt_NesneKayit = objNesneKayit.Save(scn, trn);
-            if (objRslt_NesneKayit.Success)
+            if (objNesneKayit.Save(scn, trn).Success)
             {
                 objNesneKayit = new NesneKayit("SonFiyat", "Stok", m_lngStokID);
                 objNesneKayit.KayitIslem = NesneKayit.KayitIslemTipi.Delete;
