@@ -199,18 +199,18 @@ namespace pumaStok
                 vade = VadeBul(FiyatListe, IslemTipi, ListeNo, VadeGun, StokID, 0, Tarih, BayatStok, ParaBirimi, StokBirim);
                 //bulunan vade üzerinden referanslı tarama
                 sonBaslangic = new DateTime(1900, 1, 1, 0, 0, 0);
-                foreach (StokFiyat sf2 in FiyatListe)
+                foreach (StokFiyat SF2 in FiyatListe)
                 {
-                    if ((sf2.IslemTipi == IslemTipi) && (sf2.ListeNo == ListeNo) && (sf2.VadeGun == vade) && (sf2.CariID == 0) && (sf2.StokID == StokID) && (sf2.BayatStok == BayatStok) && (sf2.ParaBirimi == ParaBirimi) && (sf2.StokBirim == StokBirim))
+                    if ((SF2.IslemTipi == IslemTipi) && (SF2.ListeNo == ListeNo) && (SF2.VadeGun == vade) && (SF2.CariID == 0) && (SF2.StokID == StokID) && (SF2.BayatStok == BayatStok) && (SF2.ParaBirimi == ParaBirimi) && (SF2.StokBirim == StokBirim))
                     {
-                        if (Tarih.Date >= sf2.Baslangic.Date)
+                        if (Tarih.Date >= SF2.Baslangic.Date)
                         {
-                            if (Tarih.Date <= sf2.Bitis.Date)
+                            if (Tarih.Date <= SF2.Bitis.Date)
                             {
-                                if (sf2.Baslangic.Date > sonBaslangic.Date)
+                                if (SF2.Baslangic.Date > sonBaslangic.Date)
                                 {
-                                    sonBaslangic = sf2.Baslangic.Date;
-                                    SF = sf2;
+                                    sonBaslangic = SF2.Baslangic.Date;
+                                    SF = SF2;
                                 }
                             }
                         }
