@@ -638,7 +638,7 @@ namespace pumaStok
 
                 if (SFList.Count > 0)   //en son fiyat bulunmuş demektir
                 {
-                    StokFiyat SF = SFList.ToArray()[0];
+                    StokFiyat SF = SFList[0];
                     StokSonFiyat SFSon = new StokSonFiyat(scn, trn, SF.IslemTipi, SF.ListeNo, SF.VadeGun, SF.CariID, SF.StokID, SF.BayatStok, SF.StokBirim, SF.ParaBirimi);
                     if (SF.Fiyat == 0)   //Son Fiyat Nesnesi Sıfır ise Sil
                     {
@@ -953,7 +953,7 @@ namespace pumaStok
             NBlist.Load(scn, trn, "Modul='MaliyetFiyat' and NesneTip='Stok' and NesneID=" + StokID.ToString() + " and BilgiNo<=" + BilgiNo.ToString(), "BilgiNo desc");
             if (NBlist.Count > 0)
             {
-                sayi = NBlist.ToArray()[0].SayisalDeger;
+                sayi = NBlist[0].SayisalDeger;
             }
             return sayi;
         }
