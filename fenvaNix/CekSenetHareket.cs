@@ -954,7 +954,7 @@ namespace fenvaNix
 					// Artık eskiden vadesi olan çek senet satırları açıktakiyatır olarak tüm ekranlara tabi olacak...
 					dblCariTutarB *= -1;
 					dblCariTutarA *= -1;
-					ri = CariEkstra.DurumKaydet(scn, trn, lngIslemCariID, m_dtmTarih, 0, 0, dblCariTutarA, dblCariTutarB, objCekSenetHareket.m_objCekSenet.ParaBirimi);
+					ri = CariEkstra.DurumKaydet(scn, trn, lngIslemCariID, m_dtmTarih, 0, 0, dblCariTutarA, dblCariTutarB, objCekSenetHareket.CekSenet.ParaBirimi);
 				}
 			}
 			
