@@ -578,9 +578,9 @@ namespace fenvaNix
 		public static string MakbuzSeriNoBul(SqlConnection scn,SqlTransaction trn,
 			CariHareket.CariIslemTipi IslemTipi,string Seri,long Baslangic)
 		{
-			string s2=Seri.ToUpperInvariant();
-			while(s2.Length<2) s2+=" ";
-			if(s2.Length>2) s2=s2.Substring(0,2);
+			string s1=Seri.ToUpperInvariant();
+			while(s1.Length<2) s1+=" ";
+			if(s1.Length>2) s1=s1.Substring(0,2);
 
 			long l2=0;
 			object obj=null;
@@ -593,7 +593,7 @@ namespace fenvaNix
 					" and IslemTipi="+((int)IslemTipi).ToString()+
 					" and (MakbuzSNo like @Seri);",
 					scn,trn);
-				cmd.Parameters.AddWithValue("@Seri",s2+"%");
+				cmd.Parameters.AddWithValue("@Seri",s1+"%");
 				try {obj=cmd.ExecuteScalar();}
 				catch  {obj=null;}
 				cmd.Dispose();
@@ -612,7 +612,7 @@ namespace fenvaNix
 				L.Load(scn,trn,
 					"(KaynakTip='Makbuz' or KaynakTip like 'Sevkiyat%')"+
 					" and IslemTipi="+((int)IslemTipi).ToString()+
-					" and (MakbuzSNo like '"+s2.Replace("'","''")+l2.ToString("000000")+"%')",""
+					" and (MakbuzSNo like '"+s1.Replace("'","''")+l2.ToString("000000")+"%')",""
 					);
 				while(L.Count>0)
 				{
@@ -620,14 +620,14 @@ namespace fenvaNix
 					L.Load(scn,trn,
 						"(KaynakTip='Makbuz' or KaynakTip like 'Sevkiyat%')"+
 						" and IslemTipi="+((int)IslemTipi).ToString()+
-						" and (MakbuzSNo like '"+s2.Replace("'","''")+l2.ToString("000000")+"%')",""
+						" and (MakbuzSNo like '"+s1.Replace("'","''")+l2.ToString("000000")+"%')",""
 						);
 				}
 				if(l2>999999) return "";
 			}
 			if(l2>999999) return "";
 
-			return s2+l2.ToString("000000");
+			return s1+l2.ToString("000000");
 		}
 		/// <summary>
 		/// Invoice and delivery-note numbers carry the year after a 3-character prefix, and the
@@ -989,9 +989,9 @@ namespace fenvaNix
 		/// </summary>
 		public static string BordroSeriNoBul(SqlConnection scn,SqlTransaction trn,string Seri)
 		{
-			string s2=Seri.ToUpperInvariant();
-			while(s2.Length<2) s2+=" ";
-			if(s2.Length>2) s2=s2.Substring(0,2);
+			string s1=Seri.ToUpperInvariant();
+			while(s1.Length<2) s1+=" ";
+			if(s1.Length>2) s1=s1.Substring(0,2);
 
 			long l2=0;
 			object obj=null;
@@ -999,7 +999,7 @@ namespace fenvaNix
 				"select max(BordroSNo) from CekSenetHareket"+
 				" where BordroSNo<>'' and BordroSNo like @Seri" ,
 				scn,trn);
-			cmd.Parameters.AddWithValue("@Seri",s2+"%");
+			cmd.Parameters.AddWithValue("@Seri",s1+"%");
 			try {obj=cmd.ExecuteScalar();}
 			catch  {cmd.Dispose(); return "";}
 			cmd.Dispose();
@@ -1007,7 +1007,7 @@ namespace fenvaNix
 			if(obj!=null && obj!=DBNull.Value) l2=Convert.ToInt64(obj.ToString().Substring(2));
 			l2++;
 	
-			return s2+l2.ToString("000000");
+			return s1+l2.ToString("000000");
 		}
 		#endregion
 	}
