@@ -130,15 +130,15 @@ namespace pumaMerkez
 			if( SqlWhere != "" )
 				strSQL += " where " + SqlWhere;
 			strSQL += ";";
-			SqlCommand dba = new SqlCommand(strSQL,scn,trn);
+			SqlCommand cmd = new SqlCommand(strSQL,scn,trn);
 			SqlDataReader dbr;
 			try
 			{
-				dbr = dba.ExecuteReader();
+				dbr = cmd.ExecuteReader();
 			}
 			catch(SqlException Excptn)
 			{
-				dba.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false,"DB.SqlSelect",Excptn);
 			}
 			if( dbr.Read() )
@@ -302,19 +302,19 @@ namespace pumaMerkez
 		// delete
 		public ResultInfo Delete( SqlConnection scn, SqlTransaction trn )
 		{
-			int rslt = 0;
-			SqlCommand dba = new SqlCommand("delete from KND00000 where KND00209=" + m_lngID.ToString(),scn,trn);
+			int intRowsAffected = 0;
+			SqlCommand cmd = new SqlCommand("delete from KND00000 where KND00209=" + m_lngID.ToString(),scn,trn);
 			try
 			{
-				rslt = dba.ExecuteNonQuery();
+				intRowsAffected = cmd.ExecuteNonQuery();
 			}
 			catch(SqlException Excptn)
 			{
-				dba.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false,"DB.SqlDelete",Excptn);
 			}
-			dba.Dispose();
-			return new ResultInfo(true,rslt.ToString(),null);
+			cmd.Dispose();
+			return new ResultInfo(true,intRowsAffected.ToString(),null);
 		}
 
 	}

@@ -64,15 +64,15 @@ namespace pumaMerkez
 			if( SqlWhere != "" )
 				strSQL += " where " + SqlWhere;
 			strSQL += ";";
-			SqlCommand dba = new SqlCommand(strSQL,scn,trn);
+			SqlCommand cmd = new SqlCommand(strSQL,scn,trn);
 			SqlDataReader dbr;
 			try
 			{
-				dbr = dba.ExecuteReader();
+				dbr = cmd.ExecuteReader();
 			}
 			catch(SqlException Excptn)
 			{
-				dba.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false,"DB.SqlSelect",Excptn);
 			}
 			if( dbr.Read() )
@@ -167,22 +167,22 @@ namespace pumaMerkez
 		// delete
 		public ResultInfo Delete( SqlConnection scn, SqlTransaction trn )
 		{
-			int rslt = 0;
-			SqlCommand dba = new SqlCommand("delete from KCP00000 where KCP00597=@Kod and KCP01560=@Tarih and KCP02090=@PrmKod",scn,trn);
-			dba.Parameters.AddWithValue("@Kod", m_strKod);
-			dba.Parameters.AddWithValue("@Tarih", m_dtmTarih.Date);
-			dba.Parameters.AddWithValue("@PrmKod", m_strPrmKod);
+			int intRowsAffected = 0;
+			SqlCommand cmd = new SqlCommand("delete from KCP00000 where KCP00597=@Kod and KCP01560=@Tarih and KCP02090=@PrmKod",scn,trn);
+			cmd.Parameters.AddWithValue("@Kod", m_strKod);
+			cmd.Parameters.AddWithValue("@Tarih", m_dtmTarih.Date);
+			cmd.Parameters.AddWithValue("@PrmKod", m_strPrmKod);
 			try
 			{
-				rslt = dba.ExecuteNonQuery();
+				intRowsAffected = cmd.ExecuteNonQuery();
 			}
 			catch(SqlException Excptn)
 			{
-				dba.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false,"DB.SqlDelete",Excptn);
 			}
-			dba.Dispose();
-			return new ResultInfo(true,rslt.ToString(),null);
+			cmd.Dispose();
+			return new ResultInfo(true,intRowsAffected.ToString(),null);
 		}
 
 	}
