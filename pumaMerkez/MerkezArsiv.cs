@@ -139,7 +139,7 @@ namespace pumaMerkez
             // first row returned is copied, and null columns keep their current values. The
             // content column is not read here; LoadData reads it. The result is false only on a
             // SqlException.
-            string           dStatus = "";
+            string           sStatus = "";
             string          sSql = "select * from KMR00000";
             if (SqlWhere != "")
                 sSql = sSql + " where " + SqlWhere;
@@ -157,7 +157,7 @@ namespace pumaMerkez
             }
             if (rd.Read())
             {
-                dStatus = "Data.Found";
+                sStatus = "Data.Found";
                 if (rd["KMR00209"] != System.DBNull.Value)
                     m_lngID = (long)rd["KMR00209"];
                 if (rd["KMR01560"] != System.DBNull.Value)
@@ -184,10 +184,10 @@ namespace pumaMerkez
                     m_lngKayitID = (long)rd["KMR02546"];
             }
             else
-                dStatus = "Data.NotFound";
+                sStatus = "Data.NotFound";
             rd.Close();
             rd.Dispose();
-            return new ResultInfo(true, dStatus);
+            return new ResultInfo(true, sStatus);
         }
         public ResultInfo LoadData(SqlConnection scn, SqlTransaction trn)
         {
@@ -197,7 +197,7 @@ namespace pumaMerkez
             string sqlSorgu = "select KMR02197 from KMR00000 where KMR00209=" + m_lngID.ToString() + ";";
             SqlCommand cmd = new SqlCommand(sqlSorgu, scn, trn);
             SqlDataReader rd;
-            string dStatus = "";
+            string sStatus = "";
             try
             {
                 rd = cmd.ExecuteReader();
@@ -209,14 +209,14 @@ namespace pumaMerkez
             }
             if (rd.Read())
             {
-                dStatus = "Data.Found";
+                sStatus = "Data.Found";
                 if (rd["KMR02197"] != System.DBNull.Value)
                     this.m_byaIcerik = (byte[])rd["KMR02197"];
             }
-            else dStatus = "Data.NotFound";
+            else sStatus = "Data.NotFound";
             rd.Close();
             rd.Dispose();
-            return new ResultInfo(true, dStatus);
+            return new ResultInfo(true, sStatus);
         }
         /// <summary>
         /// Upsert by ID. It updates the first row with this ID, or inserts a new one when none
@@ -225,7 +225,7 @@ namespace pumaMerkez
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            string            dStatus = "";
+            string            sStatus = "";
             bool            bUpdate = false;
 
             SqlDataAdapter    da;
@@ -253,14 +253,14 @@ namespace pumaMerkez
             }
             if (dt.Rows.Count <= 0)
             {
-                dStatus = "DB.SqlInsert";
+                sStatus = "DB.SqlInsert";
                 da.InsertCommand = cb.GetInsertCommand();
                 da.InsertCommand.Transaction = trn;
                 ro = dt.NewRow();
             }
             else
             {
-                dStatus = "DB.SqlUpdate";
+                sStatus = "DB.SqlUpdate";
                 bUpdate = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
@@ -293,7 +293,7 @@ namespace pumaMerkez
                 dt.Dispose();
                 cb.Dispose();
                 da.Dispose();
-                return new ResultInfo(false, dStatus, sqlx);
+                return new ResultInfo(false, sStatus, sqlx);
             }
             // A new row's ID is read back, so a later Save or Delete finds the row.
             if (bUpdate == false)
@@ -305,7 +305,7 @@ namespace pumaMerkez
             dt.Dispose();
             cb.Dispose();
             da.Dispose();
-            return new ResultInfo(true, dStatus);
+            return new ResultInfo(true, sStatus);
         }
         public long InUse(SqlConnection scn, SqlTransaction trn)
         {

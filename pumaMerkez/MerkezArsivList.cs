@@ -43,7 +43,7 @@ namespace pumaMerkez
                 return new ResultInfo(false, "DB.SqlSelect", sqlx);
             }
             da.Dispose();
-            string            dStatus = dt.Rows.Count.ToString();
+            string            sStatus = dt.Rows.Count.ToString();
             MerkezArsiv        item;
             foreach (DataRow row in dt.Rows)
             {
@@ -78,7 +78,7 @@ namespace pumaMerkez
                     item.LoadData(scn, trn);
             }
             dt.Dispose();
-            return new ResultInfo(true, dStatus);
+            return new ResultInfo(true, sStatus);
         }
         /// <summary>
         /// Returns the position of the first item with this ID, or -1.

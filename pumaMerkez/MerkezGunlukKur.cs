@@ -75,7 +75,7 @@ namespace pumaMerkez
         {
             // Only the first row returned is copied, and null columns keep their current values.
             // The KGK00651 cast needs the column to come back as double.
-            string           dStatus = "";
+            string           sStatus = "";
             string          sSql = "select * from KGK00000";
             if (SqlWhere != "")
                 sSql = sSql + " where " + SqlWhere;
@@ -93,7 +93,7 @@ namespace pumaMerkez
             }
             if (rd.Read())
             {
-                dStatus = "Data.Found";
+                sStatus = "Data.Found";
                 if (rd["KGK01674"] != System.DBNull.Value)
                     m_strDoviz = rd["KGK01674"].ToString();
                 if (rd["KGK01560"] != System.DBNull.Value)
@@ -104,10 +104,10 @@ namespace pumaMerkez
                     m_dblKur = (double)rd["KGK00651"];
             }
             else
-                dStatus = "Data.NotFound";
+                sStatus = "Data.NotFound";
             rd.Close();
             rd.Dispose();
-            return new ResultInfo(true, dStatus);
+            return new ResultInfo(true, sStatus);
         }
         /// <summary>
         /// Upsert by the three-part key. It updates an existing row or inserts a new one, and the
@@ -115,7 +115,7 @@ namespace pumaMerkez
         /// </summary>
         public ResultInfo Save(SqlConnection scn, SqlTransaction trn)
         {
-            string            dStatus = "";
+            string            sStatus = "";
             bool            bUpdate = false;
 
             SqlDataAdapter    da;
@@ -143,14 +143,14 @@ namespace pumaMerkez
             }
             if (dt.Rows.Count <= 0)
             {
-                dStatus = "DB.SqlInsert";
+                sStatus = "DB.SqlInsert";
                 da.InsertCommand = cb.GetInsertCommand();
                 da.InsertCommand.Transaction = trn;
                 ro = dt.NewRow();
             }
             else
             {
-                dStatus = "DB.SqlUpdate";
+                sStatus = "DB.SqlUpdate";
                 bUpdate = true;
                 da.UpdateCommand = cb.GetUpdateCommand();
                 da.UpdateCommand.Transaction = trn;
@@ -172,12 +172,12 @@ namespace pumaMerkez
                 dt.Dispose();
                 cb.Dispose();
                 da.Dispose();
-                return new ResultInfo(false, dStatus, sqlx);
+                return new ResultInfo(false, sStatus, sqlx);
             }
             dt.Dispose();
             cb.Dispose();
             da.Dispose();
-            return new ResultInfo(true, dStatus);
+            return new ResultInfo(true, sStatus);
         }
         public long InUse(SqlConnection scn, SqlTransaction trn)
         {

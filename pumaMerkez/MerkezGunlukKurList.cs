@@ -39,7 +39,7 @@ namespace pumaMerkez
                 return new ResultInfo(false, "DB.SqlSelect", sqlx);
             }
             da.Dispose();
-            string            dStatus = dt.Rows.Count.ToString();
+            string            sStatus = dt.Rows.Count.ToString();
             MerkezGunlukKur        item;
             foreach (DataRow row in dt.Rows)
             {
@@ -51,7 +51,7 @@ namespace pumaMerkez
                 Add(item);
             }
             dt.Dispose();
-            return new ResultInfo(true, dStatus);
+            return new ResultInfo(true, sStatus);
         }
         /// <summary>
         /// Returns the first item matching all three key parts, or -1. Tarih is compared exactly,
