@@ -177,7 +177,7 @@ namespace pumaMerkez
 		public ResultInfo Save( SqlConnection scn, SqlTransaction trn )
 		{
 			string strResultInfo = "";
-			bool IsUpdate = false;
+			bool blnUpdate = false;
 			SqlDataAdapter dai = new SqlDataAdapter("select * from KND00000 where KND00209="+m_lngID.ToString(),scn);
 			SqlCommandBuilder dbu = new SqlCommandBuilder(dai);
 			dai.SelectCommand.Transaction = trn;
@@ -204,7 +204,7 @@ namespace pumaMerkez
 			else
 			{
 				strResultInfo = "DB.SqlUpdate";
-				IsUpdate = true;
+				blnUpdate = true;
 				dai.UpdateCommand = dbu.GetUpdateCommand();
 				dai.UpdateCommand.Transaction = trn;
 				dr = dt.Rows[0];
@@ -227,7 +227,7 @@ namespace pumaMerkez
 			dr["KND06160"] = m_lngKullaniciID;
 			dr["KND04635"] = m_strKaynakTip;
 			dr["KND03254"] = m_lngKaynakID;
-			if( ! IsUpdate ) dt.Rows.Add(dr);
+			if( ! blnUpdate ) dt.Rows.Add(dr);
 			try
 			{
 				dai.Update(dt);

@@ -98,7 +98,7 @@ namespace pumaMerkez
 		public ResultInfo Save( SqlConnection scn, SqlTransaction trn )
 		{
 			string strResultInfo = "";
-			bool IsUpdate = false;
+			bool blnUpdate = false;
 			SqlDataAdapter dai = new SqlDataAdapter("select * from KCP00000 where KCP00597=@Kod and KCP01560=@Tarih and KCP02090=@PrmKod",scn);
 			dai.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod);
 			dai.SelectCommand.Parameters.AddWithValue("@Tarih", m_dtmTarih.Date);
@@ -128,7 +128,7 @@ namespace pumaMerkez
 			else
 			{
 				strResultInfo = "DB.SqlUpdate";
-				IsUpdate = true;
+				blnUpdate = true;
 				dai.UpdateCommand = dbu.GetUpdateCommand();
 				dai.UpdateCommand.Transaction = trn;
 				dr = dt.Rows[0];
@@ -139,7 +139,7 @@ namespace pumaMerkez
 			dr["KCP04633"] = m_strPrmBaslik;
 			dr["KCP03649"] = m_intPrmDeger;
 			dr["KCP03633"] = m_strPrmBilgi;
-			if( ! IsUpdate ) dt.Rows.Add(dr);
+			if( ! blnUpdate ) dt.Rows.Add(dr);
 			try
 			{
 				dai.Update(dt);
