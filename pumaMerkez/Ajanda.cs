@@ -130,15 +130,15 @@ namespace pumaMerkez
 			if( SqlWhere != "" )
 				strSQL += " where " + SqlWhere;
 			strSQL += ";";
-			SqlCommand dba = new SqlCommand(strSQL,scn,trn);
+			SqlCommand cmd = new SqlCommand(strSQL,scn,trn);
 			SqlDataReader dbr;
 			try
 			{
-				dbr = dba.ExecuteReader();
+				dbr = cmd.ExecuteReader();
 			}
 			catch(SqlException Excptn)
 			{
-				dba.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false,"DB.SqlSelect",Excptn);
 			}
 			if( dbr.Read() )
@@ -177,7 +177,7 @@ namespace pumaMerkez
 		public ResultInfo Save( SqlConnection scn, SqlTransaction trn )
 		{
 			string strResultInfo = "";
-			bool IsUpdate = false;
+			bool blnUpdate = false;
 			SqlDataAdapter dai = new SqlDataAdapter("select * from KND00000 where KND00209="+m_lngID.ToString(),scn);
 			SqlCommandBuilder dbu = new SqlCommandBuilder(dai);
 			dai.SelectCommand.Transaction = trn;
@@ -204,7 +204,7 @@ namespace pumaMerkez
 			else
 			{
 				strResultInfo = "DB.SqlUpdate";
-				IsUpdate = true;
+				blnUpdate = true;
 				dai.UpdateCommand = dbu.GetUpdateCommand();
 				dai.UpdateCommand.Transaction = trn;
 				dr = dt.Rows[0];
@@ -227,7 +227,7 @@ namespace pumaMerkez
 			dr["KND06160"] = m_lngKullaniciID;
 			dr["KND04635"] = m_strKaynakTip;
 			dr["KND03254"] = m_lngKaynakID;
-			if( ! IsUpdate ) dt.Rows.Add(dr);
+			if( ! blnUpdate ) dt.Rows.Add(dr);
 			try
 			{
 				dai.Update(dt);
@@ -302,19 +302,19 @@ namespace pumaMerkez
 		// delete
 		public ResultInfo Delete( SqlConnection scn, SqlTransaction trn )
 		{
-			int rslt = 0;
-			SqlCommand dba = new SqlCommand("delete from KND00000 where KND00209=" + m_lngID.ToString(),scn,trn);
+			int intRowsAffected = 0;
+			SqlCommand cmd = new SqlCommand("delete from KND00000 where KND00209=" + m_lngID.ToString(),scn,trn);
 			try
 			{
-				rslt = dba.ExecuteNonQuery();
+				intRowsAffected = cmd.ExecuteNonQuery();
 			}
 			catch(SqlException Excptn)
 			{
-				dba.Dispose();
+				cmd.Dispose();
 				return new ResultInfo(false,"DB.SqlDelete",Excptn);
 			}
-			dba.Dispose();
-			return new ResultInfo(true,rslt.ToString(),null);
+			cmd.Dispose();
+			return new ResultInfo(true,intRowsAffected.ToString(),null);
 		}
 
 	}
