@@ -211,7 +211,7 @@ namespace pumaArac
 			bool blnExists = false;
 
 			SqlDataAdapter da = new SqlDataAdapter("select * from SevkiyatPlan where Kod=@Kod and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString() + "", scn);
-			da.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod);
+			da.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod.ToString());
 			SqlCommandBuilder cb = new SqlCommandBuilder(da);
 			da.SelectCommand.Transaction = trn;
 			DataTable dt = new DataTable();
@@ -294,7 +294,7 @@ namespace pumaArac
 			int intRecordsAffected = 0;
 
 			SqlCommand cmd = new SqlCommand("delete from SevkiyatPlan where Kod=@Kod and CariID=" + m_lngCariID.ToString() + " and StokID=" + m_lngStokID.ToString() + "", scn, trn);
-			cmd.Parameters.AddWithValue("@Kod", m_strKod);
+			cmd.Parameters.AddWithValue("@Kod", m_strKod.ToString());
 
 			try
 			{

@@ -134,7 +134,7 @@ namespace pumaMerkez {
 			strOperation = "";
 			strSqlSelect = "select * from TMK00000 where TMK07692=@KullaniciAdi";
 			da = new SqlDataAdapter(strSqlSelect, scn);
-			da.SelectCommand.Parameters.AddWithValue("@KullaniciAdi", m_strKullaniciAdi);
+			da.SelectCommand.Parameters.AddWithValue("@KullaniciAdi", m_strKullaniciAdi.ToString());
 			cb = new SqlCommandBuilder(da);
 			da.SelectCommand.Transaction = trn;
 			dt = new DataTable();
@@ -191,7 +191,7 @@ namespace pumaMerkez {
 			SqlCommand cmdDelete;
 			strSqlDelete = "delete from TMK00000 where TMK07692=@KullaniciAdi";
 			cmdDelete = new SqlCommand(strSqlDelete, scn, trn);
-			cmdDelete.Parameters.AddWithValue("@KullaniciAdi", m_strKullaniciAdi);
+			cmdDelete.Parameters.AddWithValue("@KullaniciAdi", m_strKullaniciAdi.ToString());
 			try {
 				intResult = cmdDelete.ExecuteNonQuery();
 			} catch(SqlException Err) {

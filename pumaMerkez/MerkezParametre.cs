@@ -123,8 +123,8 @@ namespace pumaMerkez {
 			strOperation = "";
 			strSqlSelect = "select * from TMP00000 where TMP01607=@Modul and TMP00597=@Kod";
 			da = new SqlDataAdapter(strSqlSelect, scn);
-			da.SelectCommand.Parameters.AddWithValue("@Modul", m_strModul);
-			da.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod);
+			da.SelectCommand.Parameters.AddWithValue("@Modul", m_strModul.ToString());
+			da.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod.ToString());
 			cb = new SqlCommandBuilder(da);
 			da.SelectCommand.Transaction = trn;
 			dt = new DataTable();
@@ -181,8 +181,8 @@ namespace pumaMerkez {
 			SqlCommand cmdDelete;
 			strSqlDelete = "delete from TMP00000 where TMP01607=@Modul and TMP00597=@Kod";
 			cmdDelete = new SqlCommand(strSqlDelete, scn, trn);
-			cmdDelete.Parameters.AddWithValue("@Modul", m_strModul);
-			cmdDelete.Parameters.AddWithValue("@Kod", m_strKod);
+			cmdDelete.Parameters.AddWithValue("@Modul", m_strModul.ToString());
+			cmdDelete.Parameters.AddWithValue("@Kod", m_strKod.ToString());
 			try {
 				intResult = cmdDelete.ExecuteNonQuery();
 			} catch(SqlException Err) {

@@ -148,8 +148,8 @@ namespace pumaMerkez {
 			strOperation = "";
 			strSqlSelect = "select * from TMC00000 where TMC00597=@Kod and TMC00630=@Tip";
 			da = new SqlDataAdapter(strSqlSelect, scn);
-			da.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod);
-			da.SelectCommand.Parameters.AddWithValue("@Tip", m_strTip);
+			da.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod.ToString());
+			da.SelectCommand.Parameters.AddWithValue("@Tip", m_strTip.ToString());
 			cb = new SqlCommandBuilder(da);
 			da.SelectCommand.Transaction = trn;
 			dt = new DataTable();
@@ -208,8 +208,8 @@ namespace pumaMerkez {
 			SqlCommand cmdDelete;
 			strSqlDelete = "delete from TMC00000 where TMC00597=@Kod and TMC00630=@Tip";
 			cmdDelete = new SqlCommand(strSqlDelete, scn, trn);
-			cmdDelete.Parameters.AddWithValue("@Kod", m_strKod);
-			cmdDelete.Parameters.AddWithValue("@Tip", m_strTip);
+			cmdDelete.Parameters.AddWithValue("@Kod", m_strKod.ToString());
+			cmdDelete.Parameters.AddWithValue("@Tip", m_strTip.ToString());
 			try {
 				intResult = cmdDelete.ExecuteNonQuery();
 			} catch(SqlException Err) {

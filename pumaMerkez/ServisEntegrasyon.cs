@@ -198,8 +198,8 @@ namespace pumaMerkez
             DataRow objRow;
 
             objAdapter = new SqlDataAdapter("select * from KSE00000 where KSE01543=@Firma and KSE09522=@IslemReferans and KSE02877=@KayitNo", scn);
-            objAdapter.SelectCommand.Parameters.AddWithValue("@Firma", m_strFirma);
-            objAdapter.SelectCommand.Parameters.AddWithValue("@IslemReferans", m_strIslemReferans);
+            objAdapter.SelectCommand.Parameters.AddWithValue("@Firma", m_strFirma.ToString());
+            objAdapter.SelectCommand.Parameters.AddWithValue("@IslemReferans", m_strIslemReferans.ToString());
             objAdapter.SelectCommand.Parameters.AddWithValue("@KayitNo", m_lngKayitNo);
             objBuilder = new SqlCommandBuilder(objAdapter);
             // A command on a connection with a pending local transaction throws unless its
@@ -293,8 +293,8 @@ namespace pumaMerkez
             SqlCommand objCommand;
             
             objCommand = new SqlCommand("delete from KSE00000 where KSE01543=@Firma and KSE09522=@IslemReferans and KSE02877=@KayitNo", scn, trn);
-            objCommand.Parameters.AddWithValue("@Firma", m_strFirma);
-            objCommand.Parameters.AddWithValue("@IslemReferans", m_strIslemReferans);
+            objCommand.Parameters.AddWithValue("@Firma", m_strFirma.ToString());
+            objCommand.Parameters.AddWithValue("@IslemReferans", m_strIslemReferans.ToString());
             objCommand.Parameters.AddWithValue("@KayitNo", m_lngKayitNo);
             try
             {

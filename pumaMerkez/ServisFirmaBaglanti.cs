@@ -170,7 +170,7 @@ namespace pumaMerkez
 
             // ServisTip is formatted into the text as an int. Kod is passed as a parameter.
             objAdapter = new SqlDataAdapter("select * from SFB00000 where SFB04750=" + m_intServisTip.ToString() + " and SFB00597=@Kod", scn);
-            objAdapter.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod);
+            objAdapter.SelectCommand.Parameters.AddWithValue("@Kod", m_strKod.ToString());
             objBuilder = new SqlCommandBuilder(objAdapter);
             objAdapter.SelectCommand.Transaction = trn;
 
@@ -297,7 +297,7 @@ namespace pumaMerkez
             SqlCommand objCommand;
             
             objCommand = new SqlCommand("delete from SFB00000 where SFB04750=" + m_intServisTip.ToString() + " and SFB00597=@Kod", scn, trn);
-            objCommand.Parameters.AddWithValue("@Kod", m_strKod);
+            objCommand.Parameters.AddWithValue("@Kod", m_strKod.ToString());
             try
             {
                 intRowsAffected = objCommand.ExecuteNonQuery();

@@ -150,7 +150,7 @@ namespace pumaMerkez
             
             // ServisID and VeriNo are formatted into the text. Only VeriTip is a parameter.
             objAdapter = new SqlDataAdapter("select * from SFV00000 where SFV03369=" + m_lngServisID.ToString() + " and SFV02884=@VeriTip and SFV02106=" + m_intVeriNo.ToString(), scn);
-            objAdapter.SelectCommand.Parameters.AddWithValue("@VeriTip", m_strVeriTip);
+            objAdapter.SelectCommand.Parameters.AddWithValue("@VeriTip", m_strVeriTip.ToString());
             objBuilder = new SqlCommandBuilder(objAdapter);
             objAdapter.SelectCommand.Transaction = trn;
 
@@ -236,7 +236,7 @@ namespace pumaMerkez
             SqlCommand objCommand;
             
             objCommand = new SqlCommand("delete from SFV00000 where SFV03369=" + m_lngServisID.ToString() + " and SFV02884=@VeriTip and SFV02106=" + m_intVeriNo.ToString(), scn, trn);
-            objCommand.Parameters.AddWithValue("@VeriTip", m_strVeriTip);
+            objCommand.Parameters.AddWithValue("@VeriTip", m_strVeriTip.ToString());
             try
             {
                 intRowsAffected = objCommand.ExecuteNonQuery();
